@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+
+namespace evranex.com.magic.view
+{
+    /// <summary>
+    /// Animation.xaml 的交互逻辑
+    /// </summary>
+    public partial class Animation : UserControl
+    {
+        /// <summary>
+        /// Static, so every instance raises to the same subscribers.
+        /// </summary>
+        static EventHandler animationFocus2Handler;
+        public static event EventHandler Animationfocus2
+        {
+            add
+            {
+                EventHandler eventHandler = animationFocus2Handler;
+                EventHandler eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
+                    // Retry until no other thread swapped the handler between the read and the
+                    // exchange, so concurrent subscriptions are never lost.
+                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref animationFocus2Handler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+            remove
+            {
+                EventHandler eventHandler = animationFocus2Handler;
+                EventHandler eventHandler2;
+                do
+                {
+                    eventHandler2 = eventHandler;
+                    EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
+                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref animationFocus2Handler, value2, eventHandler2);
+                }
+                while (eventHandler != eventHandler2);
+            }
+        }
+        public static DependencyProperty ParticleColorProperty;
+        public SolidColorBrush ParticleColor
+        {
+            get { return (SolidColorBrush)GetValue(ParticleColorProperty); }
+            set { SetValue(ParticleColorProperty, value); }
+        }
+
+        
+
+        public Animation()
+        {
+            InitializeComponent();
+            this.IsVisibleChanged += new DependencyPropertyChangedEventHandler(LoginControl_IsVisibleChanged);
+            // Registration happens in the first constructor call, since registering the same name
+            // twice for one owner throws. The property stays null until an instance exists.
+            if (ParticleColorProperty == null)
+            {
+                ParticleColorProperty = DependencyProperty.Register("ParticleColor", typeof(SolidColorBrush), typeof(Animation), null);
+            }
+        }
+        private void LoginControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if ((bool)e.NewValue == true)
+            {
+                // ContextIdle raises the event on the UI thread after pending layout and
+                // rendering.
+                this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle,
+                    new Action(() =>
+                    {
+                        // The local copy keeps a concurrent unsubscribe from nulling the handler
+                        // between the check and the call.
+                        EventHandler handler = animationFocus2Handler;
+                        if (handler != null)
+                        {
+                            handler(this, new EventArgs());
+                        }
+                    }
+                    ));
+            }
+        }
+        
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (ParticleColor != null)
+            {
+                // The DynamicResource on the ellipse picks up the replaced entry. A null color
+                // keeps the white default.
+                Resources["ParticleFillColor"] = this.ParticleColor;
+            }
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+
+namespace Launcher
+{
+    public class Program
+    {
+        public static void Main(string[] args)
+        {
+            // Resolve paths from the launcher's folder, not the working directory.
+            var launcherPath = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+            var processBackup = new Process();
+            // CreateNoWindow applies only when UseShellExecute is false.
+            processBackup.StartInfo.UseShellExecute = false;
+            processBackup.StartInfo.FileName = launcherPath + @"\Package\PreInstaller\DbBackUp.exe";
+            processBackup.StartInfo.CreateNoWindow = true;
+            processBackup.Start();
+            // A fixed pause only; the backup is never awaited, so the upgrader may start while it
+            // still runs.
+            Thread.Sleep(3000);
+            var processUpgrade = new Process();
+            processUpgrade.StartInfo.UseShellExecute = false;
+            processUpgrade.StartInfo.FileName = launcherPath + @"\Package\PreInstaller\DbUpgrader.exe";
+            processUpgrade.StartInfo.CreateNoWindow = true;
+            processUpgrade.Start();
+            Thread.Sleep(3000);
+            Process.Start(launcherPath + @"\Package\Release\setup.exe");
+        }
+    }
+}
