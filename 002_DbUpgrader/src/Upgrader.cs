@@ -254,6 +254,7 @@ namespace DbUpgrader
                         var field_names = new[] { "VersionNumber" };
                         var field_types = new[] { "TEXT" };
                         AddTable("Version", field_names, field_types, "", strDbPath);
+                        InsertVersion("1.17.2", strDbPath);
 
                         // The step at this label adds columns to Products, so this path assumes
                         // that table already exists.

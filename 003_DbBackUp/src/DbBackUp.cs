@@ -9,7 +9,7 @@ namespace DbBackUp
         {
             try
             {
-                string book = "Big Ideas Math";
+                string book = "EvraNex Learning";
                 // CommonDocuments is the all-users Public Documents folder, so every account
                 // shares these paths.
                 string baseFile = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonDocuments) + "\\" + book + "\\resources\\";

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 
 namespace Launcher
@@ -9,11 +10,11 @@ namespace Launcher
         public static void Main(string[] args)
         {
             // Resolve paths from the launcher's folder, not the working directory.
-            var launcherPath = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+            var launcherPath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
             var processBackup = new Process();
             // CreateNoWindow applies only when UseShellExecute is false.
             processBackup.StartInfo.UseShellExecute = false;
-            processBackup.StartInfo.FileName = launcherPath + @"\Package\PreInstaller\DbBackUp.exe";
+            processBackup.StartInfo.FileName = Path.Combine(launcherPath, "Package", "PreInstaller", "DbBackUp.exe");
             processBackup.StartInfo.CreateNoWindow = true;
             processBackup.Start();
             // A fixed pause only; the backup is never awaited, so the upgrader may start while it
@@ -21,11 +22,11 @@ namespace Launcher
             Thread.Sleep(3000);
             var processUpgrade = new Process();
             processUpgrade.StartInfo.UseShellExecute = false;
-            processUpgrade.StartInfo.FileName = launcherPath + @"\Package\PreInstaller\DbUpgrader.exe";
+            processUpgrade.StartInfo.FileName = Path.Combine(launcherPath, "Package", "PreInstaller", "DbUpgrader.exe");
             processUpgrade.StartInfo.CreateNoWindow = true;
             processUpgrade.Start();
             Thread.Sleep(3000);
-            Process.Start(launcherPath + @"\Package\Release\setup.exe");
+            Process.Start(Path.Combine(launcherPath, "Package", "Release", "setup.exe"));
         }
     }
 }
