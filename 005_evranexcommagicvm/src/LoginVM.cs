@@ -8,25 +8,17 @@ using System.Windows;
 using System.Windows.Input;
 using Newtonsoft.Json;
 using Ionic.Zip;
-using PLServices.DownloadCompUtil;
-using PLServices.DownloadCenter;
 using HtmlAgilityPack;
 using evranex.com.magic.commands;
 using evranex.com.magic.config;
-using evranex.com.magic.cve;
-using evranex.com.magic.encryption;
 using evranex.com.magic.enums;
 using evranex.com.magic.events;
-using evranex.com.magic.helpers;
 using evranex.com.magic.model;
-using evranex.com.magic.util;
-using evranex.com.magic.vm.externalComponents;
 using evranex.com.utils;
 using MvvmFoundation.Wpf;
-using evranex.com.magic.vm.Analytics;
-using evranex.com.magic.User_Details;
 using TinCanAPILibrary;
 using System.ComponentModel;
+using Component = evranex.com.magic.enums.Component;
 
 namespace evranex.com.magic.vm
 {
@@ -241,14 +233,14 @@ namespace evranex.com.magic.vm
             if (string.IsNullOrEmpty(CommonUtil._strCampionResponseData) == false)
                 strBuilder.Append("\n\t<CampionData>" + CommonUtil._strCampionResponseData + "</CampionData>");
 
-            if (string.IsNullOrEmpty(CommonUtil._strGoogleResponseData))
+            if (string.IsNullOrEmpty(CommonUtil._strGoogleResponseData) == false)
                 strBuilder.Append("\n\t<GoogleData>" + CommonUtil._strGoogleResponseData + "</GoogleData>");
 
             if (string.IsNullOrEmpty(CommonUtil._strCampionResponseData))
             {
                 strBuilder.Append("\n\t<CampionData>" + CommonUtil._strCampionResponseData + "</CampionData>");
             }
-            else if (!string.IsNullOrEmpty(CommonUtil._strSalesForceSSOResponseData))
+            if (!string.IsNullOrEmpty(CommonUtil._strSalesForceSSOResponseData))
             {
                 strBuilder.Append("\n\t<SalesForceData>" + CommonUtil._strSalesForceSSOResponseData + "</SalesForceData>");
             }

@@ -1,0 +1,238 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Windows;
+using System.Windows.Input;
+using Newtonsoft.Json.Linq;
+using evranex.com.magic.config;
+using evranex.com.magic.events;
+using evranex.com.magic.model;
+using evranex.com.magic.vm.Properties;
+using evranex.com.utils;
+using FocusVMLib;
+using TinCanAPILibrary;
+
+namespace evranex.com.magic.vm
+{
+    /// <summary>
+    /// The log-in screen's state, the sign-in through ServiceManager and the persistent log-in file.
+    /// </summary>
+    public partial class LoginVM
+    {
+        public static LoginVM Instance { get; } = new LoginVM();
+
+        // For the views: ke is raised when the user logs out, kd once the user is signed in,
+        // kh to clear the browser's history, kq when logging out has reset the log-in fields.
+        public event EventHandler ke, kd, kh, kq;
+
+        private readonly ServiceManager _objServiceManager = ServiceManager.Instance;
+        private string _strErrorCode = string.Empty;
+        private string _module; // the module that asked for the token to be validated
+        private bool _bSessionExpired;
+        private ICommand _cmdRegisterUser;
+        private ICommand _cmdSubmitForgotPassword;
+
+        /// <summary>
+        /// Raised when a message is shown in the popup, so the main window gives it the focus.
+        /// </summary>
+        public static event EventHandler Focusmanagaerlogin;
+
+        public event EventHandler<MoveFocusEventArgs> MoveFocus;
+
+        private LoginVM()
+        {
+            _objServiceManager.TokenReceived += Instance_TokenReceived;
+            _objServiceManager.TenantModuleConfigInfoReceived += Instance_TenantModuleConfigInfoReceived;
+            _objServiceManager.TokenValidated += Instance_TokenValidated;
+            _objServiceManager.ForgotPasswordSubmitted += Instance_ForgotPasswordSubmitted;
+        }
+
+        #region Properties
+
+        private string _strUserName;
+        public string UserName { get { return _strUserName; } set { _strUserName = value; RaisePropertyChanged("UserName"); } }
+
+        private string _strPassword;
+        public string Password { get { return _strPassword; } set { _strPassword = value; RaisePropertyChanged("Password"); } }
+
+        private string _strCampionUserName;
+        public string CampionUserName { get { return _strCampionUserName; } set { _strCampionUserName = value; RaisePropertyChanged("CampionUserName"); } }
+
+        private bool _bAllowLogin = true;
+        public bool AllowLogin { get { return _bAllowLogin; } set { _bAllowLogin = value; RaisePropertyChanged("AllowLogin"); } }
+
+        private Visibility _objScreenVisibility = Visibility.Visible;
+        public Visibility ScreenVisibility { get { return _objScreenVisibility; } set { _objScreenVisibility = value; RaisePropertyChanged("ScreenVisibility"); } }
+
+        private bool _bReLogInVisibility;
+        public bool ReLogInVisibility { get { return _bReLogInVisibility; } set { _bReLogInVisibility = value; RaisePropertyChanged("ReLogInVisibility"); } }
+
+        private bool _bCampionErrorvsibility;
+        public bool CampionErrorvsibility { get { return _bCampionErrorvsibility; } set { _bCampionErrorvsibility = value; RaisePropertyChanged("CampionErrorvsibility"); } }
+
+        // What the server's sign-in answer said about the user.
+        public string Token { get; set; }
+        public string UserTypeInJSON { get; set; }
+        public string ScreenType { get; set; }
+        public User UserInfo { get; set; } = new User(null);
+
+        public bool checkCampionUser { get; set; }
+
+        // The codes the single sign-on portals handed over.
+        public string CleverAccessCode { get; set; }
+        public string ClassLinkAccessCode { get; set; }
+        public string CampionAccessCode { get; set; }
+        public string GoogleClassroomAccessCode { get; set; }
+
+        // True while a sign-in through that portal waits for the server.
+        public bool ProcessingCleverLogIn { get; set; }
+        public bool ProcessingClassLinkLogIn { get; set; }
+        public bool ProcessingGoogleLogIn { get; set; }
+        public bool ProcessingSalesForceSSOLogIn { get; set; }
+        public bool processingCampionSSO { get; set; }
+
+        #endregion
+
+        private void DispatchEvent(EventHandler objEvent)
+        {
+            if (objEvent != null)
+                objEvent(this, EventArgs.Empty);
+        }
+
+        public void RaiseMoveFocus(string strFocusedProperty)
+        {
+            if (MoveFocus != null)
+                MoveFocus(this, new MoveFocusEventArgs(strFocusedProperty));
+        }
+
+        /// <summary>
+        /// Signs in with the user name and password, or with the data a single sign-on portal handed over.
+        /// </summary>
+        public void OnSubmit()
+        {
+            _objServiceManager.SavePersistentLogInData -= Instance_SavePersistentLogInData;
+            _objServiceManager.SavePersistentLogInData += Instance_SavePersistentLogInData;
+            AllowLogin = false;
+            _objServiceManager.GetToken(UserName, Password, CommonUtil._strCleverResponseData ?? CommonUtil._strClassLinkResponseData ?? CommonUtil._strGoogleResponseData, CommonUtil._strSalesForceSSOResponseData ?? CommonUtil._strCampionResponseData, CommonUtil._strTCMCleverResponseData, CampionUserName, Config.Tenant, Config.AppID);
+        }
+
+        private void OnRegisterUserClick()
+        {
+            _objServiceManager.SavePersistentLogInData -= Instance_SavePersistentLogInData;
+            _objServiceManager.SavePersistentLogInData += Instance_SavePersistentLogInData;
+            AllowLogin = false;
+            _objServiceManager.RegisterUser(UserName, Password, Config.Tenant, Config.AppID);
+        }
+
+        private void OnSubmitForgotPassword()
+        {
+            _objServiceManager.SubmitForgotPassword(UserName, Config.Tenant);
+        }
+
+        /// <summary>
+        /// Asks for the tenant's configuration and modules; on the answer the portal's data sign the user in.
+        /// </summary>
+        private void GetTenantModuleConfigInfo()
+        {
+            _objServiceManager.GetTenantModuleConfigInfo(Config.Tenant, Config.AppID);
+        }
+
+        private void Instance_TenantModuleConfigInfoReceived(object sender, ServiceResponseEventArgs e)
+        {
+            if (e.Success)
+                OnSubmit();
+            else
+                OnRequestFailed(e);
+        }
+
+        private void Instance_TokenReceived(object sender, ServiceResponseEventArgs e)
+        {
+            bool bSessionRenewal = _bSessionExpired;
+            _bSessionExpired = false;
+            ProcessingCleverLogIn = ProcessingClassLinkLogIn = ProcessingGoogleLogIn = ProcessingSalesForceSSOLogIn = processingCampionSSO = false;
+            if (!e.Success)
+            {
+                OnRequestFailed(e);
+                return;
+            }
+            JObject objAnswer = JObject.Parse(e.Response);
+            Token = (string)objAnswer["token"];
+            UserTypeInJSON = (string)objAnswer["userType"];
+            ScreenType = (string)objAnswer["screenType"];
+            UserInfo = new User(UserTypeInJSON);
+            AllowLogin = true;
+            if (bSessionRenewal)
+                return; // the new token carries on the session the user is in
+            LogLoginLogoutEvent(Verbs.Login, "login");
+            ComponentVisibilityManager.Instance.LibraryVisibility = true;
+            HideLoginScreen();
+        }
+
+        // A token the server no longer takes is renewed.
+        private void Instance_TokenValidated(object sender, ServiceResponseEventArgs e)
+        {
+            if (!e.Success)
+                ExpireSession();
+        }
+
+        private void Instance_ForgotPasswordSubmitted(object sender, ServiceResponseEventArgs e)
+        {
+            if (e.Success)
+                ShowMessage(Resources.FORGOT_PASSWORD_SENT_MSG);
+            else
+                OnRequestFailed(e);
+        }
+
+        private void OnRequestFailed(ServiceResponseEventArgs e)
+        {
+            _strErrorCode = e.ErrorCode;
+            AllowLogin = true;
+            ForgetSingleSignOnData();
+            ShowMessage(string.Format(Resources.REQUEST_FAILED_MSG, e.ErrorCode));
+        }
+
+        // A portal's data serve one sign-in: they are forgotten when it fails or the user logs out.
+        private void ForgetSingleSignOnData()
+        {
+            CommonUtil._strCleverResponseData = CommonUtil._strClassLinkResponseData = CommonUtil._strGoogleResponseData = null;
+            CommonUtil._strSalesForceSSOResponseData = CommonUtil._strCampionResponseData = CommonUtil._strTCMCleverResponseData = null;
+        }
+
+        private void ShowMessage(string strMessage)
+        {
+            PopupViewModel.Instance.PopupMessage = strMessage;
+            PopupViewModel.Instance.DisplayMessagePopup = true;
+            if (Focusmanagaerlogin != null)
+                Focusmanagaerlogin(this, EventArgs.Empty);
+        }
+
+        private void DisplayThumbnailFetchedMsg()
+        {
+            ShowMessage(Resources.THUMBNAILS_FETCHED_MSG);
+        }
+
+        private void LogLoginLogoutEvent(Verbs verb, string strEvent)
+        {
+            _objServiceManager.LogEvent(Token, verb.ToString(), strEvent);
+        }
+
+        private void Instance_SavePersistentLogInData(object sender, EventArgs e)
+        {
+            UpdatePersistentData();
+        }
+
+        private void CreateUpdatedPersistentLogInFile(StringBuilder strBuilder)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Config.PersistentLogIn));
+            File.WriteAllText(Config.PersistentLogIn, strBuilder.ToString());
+        }
+
+        public void DeletePersistentLogInFile()
+        {
+            if (File.Exists(Config.PersistentLogIn))
+                File.Delete(Config.PersistentLogIn);
+            CommonUtil._bSavePersistentLogInInfo = false;
+            ForgetSingleSignOnData();
+        }
+    }
+}

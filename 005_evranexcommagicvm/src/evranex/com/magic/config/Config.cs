@@ -1,0 +1,41 @@
+using System;
+using System.Configuration;
+
+namespace evranex.com.magic.config
+{
+    /// <summary>
+    /// The app's settings (from the appSettings of its .config file) and the paths of the files it keeps.
+    /// </summary>
+    public static class Config
+    {
+        // The all-users Documents folder, shared by every account of the machine.
+        private static readonly string _strResourcePath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments) + "\\EvraNex Learning\\resources\\";
+
+        /// <summary>
+        /// Base address of the content and sign-in server; the requests' paths are added to it, so it ends with "/".
+        /// </summary>
+        public static string ServerURL
+        {
+            get { return ConfigurationManager.AppSettings["ServerURL"]; }
+        }
+
+        /// <summary>
+        /// Whether the library shows titles and authors under the thumbnails at first.
+        /// </summary>
+        public static bool TitleAuthorVisbility
+        {
+            get { return string.Equals(ConfigurationManager.AppSettings["TitleAuthorVisbility"], "true", StringComparison.OrdinalIgnoreCase); }
+        }
+
+        /// <summary>
+        /// The tenant (school or company) and the app id the user signs in to.
+        /// </summary>
+        public static string Tenant { get; set; }
+        public static string AppID { get; set; }
+
+        // Files kept between runs: the saved sign-in, the chosen filters and the time of the last library sync.
+        public static string PersistentLogIn { get { return _strResourcePath + "PersistentLogIn.xml"; } }
+        public static string FilterInfo { get { return _strResourcePath + "FilterInfo.json"; } }
+        public static string LastSyncTime { get { return _strResourcePath + "LastSyncTime.txt"; } }
+    }
+}

@@ -1,0 +1,11 @@
+namespace evranex.com.magic.enums
+{
+    /// <summary>
+    /// The kind of the signed-in user, named as the server's "userType".
+    /// </summary>
+    public enum UserType
+    {
+        GUEST,
+        ASSESSMENT_STUDENT
+    }
+}

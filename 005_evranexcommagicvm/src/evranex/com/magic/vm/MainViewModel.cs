@@ -1,0 +1,18 @@
+using System;
+using MvvmFoundation.Wpf;
+
+namespace evranex.com.magic.vm
+{
+    /// <summary>
+    /// The main window's view model.
+    /// </summary>
+    public class MainViewModel : ObservableObject
+    {
+        public static MainViewModel Instance { get; } = new MainViewModel();
+
+        /// <summary>
+        /// The manager of the signed-in user's library, released when the user signs out.
+        /// </summary>
+        public IDisposable BaseUserManager { get; set; }
+    }
+}

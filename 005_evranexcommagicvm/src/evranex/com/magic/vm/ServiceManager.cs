@@ -1,0 +1,127 @@
+using System;
+using System.Net.Http;
+using System.Text;
+using Newtonsoft.Json;
+using evranex.com.magic.config;
+using evranex.com.magic.events;
+using evranex.com.utils;
+
+namespace evranex.com.magic.vm
+{
+    /// <summary>
+    /// Client of the content and sign-in server at Config.ServerURL. Each request posts its values as JSON to
+    /// ServerURL + its path; the answer comes back in an event, raised on the thread that sent the request.
+    /// </summary>
+    public class ServiceManager
+    {
+        private static readonly HttpClient _objHttpClient = new HttpClient();
+
+        public static ServiceManager Instance { get; } = new ServiceManager();
+
+        /// <summary>
+        /// Raised after a sign-in answer has been kept, so the persistent log-in file is brought up to date.
+        /// </summary>
+        public event EventHandler SavePersistentLogInData;
+
+        /// <summary>
+        /// Answer to GetToken and RegisterUser: the user's details, with at least "token", "userType" and "screenType".
+        /// </summary>
+        public event EventHandler<ServiceResponseEventArgs> TokenReceived;
+
+        /// <summary>
+        /// Answer to GetTenantModuleConfigInfo: the tenant's configuration and the modules it may use.
+        /// </summary>
+        public event EventHandler<ServiceResponseEventArgs> TenantModuleConfigInfoReceived;
+
+        /// <summary>
+        /// Answer to ValidateToken: it fails when the token is no longer valid.
+        /// </summary>
+        public event EventHandler<ServiceResponseEventArgs> TokenValidated;
+
+        /// <summary>
+        /// Answer to SubmitForgotPassword.
+        /// </summary>
+        public event EventHandler<ServiceResponseEventArgs> ForgotPasswordSubmitted;
+
+        /// <summary>
+        /// Signs in with a user name and password, or with the data a single sign-on portal handed over.
+        /// </summary>
+        public void GetToken(string strUserName, string strPassword, string strSSOData, string strSSOToken, string strTCMCleverData, string strCampionUserName, string strTenant, string strAppID)
+        {
+            Post("token", new { userName = strUserName, password = strPassword, ssoData = strSSOData, ssoToken = strSSOToken, tcmCleverData = strTCMCleverData, campionUserName = strCampionUserName, tenant = strTenant, appId = strAppID }, OnTokenAnswer);
+        }
+
+        /// <summary>
+        /// Creates an account and signs it in.
+        /// </summary>
+        public void RegisterUser(string strUserName, string strPassword, string strTenant, string strAppID)
+        {
+            Post("register", new { userName = strUserName, password = strPassword, tenant = strTenant, appId = strAppID }, OnTokenAnswer);
+        }
+
+        /// <summary>
+        /// Asks the server to send the user the way to reset the password.
+        /// </summary>
+        public void SubmitForgotPassword(string strUserName, string strTenant)
+        {
+            Post("forgotpassword", new { userName = strUserName, tenant = strTenant }, objAnswer => Raise(ForgotPasswordSubmitted, objAnswer));
+        }
+
+        public void GetTenantModuleConfigInfo(string strTenant, string strAppID)
+        {
+            Post("tenantmoduleconfig", new { tenant = strTenant, appId = strAppID }, objAnswer =>
+            {
+                if (objAnswer.Success)
+                    CommonUtil._strTenantConfigInfo = objAnswer.Response;
+                Raise(TenantModuleConfigInfoReceived, objAnswer);
+            });
+        }
+
+        public void ValidateToken(string strToken)
+        {
+            Post("validatetoken", new { token = strToken }, objAnswer => Raise(TokenValidated, objAnswer));
+        }
+
+        /// <summary>
+        /// Records a learning event (such as a log-in or log-out) for the user of the token; nothing waits for the answer.
+        /// </summary>
+        public void LogEvent(string strToken, string strVerb, string strEvent)
+        {
+            Post("log", new { token = strToken, verb = strVerb, eventName = strEvent, time = DateTime.UtcNow }, null);
+        }
+
+        private void OnTokenAnswer(ServiceResponseEventArgs objAnswer)
+        {
+            if (objAnswer.Success)
+                CommonUtil._strUserDetails = objAnswer.Response;
+            Raise(TokenReceived, objAnswer);
+            if (objAnswer.Success && SavePersistentLogInData != null)
+                SavePersistentLogInData(this, EventArgs.Empty);
+        }
+
+        private void Raise(EventHandler<ServiceResponseEventArgs> handler, ServiceResponseEventArgs objAnswer)
+        {
+            if (handler != null)
+                handler(this, objAnswer);
+        }
+
+        // The await resumes on the sender's thread (the UI thread), so the answer's events are raised there.
+        private async void Post(string strPath, object objRequest, Action<ServiceResponseEventArgs> onAnswer)
+        {
+            ServiceResponseEventArgs objAnswer = new ServiceResponseEventArgs();
+            try
+            {
+                HttpResponseMessage objResponse = await _objHttpClient.PostAsync(Config.ServerURL + strPath, new StringContent(JsonConvert.SerializeObject(objRequest), Encoding.UTF8, "application/json"));
+                objAnswer.Response = await objResponse.Content.ReadAsStringAsync();
+                if (!objResponse.IsSuccessStatusCode)
+                    objAnswer.ErrorCode = ((int)objResponse.StatusCode).ToString();
+            }
+            catch (Exception ex)
+            {
+                objAnswer.ErrorCode = ex.Message;
+            }
+            if (onAnswer != null)
+                onAnswer(objAnswer);
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace evranex.com.utils
+{
+    /// <summary>
+    /// What the server answered for the signed-in user, kept for the session and written to the persistent log-in file.
+    /// </summary>
+    public static class CommonUtil
+    {
+        // The data each single sign-on portal handed over (a JSON fragment or its code).
+        public static string _strCleverResponseData;
+        public static string _strClassLinkResponseData;
+        public static string _strGoogleResponseData;
+        public static string _strSalesForceSSOResponseData;
+        public static string _strCampionResponseData;
+        public static string _strTCMCleverResponseData;
+
+        // The server's answers (JSON).
+        public static string _strDeviceConfigInfo;
+        public static string _strTenantConfigInfo;
+        public static string _strUserDetails;
+        public static string _strExternalLinkInfo;
+        public static string _strProducts;
+        public static string _strNotificationsResponse;
+        public static string _strAssessmentAssignmentCountResponse;
+
+        // True while the sign-in is to be saved for the next start.
+        public static bool _bSavePersistentLogInInfo;
+    }
+}
