@@ -5,7 +5,6 @@ using System.Windows.Media.Animation;
 using evranex.com.magic.enums;
 using evranex.com.magic.events;
 using evranex.com.magic.vm;
-using mbGlobals = evranex.com.magic.viewmodel.Globals;
 
 namespace evranex.com.magic.view
 {

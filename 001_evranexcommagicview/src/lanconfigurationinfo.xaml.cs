@@ -161,6 +161,8 @@ namespace evranex.com.magic.view
             // Only runs when the control becomes visible; hiding it leaves focus alone.
             if ((bool)e.NewValue == true)
             {
+                // A PasswordBox cannot be bound, so the saved password is filled in here.
+                txtPwd.Password = LanConfigurationInfoViewModel.Instance.Password;
                 // ContextIdle waits until layout and rendering are done. Calling Focus directly in
                 // IsVisibleChanged can fail because the field is not yet ready to take focus.
                 this.Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, (Action)(() =>

@@ -25,6 +25,11 @@ namespace evranex.com.magic.vm
         // kh to clear the browser's history, kq when logging out has reset the log-in fields.
         public event EventHandler ke, kd, kh, kq;
 
+        /// <summary>
+        /// Raised once the user is signed in, so the language popup lists the languages.
+        /// </summary>
+        public event EventHandler LoadLanguages;
+
         private readonly ServiceManager _objServiceManager = ServiceManager.Instance;
         private string _strErrorCode = string.Empty;
         private string _module; // the module that asked for the token to be validated
@@ -166,6 +171,7 @@ namespace evranex.com.magic.vm
             LogLoginLogoutEvent(Verbs.Login, "login");
             ComponentVisibilityManager.Instance.LibraryVisibility = true;
             HideLoginScreen();
+            DispatchEvent(LoadLanguages);
         }
 
         // A token the server no longer takes is renewed.

@@ -1,3 +1,7 @@
+using System.Diagnostics;
+using System.Windows.Data;
+using evranex.com.magic.enums;
+
 namespace evranex.com.utils
 {
     /// <summary>
@@ -24,5 +28,26 @@ namespace evranex.com.utils
 
         // True while the sign-in is to be saved for the next start.
         public static bool _bSavePersistentLogInInfo;
+
+        /// <summary>
+        /// Shows Windows' on-screen keyboard, for typing on a touch screen.
+        /// </summary>
+        public static void DisplayKeyBoard()
+        {
+            Process.Start("osk.exe");
+        }
+
+        /// <summary>
+        /// A binding of a control's property to the property strPath of objSource; a Control binding follows the source one way.
+        /// </summary>
+        public static Binding GetBinding(string strPath, IValueConverter objConverter, object objSource, PropertyType type)
+        {
+            return new Binding(strPath) { Source = objSource, Converter = objConverter, Mode = BindingMode.OneWay };
+        }
+
+        public static string ConcatenateString(params string[] strParts)
+        {
+            return string.Concat(strParts);
+        }
     }
 }

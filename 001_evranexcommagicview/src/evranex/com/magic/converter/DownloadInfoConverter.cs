@@ -1,15 +1,12 @@
 using System;
 using evranex.com.magic;
 using evranex.com.utils;
-using evranex.com.magic.textbook;
 using evranex.com.magic.config;
 using System.Windows;
 using System.Windows.Data;
-using evranex.com.magic.data;
 using evranex.com.magic.vm;
 using evranex.com.magic.view;
 using evranex.com.magic.enums;
-using evranex.com.magic.model.flat;
 using System.Windows.Controls;
 
 namespace evranex.com.magic.converter

@@ -33,9 +33,20 @@ namespace evranex.com.magic.config
         public static string Tenant { get; set; }
         public static string AppID { get; set; }
 
+        /// <summary>
+        /// The app's name, shown in window titles; also the name of its folder under the all-users Documents.
+        /// </summary>
+        public const string ApplicationName = "EvraNex Learning";
+
+        // The local database that DbUpgrader creates, and the folder of the products' grid thumbnails ("<ID>.png").
+        public static string DbPath { get { return _strResourcePath + "db\\db.sqlite"; } }
+        public static string GridThumbnailPath { get { return _strResourcePath + "thumbnails\\grid\\"; } }
+
         // Files kept between runs: the saved sign-in, the chosen filters and the time of the last library sync.
         public static string PersistentLogIn { get { return _strResourcePath + "PersistentLogIn.xml"; } }
         public static string FilterInfo { get { return _strResourcePath + "FilterInfo.json"; } }
         public static string LastSyncTime { get { return _strResourcePath + "LastSyncTime.txt"; } }
+        public static string LanConfigurationFile { get { return _strResourcePath + "LanConfiguration.xml"; } }
+        public static string PssInfo { get { return _strResourcePath + "PssInfo.xml"; } }
     }
 }

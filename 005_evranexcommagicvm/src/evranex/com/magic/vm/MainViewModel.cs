@@ -14,5 +14,9 @@ namespace evranex.com.magic.vm
         /// The manager of the signed-in user's library, released when the user signs out.
         /// </summary>
         public IDisposable BaseUserManager { get; set; }
+
+        public LoginVM LoginManager { get { return LoginVM.Instance; } }
+
+        public PssViewModel PssVM { get { return PssViewModel.Instance; } }
     }
 }

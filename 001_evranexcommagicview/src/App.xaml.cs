@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace evranex
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.Globalization;
+using System.Threading;
+using MvvmFoundation.Wpf;
+using evranex.com.magic.config;
+
+namespace evranex.com.magic.vm
+{
+    /// <summary>
+    /// The language popup: the languages the app can be shown in, and the one applied, kept in the
+    /// LanguageApplied table of the local database.
+    /// </summary>
+    public class MultiLanguageViewModel : ObservableObject
+    {
+        public static MultiLanguageViewModel Instance { get; } = new MultiLanguageViewModel();
+
+        private bool _bVisibility;
+        public bool Visibility { get { return _bVisibility; } set { _bVisibility = value; RaisePropertyChanged("Visibility"); } }
+
+        public List<MultiLanguageItemViewModel> MultiLanguageItems { get; } = new List<MultiLanguageItemViewModel>
+        {
+            new MultiLanguageItemViewModel("English", "EnglishUS", "en-US"),
+            new MultiLanguageItemViewModel("Spanish", "Spanish", "es-ES")
+        };
+
+        /// <summary>
+        /// The language applied, as the LanguageApplied table holds it (such as "EnglishUS").
+        /// </summary>
+        public string GetLanguage()
+        {
+            using (var con = new SQLiteConnection("Data Source=" + Config.DbPath))
+            {
+                con.Open();
+                using (var cmd = new SQLiteCommand("select Language from LanguageApplied", con))
+                    return (string)cmd.ExecuteScalar();
+            }
+        }
+
+        /// <summary>
+        /// Keeps the chosen language in the LanguageApplied table, and shows the app's texts in it.
+        /// </summary>
+        public void ApplyLanguage(MultiLanguageItemViewModel objItem)
+        {
+            using (var con = new SQLiteConnection("Data Source=" + Config.DbPath))
+            {
+                con.Open();
+                using (var cmd = new SQLiteCommand("update LanguageApplied set Name = @Name, Language = @Language", con))
+                {
+                    cmd.Parameters.AddWithValue("@Name", objItem.Code);
+                    cmd.Parameters.AddWithValue("@Language", objItem.Language);
+                    cmd.ExecuteNonQuery();
+                }
+            }
+            CultureInfo.DefaultThreadCurrentUICulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo(objItem.Code);
+        }
+    }
+}
