@@ -21,9 +21,28 @@ namespace evranex.com.magic.vm
     {
         public static LoginVM Instance { get; } = new LoginVM();
 
-        // For the views: ke is raised when the user logs out, kd once the user is signed in,
-        // kh to clear the browser's history, kq when logging out has reset the log-in fields.
-        public event EventHandler ke, kd, kh, kq;
+        // The handlers of the views' events OnLogout, LoginSuccess and OnClearHistory below.
+        private EventHandler ke, kd, kh;
+
+        /// <summary>
+        /// Raised when the user logs out.
+        /// </summary>
+        public event EventHandler OnLogout { add { ke += value; } remove { ke -= value; } }
+
+        /// <summary>
+        /// Raised once the user is signed in and the log-in screen is hidden.
+        /// </summary>
+        public event EventHandler LoginSuccess { add { kd += value; } remove { kd -= value; } }
+
+        /// <summary>
+        /// Raised when the browser's history is to be cleared.
+        /// </summary>
+        public event EventHandler OnClearHistory { add { kh += value; } remove { kh -= value; } }
+
+        /// <summary>
+        /// Raised when logging out has reset the Campion log-in fields.
+        /// </summary>
+        public event EventHandler kq;
 
         /// <summary>
         /// Raised once the user is signed in, so the language popup lists the languages.
