@@ -1,5 +1,8 @@
+using System;
 using System.Diagnostics;
+using System.Windows;
 using System.Windows.Data;
+using evranex.com.magic.config;
 using evranex.com.magic.enums;
 
 namespace evranex.com.utils
@@ -38,11 +41,51 @@ namespace evranex.com.utils
         }
 
         /// <summary>
-        /// A binding of a control's property to the property strPath of objSource; a Control binding follows the source one way.
+        /// A binding of a control's property to the property strPath of objSource, in the mode that type asks for.
         /// </summary>
         public static Binding GetBinding(string strPath, IValueConverter objConverter, object objSource, PropertyType type)
         {
-            return new Binding(strPath) { Source = objSource, Converter = objConverter, Mode = BindingMode.OneWay };
+            return new Binding(strPath) { Source = objSource, Converter = objConverter, Mode = GetBindingMode(type) };
+        }
+
+        public static Binding GetBinding(string strPath, IValueConverter objConverter, object objSource)
+        {
+            return GetBinding(strPath, objConverter, objSource, PropertyType.OneWay);
+        }
+
+        public static Binding GetBinding(string strPath, object objSource, PropertyType type)
+        {
+            return GetBinding(strPath, null, objSource, type);
+        }
+
+        private static BindingMode GetBindingMode(PropertyType type)
+        {
+            switch (type)
+            {
+                case PropertyType.TwoWay:
+                case PropertyType.UIValueTwoWay:
+                    return BindingMode.TwoWay;
+                case PropertyType.OneTime:
+                    return BindingMode.OneTime;
+                case PropertyType.OneWayToSource:
+                    return BindingMode.OneWayToSource;
+                case PropertyType.BindsTwoWayByDefault:
+                    return BindingMode.Default;
+                default:
+                    return BindingMode.OneWay;
+            }
+        }
+
+        /// <summary>
+        /// Shows a message with the buttons asked for; objYes runs when the user answers OK or Yes, objNo when No.
+        /// </summary>
+        public static void ShowMessage(string strMessage, MessageBoxButton objButtons = MessageBoxButton.OK, Action objYes = null, Action objNo = null)
+        {
+            MessageBoxResult objResult = MessageBox.Show(strMessage, Config.ApplicationName, objButtons);
+            if ((objResult == MessageBoxResult.OK || objResult == MessageBoxResult.Yes) && objYes != null)
+                objYes();
+            else if (objResult == MessageBoxResult.No && objNo != null)
+                objNo();
         }
 
         public static string ConcatenateString(params string[] strParts)

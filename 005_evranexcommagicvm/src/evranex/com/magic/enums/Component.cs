@@ -5,6 +5,16 @@ namespace evranex.com.magic.enums
     /// </summary>
     public enum Component
     {
-        ROAP
+        ROAP,
+        ADMIN,
+        ASSIGNMENT,
+        Assessment,
+        BROWSER,
+        MAIN_VIEW,
+        NotificationPanel,
+        PDFViewer,
+        PRODUCT_RESOURCES,
+        SHELF,
+        VIDEO_CONTROL
     }
 }

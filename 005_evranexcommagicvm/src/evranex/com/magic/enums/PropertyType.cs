@@ -1,10 +1,38 @@
 namespace evranex.com.magic.enums
 {
     /// <summary>
-    /// What a binding made by CommonUtil.GetBinding sets.
+    /// What a binding made by CommonUtil.GetBinding sets. The two-way kinds write the control's value back to the
+    /// source, OneTime and OneWayToSource bind as their names say, BindsTwoWayByDefault takes the target property's
+    /// own default, and every other kind follows the source one way.
     /// </summary>
     public enum PropertyType
     {
-        Control
+        Control,
+        AutomationProperty,
+        Binding,
+        BindsTwoWayByDefault,
+        CONSTANT,
+        ChangeEvent,
+        ClassProperty,
+        Converter,
+        DYNAMIC,
+        Direct,
+        Focusable,
+        IsEnabled,
+        NotifyAndOneWay,
+        OneTime,
+        OneWay,
+        OneWayToSource,
+        PublicProperty,
+        Settable,
+        SyncInitViewModel,
+        Text,
+        TwoWay,
+        UIValueOneWay,
+        UIValueTwoWay,
+        ValueProperty,
+        Visibility,
+        field,
+        property
     }
 }

@@ -6,6 +6,15 @@ namespace evranex.com.magic.enums
     public enum UserType
     {
         GUEST,
-        ASSESSMENT_STUDENT
+        ASSESSMENT_STUDENT,
+        STUDENT,
+        ANONYMOUS,
+        IND_STUDENT,
+        IND_TEACHER,
+        LEARNER,
+        SUPERVISOR,
+        TESTER,
+        Trial,
+        Registered
     }
 }

@@ -1,6 +1,6 @@
 using MvvmFoundation.Wpf;
 
-namespace evranex.com.magic.vm
+namespace evranex.com.magic.config
 {
     /// <summary>
     /// Which parts of the main window are shown; the views bind to these flags.
