@@ -38,5 +38,68 @@ namespace evranex.com.magic.config
         /// True when the accessibility mode is on.
         /// </summary>
         public bool Accessibility { get { return _bAccessibility; } set { _bAccessibility = value; RaisePropertyChanged("Accessibility"); } }
+
+        private bool _bAccessibilityPopupVisibility;
+        public bool AccessibilityPopupVisibility { get { return _bAccessibilityPopupVisibility; } set { _bAccessibilityPopupVisibility = value; RaisePropertyChanged("AccessibilityPopupVisibility"); } }
+
+        private bool _bAdminButtonVisible;
+        public bool AdminButtonVisible { get { return _bAdminButtonVisible; } set { _bAdminButtonVisible = value; RaisePropertyChanged("AdminButtonVisible"); } }
+
+        private bool _bAssignmentButtonVisibility;
+        public bool AssignmentButtonVisibility { get { return _bAssignmentButtonVisibility; } set { _bAssignmentButtonVisibility = value; RaisePropertyChanged("AssignmentButtonVisibility"); } }
+
+        private bool _bBrowserVisibility;
+        public bool BrowserVisibility { get { return _bBrowserVisibility; } set { _bBrowserVisibility = value; RaisePropertyChanged("BrowserVisibility"); } }
+
+        private bool _bClassResourceVisibility;
+        public bool ClassResourceVisibility { get { return _bClassResourceVisibility; } set { _bClassResourceVisibility = value; RaisePropertyChanged("ClassResourceVisibility"); } }
+
+        private bool _bFilterVisibility;
+        public bool FilterVisibility { get { return _bFilterVisibility; } set { _bFilterVisibility = value; RaisePropertyChanged("FilterVisibility"); } }
+
+        private bool _bLogoVisibility;
+        public bool LogoVisibility { get { return _bLogoVisibility; } set { _bLogoVisibility = value; RaisePropertyChanged("LogoVisibility"); } }
+
+        private bool _bMultiLanguageVisibility;
+        public bool MultiLanguageVisibility { get { return _bMultiLanguageVisibility; } set { _bMultiLanguageVisibility = value; RaisePropertyChanged("MultiLanguageVisibility"); } }
+
+        private bool _bMyResourceVisibility;
+        public bool MyResourceVisibility { get { return _bMyResourceVisibility; } set { _bMyResourceVisibility = value; RaisePropertyChanged("MyResourceVisibility"); } }
+
+        private bool _bMyResourcesBackButtonVisibility;
+        public bool MyResourcesBackButtonVisibility { get { return _bMyResourcesBackButtonVisibility; } set { _bMyResourcesBackButtonVisibility = value; RaisePropertyChanged("MyResourcesBackButtonVisibility"); } }
+
+        private bool _bResourceButtonVisbility;
+        public bool ResourceButtonVisbility { get { return _bResourceButtonVisbility; } set { _bResourceButtonVisbility = value; RaisePropertyChanged("ResourceButtonVisbility"); } }
+
+        private bool _bSearchVisible;
+        public bool SearchVisible { get { return _bSearchVisible; } set { _bSearchVisible = value; RaisePropertyChanged("SearchVisible"); } }
+
+        private bool _bShowLoginScreen;
+        public bool ShowLoginScreen { get { return _bShowLoginScreen; } set { _bShowLoginScreen = value; RaisePropertyChanged("ShowLoginScreen"); } }
+
+        private bool _bSyncVisibility;
+        public bool SyncVisibility { get { return _bSyncVisibility; } set { _bSyncVisibility = value; RaisePropertyChanged("SyncVisibility"); } }
+
+        private bool _bTeacherNotificationVisibility;
+        public bool TeacherNotificationVisibility { get { return _bTeacherNotificationVisibility; } set { _bTeacherNotificationVisibility = value; RaisePropertyChanged("TeacherNotificationVisibility"); } }
+
+        private bool _bUserInfoVisibility;
+        public bool UserInfoVisibility { get { return _bUserInfoVisibility; } set { _bUserInfoVisibility = value; RaisePropertyChanged("UserInfoVisibility"); } }
+
+        private bool _bWebCamForUserProfileVisibility;
+        public bool WebCamForUserProfileVisibility { get { return _bWebCamForUserProfileVisibility; } set { _bWebCamForUserProfileVisibility = value; RaisePropertyChanged("WebCamForUserProfileVisibility"); } }
+
+        private bool _bUserProfileVisibility;
+        public bool UserProfileVisibility { get { return _bUserProfileVisibility; } set { _bUserProfileVisibility = value; RaisePropertyChanged("UserProfileVisibility"); } }
+
+        private bool _bHelpPopupVisibility;
+        public bool HelpPopupVisibility { get { return _bHelpPopupVisibility; } set { _bHelpPopupVisibility = value; RaisePropertyChanged("HelpPopupVisibility"); } }
+
+        private string _strSelectedComponent;
+        /// <summary>
+        /// The name of the part of the main window the user chose last (shown as the selected menu entry).
+        /// </summary>
+        public string SelectedComponent { get { return _strSelectedComponent; } set { _strSelectedComponent = value; RaisePropertyChanged("SelectedComponent"); } }
     }
 }

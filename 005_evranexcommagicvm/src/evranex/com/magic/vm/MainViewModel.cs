@@ -18,5 +18,15 @@ namespace evranex.com.magic.vm
         public LoginVM LoginManager { get { return LoginVM.Instance; } }
 
         public PssViewModel PssVM { get { return PssViewModel.Instance; } }
+
+        public ProductsViewModel ProductsVM { get { return ProductsViewModel.Instance; } }
+
+        public FiltersViewModel FiltersVM { get { return FiltersViewModel.Instance; } }
+
+        public BookInfoViewModel BookInfoVM { get { return BookInfoViewModel.Instance; } }
+
+        public PopupViewModel PopupManager { get { return PopupViewModel.Instance; } }
+
+        public InternalBrowserManager InternalBrowserManager { get { return InternalBrowserManager.Instance; } }
     }
 }
