@@ -137,7 +137,16 @@ namespace evranex.com.magic.vm
             _objServiceManager.SavePersistentLogInData -= Instance_SavePersistentLogInData;
             _objServiceManager.SavePersistentLogInData += Instance_SavePersistentLogInData;
             AllowLogin = false;
-            _objServiceManager.GetToken(UserName, Password, CommonUtil._strCleverResponseData ?? CommonUtil._strClassLinkResponseData ?? CommonUtil._strGoogleResponseData, CommonUtil._strSalesForceSSOResponseData ?? CommonUtil._strCampionResponseData, CommonUtil._strTCMCleverResponseData, CampionUserName, Config.Tenant, Config.AppID);
+            _objServiceManager.GetToken(UserName, Password, FirstNotEmpty(CommonUtil._strCleverResponseData, CommonUtil._strClassLinkResponseData, CommonUtil._strGoogleResponseData), FirstNotEmpty(CommonUtil._strSalesForceSSOResponseData, CommonUtil._strCampionResponseData), CommonUtil._strTCMCleverResponseData, CampionUserName, Config.Tenant, Config.AppID);
+        }
+
+        // A portal that handed over nothing leaves "" behind, so the first value that is not empty is the one sent.
+        private static string FirstNotEmpty(params string[] strValues)
+        {
+            foreach (string strValue in strValues)
+                if (!string.IsNullOrEmpty(strValue))
+                    return strValue;
+            return null;
         }
 
         private void OnRegisterUserClick()
@@ -216,7 +225,7 @@ namespace evranex.com.magic.vm
             ShowMessage(string.Format(Resources.REQUEST_FAILED_MSG, e.ErrorCode));
         }
 
-        // A portal's data serve one sign-in: they are forgotten when it fails or the user logs out.
+        // A portal's data serve one sign-in: they are forgotten when it fails or the user signs out for good.
         private void ForgetSingleSignOnData()
         {
             CommonUtil._strCleverResponseData = CommonUtil._strClassLinkResponseData = CommonUtil._strGoogleResponseData = null;
@@ -257,7 +266,6 @@ namespace evranex.com.magic.vm
             if (File.Exists(Config.PersistentLogIn))
                 File.Delete(Config.PersistentLogIn);
             CommonUtil._bSavePersistentLogInInfo = false;
-            ForgetSingleSignOnData();
         }
     }
 }

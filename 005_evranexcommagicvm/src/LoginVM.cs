@@ -81,6 +81,7 @@ namespace evranex.com.magic.vm
 
             if (bReLogIn == false)
             {
+                ForgetSingleSignOnData();
                 UserName = string.Empty;
                 Password = string.Empty;
                 UserTypeInJSON = string.Empty;

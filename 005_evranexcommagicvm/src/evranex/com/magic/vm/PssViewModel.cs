@@ -51,7 +51,8 @@ namespace evranex.com.magic.vm
         {
             ID = strID;
             XElement objProduct = FindProduct(LoadPssInfo());
-            ProviderUserName = objProduct == null ? string.Empty : (string)objProduct.Attribute("UserName");
+            // With none kept, the provider account is the one the user signed in with (the PSS popup shows it read-only).
+            ProviderUserName = objProduct == null ? LoginVM.Instance.UserName : (string)objProduct.Attribute("UserName");
             ProviderPassword = objProduct == null ? string.Empty : (string)objProduct.Attribute("Password");
             bool bPssx = strLaunchToolType.ToLower().Equals("pssx");
             PssPopupVisibility = !bPssx;

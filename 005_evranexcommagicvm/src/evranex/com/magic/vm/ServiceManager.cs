@@ -45,9 +45,12 @@ namespace evranex.com.magic.vm
 
         /// <summary>
         /// Signs in with a user name and password, or with the data a single sign-on portal handed over.
+        /// A renewal of the session passes no tenant and app id: it signs in to the ones of the sign-in.
         /// </summary>
         public void GetToken(string strUserName, string strPassword, string strSSOData, string strSSOToken, string strTCMCleverData, string strCampionUserName, string strTenant, string strAppID)
         {
+            strTenant = string.IsNullOrEmpty(strTenant) ? Config.Tenant : strTenant;
+            strAppID = string.IsNullOrEmpty(strAppID) ? Config.AppID : strAppID;
             Post("token", new { userName = strUserName, password = strPassword, ssoData = strSSOData, ssoToken = strSSOToken, tcmCleverData = strTCMCleverData, campionUserName = strCampionUserName, tenant = strTenant, appId = strAppID }, OnTokenAnswer);
         }
 
