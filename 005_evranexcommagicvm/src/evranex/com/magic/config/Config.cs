@@ -48,5 +48,9 @@ namespace evranex.com.magic.config
         public static string LastSyncTime { get { return _strResourcePath + "LastSyncTime.txt"; } }
         public static string LanConfigurationFile { get { return _strResourcePath + "LanConfiguration.xml"; } }
         public static string PssInfo { get { return _strResourcePath + "PssInfo.xml"; } }
+
+        // The files of the Windows user (dots in the name become underscores): the recordings made with the audio recorder.
+        public static string UserResourcePath { get { return _strResourcePath + "users\\" + Environment.UserName.Replace(".", "_") + "\\"; } }
+        public static string AudioRecordingPath { get { return UserResourcePath + "audio\\"; } }
     }
 }

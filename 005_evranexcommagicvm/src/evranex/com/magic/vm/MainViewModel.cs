@@ -28,5 +28,7 @@ namespace evranex.com.magic.vm
         public PopupViewModel PopupManager { get { return PopupViewModel.Instance; } }
 
         public InternalBrowserManager InternalBrowserManager { get { return InternalBrowserManager.Instance; } }
+
+        public RecordAudioVM RecordAudioVM { get { return RecordAudioVM.Instance; } }
     }
 }
