@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Data;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using evranex.com.magic.config;
 using evranex.com.magic.enums;
 
@@ -91,6 +93,14 @@ namespace evranex.com.utils
         public static string ConcatenateString(params string[] strParts)
         {
             return string.Concat(strParts);
+        }
+
+        /// <summary>
+        /// The image at strUri, such as "/GarlaVik;component/resources/images/x.png" for one of the app's own.
+        /// </summary>
+        public static ImageSource GetImage(string strUri)
+        {
+            return new BitmapImage(new Uri(strUri, UriKind.RelativeOrAbsolute));
         }
     }
 }

@@ -49,8 +49,28 @@ namespace evranex.com.magic.config
         public static string LanConfigurationFile { get { return _strResourcePath + "LanConfiguration.xml"; } }
         public static string PssInfo { get { return _strResourcePath + "PssInfo.xml"; } }
 
-        // The files of the Windows user (dots in the name become underscores): the recordings made with the audio recorder.
+        // The files of the Windows user (dots in the name become underscores): the profile picture and the recordings made with the audio recorder.
         public static string UserResourcePath { get { return _strResourcePath + "users\\" + Environment.UserName.Replace(".", "_") + "\\"; } }
         public static string AudioRecordingPath { get { return UserResourcePath + "audio\\"; } }
+
+        // The profile picture: taken or picked pictures wait in the folder UserProfileImage to be cropped; the cropped one is ProfileImagePath.
+        public static string UserProfileImage { get { return UserResourcePath + "UserProfileImage"; } }
+        public static string ProfileImagePath { get { return UserResourcePath + "ProfileImage.png"; } }
+
+        /// <summary>
+        /// Whether learners may get the tab that switches between class and shared resources.
+        /// </summary>
+        public static bool StudentResourceTabVisibility
+        {
+            get { return string.Equals(ConfigurationManager.AppSettings["StudentResourceTabVisibility"], "true", StringComparison.OrdinalIgnoreCase); }
+        }
+
+        /// <summary>
+        /// The address users are asked to write to when something goes wrong.
+        /// </summary>
+        public static string SupportEmail
+        {
+            get { return ConfigurationManager.AppSettings["SupportEmail"]; }
+        }
     }
 }

@@ -30,5 +30,7 @@ namespace evranex.com.magic.vm
         public InternalBrowserManager InternalBrowserManager { get { return InternalBrowserManager.Instance; } }
 
         public RecordAudioVM RecordAudioVM { get { return RecordAudioVM.Instance; } }
+
+        public ResourceVM ResourceViewModel { get { return ResourceVM.Instance; } }
     }
 }
