@@ -245,12 +245,12 @@ namespace evranex.com.magic.view
                 }
                 catch
                 {
-                    ProfileImage.Source = CommonUtil.GetImage("/ObdaNia Math;component/resources/images/defaultavatar.png");
+                    ProfileImage.Source = CommonUtil.GetImage("/GarlaVik;component/resources/images/defaultavatar.png");
                 }
             }
             else if (!_bProfileImageLoaded)
             {
-                ProfileImage.Source = CommonUtil.GetImage("/ObdaNia Math;component/resources/images/defaultavatar.png");
+                ProfileImage.Source = CommonUtil.GetImage("/GarlaVik;component/resources/images/defaultavatar.png");
             }
         }
 

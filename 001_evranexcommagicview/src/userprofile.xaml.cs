@@ -334,13 +334,13 @@ namespace evranex.com.magic.view
                 {
                     // An undecodable file falls back to the default avatar, and the loaded flag is
                     // left unchanged.
-                    ProfileImage.Source = CommonUtil.GetImage("/Big Ideas Math;component/resources/images/defaultavatar.png");
+                    ProfileImage.Source = CommonUtil.GetImage("/GarlaVik;component/resources/images/defaultavatar.png");
                 }  
             }
             else if (!_bProfileImageLoaded)
             {
                 // If no profile image is saved on local machine load default profile image.
-                ProfileImage.Source = CommonUtil.GetImage("/Big Ideas Math;component/resources/images/defaultavatar.png");
+                ProfileImage.Source = CommonUtil.GetImage("/GarlaVik;component/resources/images/defaultavatar.png");
             }
 
         }
