@@ -54,7 +54,7 @@ namespace evranex.com.magic.view
         private void setBindingToView(ItemsControl objElement)
         {
             ResourceVM objResourceVM = MainViewModel.Instance.ResourceViewModel;
-            Binding objBinding = CommonUtil.GetBinding("Items", objResourceVM, PropertyType.OneWayToSource);
+            Binding objBinding = CommonUtil.GetBinding("Items", objResourceVM, PropertyType.OneWay);
 
             objElement.SetBinding(ItemsControl.ItemsSourceProperty, objBinding);
             // Expand toggles the list, so every rebind, including the one from Loaded, either
