@@ -54,6 +54,8 @@ namespace WebcamControl
 
         public void StopRecording()
         {
+            if (!_bRecording)
+                throw new InvalidOperationException("Nothing is being recorded.");
             _bRecording = false;
         }
 
