@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Input;
 using Newtonsoft.Json.Linq;
+using evranex.com.magic.commands;
 using evranex.com.magic.config;
+using evranex.com.magic.enums;
 using evranex.com.magic.events;
 using evranex.com.magic.model;
 using evranex.com.magic.vm.Properties;
@@ -21,8 +25,8 @@ namespace evranex.com.magic.vm
     {
         public static LoginVM Instance { get; } = new LoginVM();
 
-        // The handlers of the views' events OnLogout, LoginSuccess and OnClearHistory below.
-        private EventHandler ke, kd, kh;
+        // The handlers of the views' events OnLogout, LoginSuccess, OnClearHistory and OnCleverLogInButtonClick below.
+        private EventHandler ke, kd, kh, kq;
 
         /// <summary>
         /// Raised when the user logs out.
@@ -40,9 +44,10 @@ namespace evranex.com.magic.vm
         public event EventHandler OnClearHistory { add { kh += value; } remove { kh -= value; } }
 
         /// <summary>
-        /// Raised when logging out has reset the Campion log-in fields.
+        /// Raised when logging out has reset the Campion log-in fields and the log-in screen is back, so the shelf
+        /// hides its Library button until the next sign-in.
         /// </summary>
-        public event EventHandler kq;
+        public event EventHandler OnCleverLogInButtonClick { add { kq += value; } remove { kq -= value; } }
 
         /// <summary>
         /// Raised once the user is signed in, so the language popup lists the languages.
@@ -183,7 +188,8 @@ namespace evranex.com.magic.vm
             Token = (string)objAnswer["token"];
             UserTypeInJSON = (string)objAnswer["userType"];
             ScreenType = (string)objAnswer["screenType"];
-            UserInfo = new User(UserTypeInJSON);
+            UserInfo = new User(UserTypeInJSON) { FirstName = (string)objAnswer["firstName"], LoginID = (string)objAnswer["loginId"], GUID = (string)objAnswer["guid"] };
+            GetVisibilityvalues();
             AllowLogin = true;
             if (bSessionRenewal)
                 return; // the new token carries on the session the user is in
@@ -251,6 +257,60 @@ namespace evranex.com.magic.vm
             Directory.CreateDirectory(Path.GetDirectoryName(Config.PersistentLogIn));
             File.WriteAllText(Config.PersistentLogIn, strBuilder.ToString());
         }
+
+        #region What the account menus, the header panels and the shelf read
+
+        // The modules the signed-in user may use, from the sign-in answer's "modules".
+        public bool AdminVisibility { get; private set; }
+        public bool AssessmentVisibility { get; private set; }
+        public bool AssignmentVisibility { get; private set; }
+        public bool NotificationVisibility { get; private set; }
+
+        /// <summary>
+        /// Reads from the sign-in answer which modules the user may use.
+        /// </summary>
+        public void GetVisibilityvalues()
+        {
+            List<string> lstModules = (JObject.Parse(CommonUtil._strUserDetails ?? "{}")["modules"] ?? new JArray()).Values<string>().ToList();
+            AdminVisibility = lstModules.Contains("ADMIN");
+            AssessmentVisibility = lstModules.Contains("ASSESSMENT");
+            AssignmentVisibility = lstModules.Contains("ASSIGNMENT");
+            NotificationVisibility = lstModules.Contains("NOTIFICATION");
+        }
+
+        /// <summary>
+        /// True once the shelf, which shows the library after a sign-in, has loaded.
+        /// </summary>
+        public bool ShelfViewLoaded { get; set; }
+
+        private ICommand _cmdSkipLogin;
+        /// <summary>
+        /// Opens the library without the log-in screen, as an anonymous user (read-only mode).
+        /// </summary>
+        public ICommand SkipLogin { get { return _cmdSkipLogin ?? (_cmdSkipLogin = new DelegateCommand(OnSkipLogin, () => true)); } }
+
+        private void OnSkipLogin()
+        {
+            UserTypeInJSON = UserType.ANONYMOUS.ToString();
+            UserInfo = new User(UserTypeInJSON);
+            ComponentVisibilityManager.Instance.LibraryVisibility = true;
+            HideLoginScreen();
+        }
+
+        /// <summary>
+        /// Raised by ExitApplication, so the app closes.
+        /// </summary>
+        public event EventHandler ExitApplicationEvent;
+
+        /// <summary>
+        /// Closes the app (the log-in screen's way out).
+        /// </summary>
+        public void ExitApplication()
+        {
+            DispatchEvent(ExitApplicationEvent);
+        }
+
+        #endregion
 
         public void DeletePersistentLogInFile()
         {

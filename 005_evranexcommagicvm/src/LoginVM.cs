@@ -27,7 +27,7 @@ namespace evranex.com.magic.vm
         /// <summary>
         /// This method is called when user click on Logout Button in Library screen
         /// </summary>
-        public void Logout(bool bReLogIn)
+        public void Logout(bool bReLogIn = false)
         {
             if (Keyboard.Modifiers.HasFlag(ModifierKeys.Alt))
                 SyncVM.Instance.SyncFlag = false;

@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Data;
+using System.Windows.Media;
 using evranex.com.magic.config;
 using evranex.com.magic.enums;
 
@@ -86,6 +88,19 @@ namespace evranex.com.utils
                 objYes();
             else if (objResult == MessageBoxResult.No && objNo != null)
                 objNo();
+        }
+
+        /// <summary>
+        /// The brush of a colour written as text, such as "#FFDDDDDD" or "White".
+        /// </summary>
+        public static Brush ConvertColorToBrush(string strColor)
+        {
+            return (Brush)new BrushConverter().ConvertFromString(strColor);
+        }
+
+        public static bool IsValidEmail(string strEmail)
+        {
+            return strEmail != null && Regex.IsMatch(strEmail, @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
         }
 
         public static string ConcatenateString(params string[] strParts)

@@ -48,5 +48,34 @@ namespace evranex.com.magic.config
         public static string LastSyncTime { get { return _strResourcePath + "LastSyncTime.txt"; } }
         public static string LanConfigurationFile { get { return _strResourcePath + "LanConfiguration.xml"; } }
         public static string PssInfo { get { return _strResourcePath + "PssInfo.xml"; } }
+
+        // The account menus: the entries they show, the customer the support page names, and the pages they open.
+        public static bool ShowAboutBox { get { return IsSettingOn("ShowAboutBox"); } }
+        public static bool ShowPrivacyPolicy { get { return IsSettingOn("ShowPrivacyPolicy"); } }
+        public static bool ShowSupport { get { return IsSettingOn("ShowSupport"); } }
+        public static bool TeacherNotificationsAvailable { get { return IsSettingOn("TeacherNotificationsAvailable"); } }
+        public static string CustomerName { get { return ConfigurationManager.AppSettings["CustomerName"]; } }
+
+        /// <summary>
+        /// Hours after which the library is synced again when the app is brought to the front.
+        /// </summary>
+        public static int SyncIntervalHours { get { return int.Parse(ConfigurationManager.AppSettings["SyncIntervalHours"]); } }
+
+        /// <summary>
+        /// The app's folder, with no trailing "\"; the privacy policy and the support page's template lie in it.
+        /// </summary>
+        public static string ApplicationPath { get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/'); } }
+        public static string SupportFileTemplatePath { get { return ApplicationPath + "\\SupportTemplate.html"; } }
+        public static string SupportFilePath { get { return _strResourcePath + "Support.html"; } }
+
+        /// <summary>
+        /// The help page, which the account menus fill in place with the features the user has.
+        /// </summary>
+        public static string DynamicHelpPath { get { return _strResourcePath + "Help.html"; } }
+
+        private static bool IsSettingOn(string strKey)
+        {
+            return string.Equals(ConfigurationManager.AppSettings[strKey], "true", StringComparison.OrdinalIgnoreCase);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using evranex.com.magic.config;
 using evranex.com.magic.enums;
 
 namespace evranex.com.magic.events
@@ -10,8 +11,25 @@ namespace evranex.com.magic.events
     {
         public static event EventHandler<ShowComponentEventArgs> ShowComponentEvent;
 
+        /// <summary>
+        /// Raised when a component brought to the front hides the privacy policy.
+        /// </summary>
+        public static event EventHandler HidePrivacyPolicy;
+
+        /// <summary>
+        /// The component brought to the front last.
+        /// </summary>
+        public static Component ComponentType { get; private set; }
+
         public static void ShowComponent(Component type)
         {
+            ComponentType = type;
+            if (ComponentVisibilityManager.Instance.PrivacyPolicyViewVisibility)
+            {
+                ComponentVisibilityManager.Instance.PrivacyPolicyViewVisibility = false;
+                if (HidePrivacyPolicy != null)
+                    HidePrivacyPolicy(null, EventArgs.Empty);
+            }
             EventHandler<ShowComponentEventArgs> handler = ShowComponentEvent;
             if (handler != null)
                 handler(null, new ShowComponentEventArgs(type));

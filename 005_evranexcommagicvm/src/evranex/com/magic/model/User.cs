@@ -16,5 +16,10 @@ namespace evranex.com.magic.model
         }
 
         public UserType Type { get; private set; }
+
+        // Who the user is, from the server's sign-in answer.
+        public string FirstName { get; set; }
+        public string LoginID { get; set; }
+        public string GUID { get; set; }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using evranex.com.magic.config;
+using evranex.com.magic.enums;
 using evranex.com.magic.events;
 
 namespace evranex.com.magic.vm
@@ -17,6 +19,15 @@ namespace evranex.com.magic.vm
             EventHandler<NavigationInfoEventArgs> handler = NavigateToURLEvent;
             if (handler != null)
                 handler(this, new NavigationInfoEventArgs(strURL));
+        }
+
+        /// <summary>
+        /// Opens the server's page strPage for the signed-in user and brings the component type to the front.
+        /// </summary>
+        public void OpenServerPage(string strPage, Component type)
+        {
+            NavigateToURL(Config.ServerURL + strPage + "?token=" + Uri.EscapeDataString(LoginVM.Instance.Token ?? string.Empty));
+            ComponentViewManager.ShowComponent(type);
         }
     }
 }

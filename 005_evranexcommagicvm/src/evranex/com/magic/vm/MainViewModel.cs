@@ -1,4 +1,7 @@
 using System;
+using System.Net.NetworkInformation;
+using evranex.com.magic.config;
+using evranex.com.utils;
 using MvvmFoundation.Wpf;
 
 namespace evranex.com.magic.vm
@@ -28,5 +31,22 @@ namespace evranex.com.magic.vm
         public PopupViewModel PopupManager { get { return PopupViewModel.Instance; } }
 
         public InternalBrowserManager InternalBrowserManager { get { return InternalBrowserManager.Instance; } }
+
+        public AssignmentsVM AssignmentsManager { get { return AssignmentsVM.Instance; } }
+
+        /// <summary>
+        /// True when the network is up and the server at Config.ServerURL answers a ping.
+        /// </summary>
+        public bool PingNetwork()
+        {
+            try
+            {
+                return Network.IsAvailable && new Ping().Send(new Uri(Config.ServerURL).Host, 3000).Status == IPStatus.Success;
+            }
+            catch (PingException)
+            {
+                return false;
+            }
+        }
     }
 }

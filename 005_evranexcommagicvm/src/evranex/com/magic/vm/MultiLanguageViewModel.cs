@@ -38,6 +38,15 @@ namespace evranex.com.magic.vm
         }
 
         /// <summary>
+        /// The culture code (such as "en-US") of a language named as the LanguageApplied table names it.
+        /// </summary>
+        public string GetLanguageCode(string strLanguage)
+        {
+            MultiLanguageItemViewModel objItem = MultiLanguageItems.Find(objLanguage => objLanguage.Language == strLanguage);
+            return objItem == null ? null : objItem.Code;
+        }
+
+        /// <summary>
         /// Keeps the chosen language in the LanguageApplied table, and shows the app's texts in it.
         /// </summary>
         public void ApplyLanguage(MultiLanguageItemViewModel objItem)

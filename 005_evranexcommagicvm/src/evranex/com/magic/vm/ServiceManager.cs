@@ -44,6 +44,16 @@ namespace evranex.com.magic.vm
         public event EventHandler<ServiceResponseEventArgs> ForgotPasswordSubmitted;
 
         /// <summary>
+        /// Answer to GetNotifications: {"notifications": [...]}, kept in CommonUtil._strNotificationsResponse.
+        /// </summary>
+        public event EventHandler<ServiceResponseEventArgs> NotificationsReceived;
+
+        /// <summary>
+        /// Answer to GetAssessmentAssignmentCount: "notificationcount", "pendingAssessmentCount" and "pendingAssignmentCount".
+        /// </summary>
+        public event EventHandler<ServiceResponseEventArgs> AssessmentAssignmentCountReceived;
+
+        /// <summary>
         /// Signs in with a user name and password, or with the data a single sign-on portal handed over.
         /// </summary>
         public void GetToken(string strUserName, string strPassword, string strSSOData, string strSSOToken, string strTCMCleverData, string strCampionUserName, string strTenant, string strAppID)
@@ -88,6 +98,34 @@ namespace evranex.com.magic.vm
         public void LogEvent(string strToken, string strVerb, string strEvent)
         {
             Post("log", new { token = strToken, verb = strVerb, eventName = strEvent, time = DateTime.UtcNow }, null);
+        }
+
+        public void GetNotifications(string strToken)
+        {
+            Post("notifications", new { token = strToken }, objAnswer =>
+            {
+                if (objAnswer.Success)
+                    CommonUtil._strNotificationsResponse = objAnswer.Response;
+                Raise(NotificationsReceived, objAnswer);
+            });
+        }
+
+        /// <summary>
+        /// Marks the notifications of the ids read (every one when strIDs is null); nothing waits for the answer.
+        /// </summary>
+        public void MarkNotificationsRead(string strToken, string[] strIDs)
+        {
+            Post("notifications/read", new { token = strToken, ids = strIDs }, null);
+        }
+
+        public void GetAssessmentAssignmentCount(string strToken)
+        {
+            Post("assessmentassignmentcount", new { token = strToken }, objAnswer =>
+            {
+                if (objAnswer.Success)
+                    CommonUtil._strAssessmentAssignmentCountResponse = objAnswer.Response;
+                Raise(AssessmentAssignmentCountReceived, objAnswer);
+            });
         }
 
         private void OnTokenAnswer(ServiceResponseEventArgs objAnswer)
