@@ -443,27 +443,27 @@ namespace evranex.com.magic.view
                 {
                     // Relative pack URIs name the assembly by its short name, so renaming the
                     // assembly breaks every icon here.
-                    ImgItem.Source = new BitmapImage(new Uri("/Big Ideas Math;component/resources/images/assessment_notification.png", UriKind.Relative));
+                    ImgItem.Source = new BitmapImage(new Uri("/GarlaVik;component/resources/images/assessment_notification.png", UriKind.Relative));
                 }
                 else if (item.Title.ToLower().Equals("assignment") || item.Title.ToLower().Equals("homework"))
                 {
-                    ImgItem.Source = new BitmapImage(new Uri("/Big Ideas Math;component/resources/images/homework_notification.png", UriKind.Relative));
+                    ImgItem.Source = new BitmapImage(new Uri("/GarlaVik;component/resources/images/homework_notification.png", UriKind.Relative));
                 }
                 else if (item.Title.ToLower().Equals("product") || item.Title.ToLower().Equals("content"))
                 {
-                    ImgItem.Source = new BitmapImage(new Uri("/Big Ideas Math;component/resources/images/content_notification.png", UriKind.Relative));
+                    ImgItem.Source = new BitmapImage(new Uri("/GarlaVik;component/resources/images/content_notification.png", UriKind.Relative));
                 }
                 else if (item.Title.ToLower().Equals("collaboration"))
                 {
-                    ImgItem.Source = new BitmapImage(new Uri("/Big Ideas Math;component/resources/images/collaboration_notification.png", UriKind.Relative));
+                    ImgItem.Source = new BitmapImage(new Uri("/GarlaVik;component/resources/images/collaboration_notification.png", UriKind.Relative));
                 }
                 else if (item.Title.ToLower().Equals("blog"))
                 {
-                    ImgItem.Source = new BitmapImage(new Uri("/Big Ideas Math;component/resources/images/blog_notification.png", UriKind.Relative));
+                    ImgItem.Source = new BitmapImage(new Uri("/GarlaVik;component/resources/images/blog_notification.png", UriKind.Relative));
                 }
                 else
                 {
-                    ImgItem.Source = new BitmapImage(new Uri("/Big Ideas Math;component/resources/images/update_notification.png", UriKind.Relative));
+                    ImgItem.Source = new BitmapImage(new Uri("/GarlaVik;component/resources/images/update_notification.png", UriKind.Relative));
                 }
             }
             catch (Exception ex)

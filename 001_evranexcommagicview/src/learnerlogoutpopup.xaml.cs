@@ -326,7 +326,7 @@ namespace evranex.com.magic.view
         {
             // This swaps in the hover arrow; MouseLeave on UserInfo and on the popup restores the
             // plain arrow.
-            ImgLogOutMenuIndicator.Source = new BitmapImage(new Uri("/ObdaNia Math;component/resources/images/indicationArrowHover.png", UriKind.Relative));
+            ImgLogOutMenuIndicator.Source = new BitmapImage(new Uri("/GarlaVik;component/resources/images/indicationArrowHover.png", UriKind.Relative));
             var bc = new BrushConverter();
 
             // FindResource throws if the key is missing. The resource is turned into text and
@@ -338,7 +338,7 @@ namespace evranex.com.magic.view
 
         private void UserInfo_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImgLogOutMenuIndicator.Source = new BitmapImage(new Uri("/ObdaNia Math;component/resources/images/indicationArrow.png", UriKind.Relative));
+            ImgLogOutMenuIndicator.Source = new BitmapImage(new Uri("/GarlaVik;component/resources/images/indicationArrow.png", UriKind.Relative));
             var bc = new BrushConverter();
 
             this.HelloUser.Foreground = (Brush)bc.ConvertFromString((Application.Current.FindResource("HeaderIconsNormalText")).ToString());
@@ -661,7 +661,7 @@ namespace evranex.com.magic.view
         {
             // When the pointer leaves the open popup, the header is reset and keyboard focus moves
             // to the arrow.
-            ImgLogOutMenuIndicator.Source = new BitmapImage(new Uri("/ObdaNia Math;component/resources/images/indicationArrow.png", UriKind.Relative));
+            ImgLogOutMenuIndicator.Source = new BitmapImage(new Uri("/GarlaVik;component/resources/images/indicationArrow.png", UriKind.Relative));
             var bc = new BrushConverter();
 
             this.HelloUser.Foreground = (Brush)bc.ConvertFromString((Application.Current.FindResource("HeaderIconsNormalText")).ToString());
