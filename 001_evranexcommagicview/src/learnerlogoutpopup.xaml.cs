@@ -95,6 +95,7 @@ namespace evranex.com.magic.view
 
         private void Multilanguage_popup_HidePrivacyPolicy(object sender, EventArgs e)
         {
+            LogoutDropdown.IsEnabled = true;
             Keyboard.Focus(ImgLogOutMenuIndicator);
         }
 
@@ -1024,8 +1025,8 @@ namespace evranex.com.magic.view
         {
             MultiLanguageViewModel.Instance.Visibility = true;
             DisplayPrivacyPolicy?.Invoke(null, null);
-            // The menu header stays disabled while the language popup is shown; nothing in this
-            // class enables it again.
+            // The menu header stays disabled while the language popup is shown; its closing
+            // enables it again.
             LogoutDropdown.IsEnabled = false;
             LogoutPopup.IsOpen = false;
 
