@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
@@ -88,6 +89,19 @@ namespace evranex.com.utils
                 objYes();
             else if (objResult == MessageBoxResult.No && objNo != null)
                 objNo();
+        }
+
+        /// <summary>
+        /// The brush of a colour written as text, such as "#FFDDDDDD" or "White".
+        /// </summary>
+        public static Brush ConvertColorToBrush(string strColor)
+        {
+            return (Brush)new BrushConverter().ConvertFromString(strColor);
+        }
+
+        public static bool IsValidEmail(string strEmail)
+        {
+            return strEmail != null && Regex.IsMatch(strEmail, @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
         }
 
         public static string ConcatenateString(params string[] strParts)

@@ -60,17 +60,40 @@ namespace evranex.com.magic.config
         /// <summary>
         /// Whether learners may get the tab that switches between class and shared resources.
         /// </summary>
-        public static bool StudentResourceTabVisibility
-        {
-            get { return string.Equals(ConfigurationManager.AppSettings["StudentResourceTabVisibility"], "true", StringComparison.OrdinalIgnoreCase); }
-        }
+        public static bool StudentResourceTabVisibility { get { return IsSettingOn("StudentResourceTabVisibility"); } }
 
         /// <summary>
         /// The address users are asked to write to when something goes wrong.
         /// </summary>
-        public static string SupportEmail
+        public static string SupportEmail { get { return ConfigurationManager.AppSettings["SupportEmail"]; } }
+
+        // The account menus: the entries they show, the customer the support page names, and the pages they open.
+        public static bool ShowAboutBox { get { return IsSettingOn("ShowAboutBox"); } }
+        public static bool ShowPrivacyPolicy { get { return IsSettingOn("ShowPrivacyPolicy"); } }
+        public static bool ShowSupport { get { return IsSettingOn("ShowSupport"); } }
+        public static bool TeacherNotificationsAvailable { get { return IsSettingOn("TeacherNotificationsAvailable"); } }
+        public static string CustomerName { get { return ConfigurationManager.AppSettings["CustomerName"]; } }
+
+        /// <summary>
+        /// Hours after which the library is synced again when the app is brought to the front.
+        /// </summary>
+        public static int SyncIntervalHours { get { return int.Parse(ConfigurationManager.AppSettings["SyncIntervalHours"]); } }
+
+        /// <summary>
+        /// The app's folder, with no trailing "\"; the privacy policy and the support page's template lie in it.
+        /// </summary>
+        public static string ApplicationPath { get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/'); } }
+        public static string SupportFileTemplatePath { get { return ApplicationPath + "\\SupportTemplate.html"; } }
+        public static string SupportFilePath { get { return _strResourcePath + "Support.html"; } }
+
+        /// <summary>
+        /// The help page, which the account menus fill in place with the features the user has.
+        /// </summary>
+        public static string DynamicHelpPath { get { return _strResourcePath + "Help.html"; } }
+
+        private static bool IsSettingOn(string strKey)
         {
-            get { return ConfigurationManager.AppSettings["SupportEmail"]; }
+            return string.Equals(ConfigurationManager.AppSettings[strKey], "true", StringComparison.OrdinalIgnoreCase);
         }
     }
 }
