@@ -87,10 +87,10 @@ namespace evranex.com.magic.config
         private bool _bUserInfoVisibility;
         public bool UserInfoVisibility { get { return _bUserInfoVisibility; } set { _bUserInfoVisibility = value; RaisePropertyChanged("UserInfoVisibility"); } }
 
-        private bool _bWebCamForUserProfileVisibility;
+        private bool _bWebCamForUserProfileVisibility = Config.WebCamForUserProfileVisibility;
         public bool WebCamForUserProfileVisibility { get { return _bWebCamForUserProfileVisibility; } set { _bWebCamForUserProfileVisibility = value; RaisePropertyChanged("WebCamForUserProfileVisibility"); } }
 
-        private bool _bUserProfileVisibility;
+        private bool _bUserProfileVisibility = Config.UserProfileVisibility;
         public bool UserProfileVisibility { get { return _bUserProfileVisibility; } set { _bUserProfileVisibility = value; RaisePropertyChanged("UserProfileVisibility"); } }
 
         private bool _bHelpPopupVisibility;

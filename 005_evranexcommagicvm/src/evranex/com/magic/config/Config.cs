@@ -58,6 +58,12 @@ namespace evranex.com.magic.config
         public static string ProfileImagePath { get { return UserResourcePath + "ProfileImage.png"; } }
 
         /// <summary>
+        /// Whether students see their profile picture, and whether they may take it with the webcam.
+        /// </summary>
+        public static bool UserProfileVisibility { get { return IsSettingOn("UserProfileVisibility"); } }
+        public static bool WebCamForUserProfileVisibility { get { return IsSettingOn("WebCamForUserProfileVisibility"); } }
+
+        /// <summary>
         /// Whether learners may get the tab that switches between class and shared resources.
         /// </summary>
         public static bool StudentResourceTabVisibility { get { return IsSettingOn("StudentResourceTabVisibility"); } }
