@@ -48,5 +48,23 @@ namespace evranex.com.magic.config
         public static string LastSyncTime { get { return _strResourcePath + "LastSyncTime.txt"; } }
         public static string LanConfigurationFile { get { return _strResourcePath + "LanConfiguration.xml"; } }
         public static string PssInfo { get { return _strResourcePath + "PssInfo.xml"; } }
+
+        // The library's settings and folders.
+        /// <summary>
+        /// Whether learners, individual learners and individual users may archive their products.
+        /// </summary>
+        public static bool AllowLearnerToArchive { get { return IsSet("AllowLearnerToArchive"); } }
+        public static bool AllowIndLearnerToArchive { get { return IsSet("AllowIndLearnerToArchive"); } }
+        public static bool AllowIndUserToArchive { get { return IsSet("AllowIndUserToArchive"); } }
+
+        /// <summary>
+        /// The folder the products are downloaded to, each unzipped in a folder named after its ID.
+        /// </summary>
+        public static string ProductLocalFilePath { get { return _strResourcePath + "products\\"; } }
+
+        private static bool IsSet(string strKey)
+        {
+            return string.Equals(ConfigurationManager.AppSettings[strKey], "true", StringComparison.OrdinalIgnoreCase);
+        }
     }
 }

@@ -1,5 +1,8 @@
-using System;
+using System.IO;
+using System.Xml.Linq;
 using MvvmFoundation.Wpf;
+using evranex.com.magic.config;
+using evranex.com.utils;
 
 namespace evranex.com.magic.vm
 {
@@ -13,7 +16,7 @@ namespace evranex.com.magic.vm
         /// <summary>
         /// The manager of the signed-in user's library, released when the user signs out.
         /// </summary>
-        public IDisposable BaseUserManager { get; set; }
+        public BaseUserVM BaseUserManager { get { return BaseUserVM.Instance; } }
 
         public LoginVM LoginManager { get { return LoginVM.Instance; } }
 
@@ -28,5 +31,29 @@ namespace evranex.com.magic.vm
         public PopupViewModel PopupManager { get { return PopupViewModel.Instance; } }
 
         public InternalBrowserManager InternalBrowserManager { get { return InternalBrowserManager.Instance; } }
+
+        public SortingVM SortManager { get { return SortingVM.Instance; } }
+
+        /// <summary>
+        /// True when the network is up, so a product can be downloaded or updated.
+        /// </summary>
+        public bool PingNetwork()
+        {
+            return Network.IsAvailable;
+        }
+
+        /// <summary>
+        /// Signs in again with the user name and password kept from the last sign-in, if there is one.
+        /// </summary>
+        public void CheckPersistentLogIn()
+        {
+            if (!File.Exists(Config.PersistentLogIn))
+                return;
+            XElement objLogIn = XElement.Load(Config.PersistentLogIn);
+            LoginVM.Instance.UserName = (string)objLogIn.Element("UserName");
+            LoginVM.Instance.Password = (string)objLogIn.Element("Password");
+            CommonUtil._bSavePersistentLogInInfo = true;
+            LoginVM.Instance.OnSubmit();
+        }
     }
 }

@@ -1,6 +1,9 @@
 using System;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using evranex.com.magic.config;
 using evranex.com.magic.events;
@@ -88,6 +91,42 @@ namespace evranex.com.magic.vm
         public void LogEvent(string strToken, string strVerb, string strEvent)
         {
             Post("log", new { token = strToken, verb = strVerb, eventName = strEvent, time = DateTime.UtcNow }, null);
+        }
+
+        /// <summary>
+        /// Answer to GetProducts: the user's product list, {"products": [...]}, each product with the Products
+        /// table's column names and its "Filters" ({filter name: value}).
+        /// </summary>
+        public event EventHandler<ServiceResponseEventArgs> ProductsReceived;
+
+        public void GetProducts(string strToken)
+        {
+            Post("products", new { token = strToken }, objAnswer =>
+            {
+                if (objAnswer.Success)
+                    CommonUtil._strProducts = objAnswer.Response;
+                Raise(ProductsReceived, objAnswer);
+            });
+        }
+
+        /// <summary>
+        /// Takes the product off the user's library on the server; nothing waits for the answer.
+        /// </summary>
+        public void ArchiveProduct(string strToken, string strProductID)
+        {
+            Post("archiveproduct", new { token = strToken, productId = strProductID }, null);
+        }
+
+        /// <summary>
+        /// Starts the download of a file at strPath (an address of its own, or one relative to ServerURL), from
+        /// byte lFrom on; the answer's headers come back first and its body is read as a stream.
+        /// </summary>
+        public Task<HttpResponseMessage> GetFile(string strPath, long lFrom, CancellationToken objToken)
+        {
+            HttpRequestMessage objRequest = new HttpRequestMessage(HttpMethod.Get, new Uri(new Uri(Config.ServerURL), strPath));
+            if (lFrom > 0)
+                objRequest.Headers.Range = new RangeHeaderValue(lFrom, null);
+            return _objHttpClient.SendAsync(objRequest, HttpCompletionOption.ResponseHeadersRead, objToken);
         }
 
         private void OnTokenAnswer(ServiceResponseEventArgs objAnswer)

@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using MvvmFoundation.Wpf;
+using Newtonsoft.Json.Linq;
+using evranex.com.magic.config;
+using evranex.com.magic.enums;
+using evranex.com.magic.events;
+using evranex.com.utils;
+
+namespace evranex.com.magic.vm
+{
+    /// <summary>
+    /// The signed-in user's library: the products of the Products table, brought up to date from the server's
+    /// product list, with their filters and thumbnails. Disposed when the user signs out.
+    /// </summary>
+    public class BaseUserVM : ObservableObject, IDisposable
+    {
+        public static BaseUserVM Instance { get; } = new BaseUserVM();
+
+        /// <summary>
+        /// Raised when the sort box is to show the selected sort item.
+        /// </summary>
+        public static event EventHandler SetSelectedSortText;
+
+        /// <summary>
+        /// Raised when the shelf's products have been (re)loaded.
+        /// </summary>
+        public event EventHandler ProductsAdded;
+
+        // The Products table's columns that the server's product list sets.
+        private static readonly string[] _arrServerColumns = { "ProductType", "Title", "Author", "MetaData", "ProductServerPath", "GridThumbnailPath", "Version", "LaunchToolType", "Parent", "SubExpiryDate", "ProductOrder", "modified_date", "ProductAuth", "ReaderThemeId", "TotalContent", "isArchived" };
+
+        private bool _bSignedIn;
+
+        private BaseUserVM()
+        {
+            ServiceManager.Instance.ProductsReceived += OnProductsReceived;
+        }
+
+        /// <summary>
+        /// Shows the user's products as the local database has them, and the sort box.
+        /// </summary>
+        public void PrepareView()
+        {
+            _bSignedIn = true;
+            ProductsViewModel.Instance.Mode = Network.IsAvailable ? ProductMode.Online : ProductMode.Offline;
+            LoadProducts();
+            SortingVM.Instance.Populate();
+            if (SetSelectedSortText != null)
+                SetSelectedSortText(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The library is on screen: the user's product list is asked from the server.
+        /// </summary>
+        public void LibraryLoaded()
+        {
+            if (Network.IsAvailable)
+                ServiceManager.Instance.GetProducts(LoginVM.Instance.Token);
+        }
+
+        /// <summary>
+        /// The user signed out: a product list that comes afterwards is not shown.
+        /// </summary>
+        public void Dispose()
+        {
+            _bSignedIn = false;
+        }
+
+        private async void OnProductsReceived(object sender, ServiceResponseEventArgs e)
+        {
+            if (!e.Success || !_bSignedIn)
+                return;
+            JArray arrProducts = (JArray)JObject.Parse(e.Response)["products"];
+            await Task.Run(() => SaveProducts(arrProducts));
+            foreach (JObject objItem in arrProducts)
+                await DownloadThumbnail((string)objItem["ProductId"], (string)objItem["GridThumbnailPath"]);
+            if (_bSignedIn)
+                LoadProducts();
+        }
+
+        /// <summary>
+        /// Writes the server's products to the Products and ProductFilters tables and drops the products no longer
+        /// in the list. A downloaded product whose version changed gets its update pending: forced when the server
+        /// says so, else optional.
+        /// </summary>
+        private static void SaveProducts(JArray arrProducts)
+        {
+            List<string> lstIDs = new List<string>();
+            foreach (JObject objItem in arrProducts)
+            {
+                string strID = (string)objItem["ProductId"];
+                lstIDs.Add(strID);
+                List<Dictionary<string, object>> lstRows = SQLiteHelper.Select("SELECT Version, isProductDownloaded FROM Products WHERE ProductId=@p0", strID);
+                if (lstRows.Count == 0)
+                    SQLiteHelper.Execute("INSERT INTO Products (ProductId) VALUES (@p0)", strID);
+                else if (string.Equals(Convert.ToString(lstRows[0]["isProductDownloaded"]), "true", StringComparison.OrdinalIgnoreCase) && objItem["Version"] != null && Convert.ToString(lstRows[0]["Version"]) != (string)objItem["Version"])
+                    SQLiteHelper.Execute("UPDATE Products SET " + ((bool?)objItem["ForceUpdate"] == true ? "ForceUpdate" : "OptionalUpdate") + "='True' WHERE ProductId=@p0", strID);
+                string[] arrColumns = _arrServerColumns.Where(strColumn => objItem[strColumn] != null).ToArray();
+                if (arrColumns.Length > 0)
+                    SQLiteHelper.Execute("UPDATE Products SET " + string.Join(", ", arrColumns.Select((strColumn, i) => strColumn + "=@p" + (i + 1))) + " WHERE ProductId=@p0",
+                        new object[] { strID }.Concat(arrColumns.Select(strColumn => (object)(string)objItem[strColumn])).ToArray());
+                SQLiteHelper.Execute("DELETE FROM ProductFilters WHERE ProductID=@p0", strID);
+                foreach (JProperty objFilter in (objItem["Filters"] as JObject ?? new JObject()).Properties())
+                    SQLiteHelper.Execute("INSERT INTO ProductFilters (ProductID, FilterName, FilterRange) VALUES (@p0, @p1, @p2)", strID, objFilter.Name, (string)objFilter.Value);
+            }
+            foreach (Dictionary<string, object> objRow in SQLiteHelper.Select("SELECT ProductId FROM Products"))
+            {
+                if (lstIDs.Contains(Convert.ToString(objRow["ProductId"])))
+                    continue;
+                SQLiteHelper.Execute("DELETE FROM Products WHERE ProductId=@p0", objRow["ProductId"]);
+                SQLiteHelper.Execute("DELETE FROM ProductFilters WHERE ProductID=@p0", objRow["ProductId"]);
+            }
+        }
+
+        // The tiles show the thumbnail "<ID>.png" of the grid thumbnail folder; a product without one stays hidden.
+        private static async Task DownloadThumbnail(string strID, string strServerPath)
+        {
+            string strFile = Config.GridThumbnailPath + strID + ".png";
+            if (File.Exists(strFile) || string.IsNullOrEmpty(strServerPath))
+                return;
+            try
+            {
+                Directory.CreateDirectory(Config.GridThumbnailPath);
+                using (HttpResponseMessage objResponse = await ServiceManager.Instance.GetFile(strServerPath, 0, CancellationToken.None))
+                {
+                    objResponse.EnsureSuccessStatusCode();
+                    File.WriteAllBytes(strFile, await objResponse.Content.ReadAsByteArrayAsync());
+                }
+            }
+            catch (HttpRequestException)
+            {
+                // Without its thumbnail the tile stays hidden; the next product list tries again.
+                return;
+            }
+        }
+
+        /// <summary>
+        /// Shows the user's products that are not archived, with their filters.
+        /// </summary>
+        private void LoadProducts()
+        {
+            List<ProductViewModel> lstProducts = SQLiteHelper.Select("SELECT * FROM Products WHERE isArchived IS NULL OR lower(isArchived) <> 'true'").Select(objRow => new ProductViewModel(objRow)).ToList();
+            foreach (Dictionary<string, object> objRow in SQLiteHelper.Select("SELECT ProductID, FilterName, FilterRange FROM ProductFilters"))
+            {
+                ProductViewModel objProduct = lstProducts.Find(p => p.ID == Convert.ToString(objRow["ProductID"]));
+                if (objProduct != null)
+                    objProduct.FilterValues[Convert.ToString(objRow["FilterName"])] = Convert.ToString(objRow["FilterRange"]);
+            }
+            FiltersViewModel.Instance.Populate(lstProducts);
+            ProductsViewModel.Instance.SetProducts(lstProducts);
+            if (ProductsAdded != null)
+                ProductsAdded(this, EventArgs.Empty);
+        }
+    }
+}
