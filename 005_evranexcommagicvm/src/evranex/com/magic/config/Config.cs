@@ -101,5 +101,23 @@ namespace evranex.com.magic.config
         {
             return string.Equals(ConfigurationManager.AppSettings[strKey], "true", StringComparison.OrdinalIgnoreCase);
         }
+
+        // The library's settings and folders.
+        /// <summary>
+        /// Whether learners, individual learners and individual users may archive their products.
+        /// </summary>
+        public static bool AllowLearnerToArchive { get { return IsSet("AllowLearnerToArchive"); } }
+        public static bool AllowIndLearnerToArchive { get { return IsSet("AllowIndLearnerToArchive"); } }
+        public static bool AllowIndUserToArchive { get { return IsSet("AllowIndUserToArchive"); } }
+
+        /// <summary>
+        /// The folder the products are downloaded to, each unzipped in a folder named after its ID.
+        /// </summary>
+        public static string ProductLocalFilePath { get { return _strResourcePath + "products\\"; } }
+
+        private static bool IsSet(string strKey)
+        {
+            return string.Equals(ConfigurationManager.AppSettings[strKey], "true", StringComparison.OrdinalIgnoreCase);
+        }
     }
 }
