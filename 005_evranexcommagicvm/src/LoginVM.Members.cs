@@ -49,6 +49,11 @@ namespace evranex.com.magic.vm
         /// </summary>
         public event EventHandler LoadLanguages;
 
+        /// <summary>
+        /// Raised when the server has found the token valid (ValidateToken), so the module that asked goes on with it.
+        /// </summary>
+        public event EventHandler OnTokenValidated;
+
         private readonly ServiceManager _objServiceManager = ServiceManager.Instance;
         private string _strErrorCode = string.Empty;
         private string _module; // the module that asked for the token to be validated
@@ -198,6 +203,8 @@ namespace evranex.com.magic.vm
         {
             if (!e.Success)
                 ExpireSession();
+            else if (OnTokenValidated != null)
+                OnTokenValidated(this, EventArgs.Empty);
         }
 
         private void Instance_ForgotPasswordSubmitted(object sender, ServiceResponseEventArgs e)

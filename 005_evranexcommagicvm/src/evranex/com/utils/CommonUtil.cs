@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
+using System.IO;
+using System.Text;
 using System.Windows;
 using System.Windows.Data;
 using evranex.com.magic.config;
@@ -91,6 +95,35 @@ namespace evranex.com.utils
         public static string ConcatenateString(params string[] strParts)
         {
             return string.Concat(strParts);
+        }
+
+        /// <summary>
+        /// True in a designer, where the embedded browsers are not built.
+        /// </summary>
+        public static bool DesignMode = DesignerProperties.GetIsInDesignMode(new DependencyObject());
+
+        public static string Base64Encode(string strText)
+        {
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(strText));
+        }
+
+        /// <summary>
+        /// A file built into the app (its relative path), such as its icon.
+        /// </summary>
+        public static Stream GetImageStreamFromAppResources(string strPath)
+        {
+            return Application.GetResourceStream(new Uri("pack://application:,,,/" + strPath)).Stream;
+        }
+
+        /// <summary>
+        /// A binding of a control's property to several properties of objSource (each path with its converter), joined by objConverter.
+        /// </summary>
+        public static MultiBinding GetMultiBinding(List<KeyValuePair<string, IValueConverter>> lstPaths, IMultiValueConverter objConverter, object objSource, PropertyType type)
+        {
+            MultiBinding objBinding = new MultiBinding { Converter = objConverter, Mode = GetBindingMode(type) };
+            foreach (KeyValuePair<string, IValueConverter> objPath in lstPaths)
+                objBinding.Bindings.Add(GetBinding(objPath.Key, objPath.Value, objSource, type));
+            return objBinding;
         }
     }
 }

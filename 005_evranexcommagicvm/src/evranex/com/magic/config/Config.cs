@@ -48,5 +48,53 @@ namespace evranex.com.magic.config
         public static string LastSyncTime { get { return _strResourcePath + "LastSyncTime.txt"; } }
         public static string LanConfigurationFile { get { return _strResourcePath + "LanConfiguration.xml"; } }
         public static string PssInfo { get { return _strResourcePath + "PssInfo.xml"; } }
+
+        // The embedded viewers: the reader (its files under downloadedData), the web pages and the logs.
+        public static string mReadPath { get { return _strResourcePath + "downloadedData\\sapphire\\index.html"; } }
+        public static string ReaderThemePath { get { return _strResourcePath + "downloadedData\\readerThemes\\"; } }
+        public static string ReaderConfigFilePath { get { return _strResourcePath + "downloadedData\\readerConfig\\"; } }
+        public static string NucleiBundlePath { get { return _strResourcePath + "downloadedData\\nuclei\\"; } }
+        public static string ProductLocalFilePath { get { return _strResourcePath + "downloadedData\\products\\"; } }
+        public static string ProductResourcesPath { get { return _strResourcePath + "downloadedData\\productResources\\"; } }
+        public static string LogFile { get { return _strResourcePath + "logs\\log.txt"; } }
+        public static string SapphireLogFilePath { get { return _strResourcePath + "logs\\sapphireLog.txt"; } }
+
+        /// <summary>
+        /// The app's icon, among its own resources; the dialogs it opens show it.
+        /// </summary>
+        public const string FavIcon = "resources/images/favicon.ico";
+
+        /// <summary>
+        /// The server's scheme ("http://" or "https://"), which the reader's address tells it.
+        /// </summary>
+        public static string httpStatus { get { return new Uri(ServerURL).Scheme + "://"; } }
+
+        public static bool MReadOfflineEnabled { get { return GetBoolSetting("MReadOfflineEnabled"); } }
+        public static bool AllowNucleiBundleDownload { get { return GetBoolSetting("AllowNucleiBundleDownload"); } }
+        public static bool AllowDynamicReaderConfig { get { return GetBoolSetting("AllowDynamicReaderConfig"); } }
+        public static bool ChildWindowFullScreenMode { get { return GetBoolSetting("ChildWindowFullScreenMode"); } }
+        public static bool WriteLog { get { return GetBoolSetting("WriteLog"); } }
+
+        // Where the single sign-on portals send the browser back with their codes.
+        public static string CleverRedirectURI { get { return ConfigurationManager.AppSettings["CleverRedirectURI"]; } }
+        public static string TCMCleverRedirectURIHost { get { return ConfigurationManager.AppSettings["TCMCleverRedirectURIHost"]; } }
+        public static string TCMCleverRedirectURILocalPath { get { return ConfigurationManager.AppSettings["TCMCleverRedirectURILocalPath"]; } }
+        public static string DeviceType { get { return ConfigurationManager.AppSettings["DeviceType"]; } }
+
+        /// <summary>
+        /// The hosts of the tenant's sign-in pages; the setting's value until the tenant's information sets another.
+        /// </summary>
+        public static string DomainURL { get { return _strDomainURL ?? ConfigurationManager.AppSettings["DomainURL"]; } set { _strDomainURL = value; } }
+        private static string _strDomainURL;
+
+        /// <summary>
+        /// Where Adobe Reader is downloaded from, when a PDF is to be shown and it is not installed.
+        /// </summary>
+        public static string AdobeReaderDownloadURL { get { return ConfigurationManager.AppSettings["AdobeReaderDownloadURL"]; } }
+
+        private static bool GetBoolSetting(string strKey)
+        {
+            return string.Equals(ConfigurationManager.AppSettings[strKey], "true", StringComparison.OrdinalIgnoreCase);
+        }
     }
 }

@@ -1,22 +1,30 @@
 using System;
 using evranex.com.magic.events;
+using MvvmFoundation.Wpf;
 
 namespace evranex.com.magic.vm
 {
     /// <summary>
     /// The app's internal browser: the view that holds it opens what it is told to.
     /// </summary>
-    public class InternalBrowserManager
+    public class InternalBrowserManager : ObservableObject
     {
         public static InternalBrowserManager Instance { get; } = new InternalBrowserManager();
 
         public event EventHandler<NavigationInfoEventArgs> NavigateToURLEvent;
 
-        public void NavigateToURL(string strURL)
+        private bool _bVisible;
+        /// <summary>
+        /// Whether the internal browser is shown.
+        /// </summary>
+        public bool Visible { get { return _bVisible; } set { _bVisible = value; RaisePropertyChanged("Visible"); } }
+
+        /// <param name="strData">Form data to post to the address; null opens it with a GET.</param>
+        public void NavigateToURL(string strURL, string strData = null)
         {
             EventHandler<NavigationInfoEventArgs> handler = NavigateToURLEvent;
             if (handler != null)
-                handler(this, new NavigationInfoEventArgs(strURL));
+                handler(this, new NavigationInfoEventArgs(strURL, strData));
         }
     }
 }

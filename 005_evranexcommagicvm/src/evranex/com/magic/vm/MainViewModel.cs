@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using evranex.com.magic.vm.Properties;
+using evranex.com.utils;
 using MvvmFoundation.Wpf;
 
 namespace evranex.com.magic.vm
@@ -28,5 +31,19 @@ namespace evranex.com.magic.vm
         public PopupViewModel PopupManager { get { return PopupViewModel.Instance; } }
 
         public InternalBrowserManager InternalBrowserManager { get { return InternalBrowserManager.Instance; } }
+
+        private bool _bShowBrowerNavigatingLoader;
+        /// <summary>
+        /// True while the internal browser loads a page, so the main window shows its loader.
+        /// </summary>
+        public bool ShowBrowerNavigatingLoader { get { return _bShowBrowerNavigatingLoader; } set { _bShowBrowerNavigatingLoader = value; RaisePropertyChanged("ShowBrowerNavigatingLoader"); } }
+
+        /// <summary>
+        /// Tells the user which programs, opened from the book, are to be closed before the book can close.
+        /// </summary>
+        public void ShowProductResourcesLockedMessage(List<string> lstAppNames)
+        {
+            CommonUtil.ShowMessage(string.Format(Resources.PRODUCT_RESOURCES_LOCKED_MSG, string.Join(", ", lstAppNames)));
+        }
     }
 }
