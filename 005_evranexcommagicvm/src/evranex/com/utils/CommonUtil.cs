@@ -4,8 +4,11 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Data;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using evranex.com.magic.config;
 using evranex.com.magic.enums;
 
@@ -92,6 +95,19 @@ namespace evranex.com.utils
                 objNo();
         }
 
+        /// <summary>
+        /// The brush of a colour written as text, such as "#FFDDDDDD" or "White".
+        /// </summary>
+        public static Brush ConvertColorToBrush(string strColor)
+        {
+            return (Brush)new BrushConverter().ConvertFromString(strColor);
+        }
+
+        public static bool IsValidEmail(string strEmail)
+        {
+            return strEmail != null && Regex.IsMatch(strEmail, @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
+        }
+
         public static string ConcatenateString(params string[] strParts)
         {
             return string.Concat(strParts);
@@ -124,6 +140,14 @@ namespace evranex.com.utils
             foreach (KeyValuePair<string, IValueConverter> objPath in lstPaths)
                 objBinding.Bindings.Add(GetBinding(objPath.Key, objPath.Value, objSource, type));
             return objBinding;
+        }
+
+        /// <summary>
+        /// The image at strUri, such as "/GarlaVik;component/resources/images/x.png" for one of the app's own.
+        /// </summary>
+        public static ImageSource GetImage(string strUri)
+        {
+            return new BitmapImage(new Uri(strUri, UriKind.RelativeOrAbsolute));
         }
     }
 }

@@ -69,11 +69,11 @@ namespace evranex.com.magic.config
         /// </summary>
         public static string httpStatus { get { return new Uri(ServerURL).Scheme + "://"; } }
 
-        public static bool MReadOfflineEnabled { get { return GetBoolSetting("MReadOfflineEnabled"); } }
-        public static bool AllowNucleiBundleDownload { get { return GetBoolSetting("AllowNucleiBundleDownload"); } }
-        public static bool AllowDynamicReaderConfig { get { return GetBoolSetting("AllowDynamicReaderConfig"); } }
-        public static bool ChildWindowFullScreenMode { get { return GetBoolSetting("ChildWindowFullScreenMode"); } }
-        public static bool WriteLog { get { return GetBoolSetting("WriteLog"); } }
+        public static bool MReadOfflineEnabled { get { return IsSettingOn("MReadOfflineEnabled"); } }
+        public static bool AllowNucleiBundleDownload { get { return IsSettingOn("AllowNucleiBundleDownload"); } }
+        public static bool AllowDynamicReaderConfig { get { return IsSettingOn("AllowDynamicReaderConfig"); } }
+        public static bool ChildWindowFullScreenMode { get { return IsSettingOn("ChildWindowFullScreenMode"); } }
+        public static bool WriteLog { get { return IsSettingOn("WriteLog"); } }
 
         // Where the single sign-on portals send the browser back with their codes.
         public static string CleverRedirectURI { get { return ConfigurationManager.AppSettings["CleverRedirectURI"]; } }
@@ -92,7 +92,55 @@ namespace evranex.com.magic.config
         /// </summary>
         public static string AdobeReaderDownloadURL { get { return ConfigurationManager.AppSettings["AdobeReaderDownloadURL"]; } }
 
-        private static bool GetBoolSetting(string strKey)
+        // The files of the Windows user (dots in the name become underscores): the profile picture and the recordings made with the audio recorder.
+        public static string UserResourcePath { get { return _strResourcePath + "users\\" + Environment.UserName.Replace(".", "_") + "\\"; } }
+        public static string AudioRecordingPath { get { return UserResourcePath + "audio\\"; } }
+
+        // The profile picture: taken or picked pictures wait in the folder UserProfileImage to be cropped; the cropped one is ProfileImagePath.
+        public static string UserProfileImage { get { return UserResourcePath + "UserProfileImage"; } }
+        public static string ProfileImagePath { get { return UserResourcePath + "ProfileImage.png"; } }
+
+        /// <summary>
+        /// Whether students see their profile picture, and whether they may take it with the webcam.
+        /// </summary>
+        public static bool UserProfileVisibility { get { return IsSettingOn("UserProfileVisibility"); } }
+        public static bool WebCamForUserProfileVisibility { get { return IsSettingOn("WebCamForUserProfileVisibility"); } }
+
+        /// <summary>
+        /// Whether learners may get the tab that switches between class and shared resources.
+        /// </summary>
+        public static bool StudentResourceTabVisibility { get { return IsSettingOn("StudentResourceTabVisibility"); } }
+
+        /// <summary>
+        /// The address users are asked to write to when something goes wrong.
+        /// </summary>
+        public static string SupportEmail { get { return ConfigurationManager.AppSettings["SupportEmail"]; } }
+
+        // The account menus: the entries they show, the customer the support page names, and the pages they open.
+        public static bool ShowAboutBox { get { return IsSettingOn("ShowAboutBox"); } }
+        public static bool ShowPrivacyPolicy { get { return IsSettingOn("ShowPrivacyPolicy"); } }
+        public static bool ShowSupport { get { return IsSettingOn("ShowSupport"); } }
+        public static bool TeacherNotificationsAvailable { get { return IsSettingOn("TeacherNotificationsAvailable"); } }
+        public static string CustomerName { get { return ConfigurationManager.AppSettings["CustomerName"]; } }
+
+        /// <summary>
+        /// Hours after which the library is synced again when the app is brought to the front.
+        /// </summary>
+        public static int SyncIntervalHours { get { return int.Parse(ConfigurationManager.AppSettings["SyncIntervalHours"]); } }
+
+        /// <summary>
+        /// The app's folder, with no trailing "\"; the privacy policy and the support page's template lie in it.
+        /// </summary>
+        public static string ApplicationPath { get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/'); } }
+        public static string SupportFileTemplatePath { get { return ApplicationPath + "\\SupportTemplate.html"; } }
+        public static string SupportFilePath { get { return _strResourcePath + "Support.html"; } }
+
+        /// <summary>
+        /// The help page, which the account menus fill in place with the features the user has.
+        /// </summary>
+        public static string DynamicHelpPath { get { return _strResourcePath + "Help.html"; } }
+
+        private static bool IsSettingOn(string strKey)
         {
             return string.Equals(ConfigurationManager.AppSettings[strKey], "true", StringComparison.OrdinalIgnoreCase);
         }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using evranex.com.magic.vm.Properties;
+using System.Net.NetworkInformation;
+using evranex.com.magic.config;
 using evranex.com.utils;
 using MvvmFoundation.Wpf;
 
@@ -45,5 +47,25 @@ namespace evranex.com.magic.vm
         {
             CommonUtil.ShowMessage(string.Format(Resources.PRODUCT_RESOURCES_LOCKED_MSG, string.Join(", ", lstAppNames)));
         }
+        public AssignmentsVM AssignmentsManager { get { return AssignmentsVM.Instance; } }
+
+        /// <summary>
+        /// True when the network is up and the server at Config.ServerURL answers a ping.
+        /// </summary>
+        public bool PingNetwork()
+        {
+            try
+            {
+                return Network.IsAvailable && new Ping().Send(new Uri(Config.ServerURL).Host, 3000).Status == IPStatus.Success;
+            }
+            catch (PingException)
+            {
+                return false;
+            }
+        }
+
+        public RecordAudioVM RecordAudioVM { get { return RecordAudioVM.Instance; } }
+
+        public ResourceVM ResourceViewModel { get { return ResourceVM.Instance; } }
     }
 }
