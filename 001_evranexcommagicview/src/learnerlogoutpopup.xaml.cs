@@ -95,6 +95,7 @@ namespace evranex.com.magic.view
 
         private void Multilanguage_popup_HidePrivacyPolicy(object sender, EventArgs e)
         {
+            LogoutDropdown.IsEnabled = true;
             Keyboard.Focus(ImgLogOutMenuIndicator);
         }
 
@@ -326,7 +327,7 @@ namespace evranex.com.magic.view
         {
             // This swaps in the hover arrow; MouseLeave on UserInfo and on the popup restores the
             // plain arrow.
-            ImgLogOutMenuIndicator.Source = new BitmapImage(new Uri("/ObdaNia Math;component/resources/images/indicationArrowHover.png", UriKind.Relative));
+            ImgLogOutMenuIndicator.Source = new BitmapImage(new Uri("/GarlaVik;component/resources/images/indicationArrowHover.png", UriKind.Relative));
             var bc = new BrushConverter();
 
             // FindResource throws if the key is missing. The resource is turned into text and
@@ -338,7 +339,7 @@ namespace evranex.com.magic.view
 
         private void UserInfo_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            ImgLogOutMenuIndicator.Source = new BitmapImage(new Uri("/ObdaNia Math;component/resources/images/indicationArrow.png", UriKind.Relative));
+            ImgLogOutMenuIndicator.Source = new BitmapImage(new Uri("/GarlaVik;component/resources/images/indicationArrow.png", UriKind.Relative));
             var bc = new BrushConverter();
 
             this.HelloUser.Foreground = (Brush)bc.ConvertFromString((Application.Current.FindResource("HeaderIconsNormalText")).ToString());
@@ -661,7 +662,7 @@ namespace evranex.com.magic.view
         {
             // When the pointer leaves the open popup, the header is reset and keyboard focus moves
             // to the arrow.
-            ImgLogOutMenuIndicator.Source = new BitmapImage(new Uri("/ObdaNia Math;component/resources/images/indicationArrow.png", UriKind.Relative));
+            ImgLogOutMenuIndicator.Source = new BitmapImage(new Uri("/GarlaVik;component/resources/images/indicationArrow.png", UriKind.Relative));
             var bc = new BrushConverter();
 
             this.HelloUser.Foreground = (Brush)bc.ConvertFromString((Application.Current.FindResource("HeaderIconsNormalText")).ToString());
@@ -1024,8 +1025,8 @@ namespace evranex.com.magic.view
         {
             MultiLanguageViewModel.Instance.Visibility = true;
             DisplayPrivacyPolicy?.Invoke(null, null);
-            // The menu header stays disabled while the language popup is shown; nothing in this
-            // class enables it again.
+            // The menu header stays disabled while the language popup is shown; its closing
+            // enables it again.
             LogoutDropdown.IsEnabled = false;
             LogoutPopup.IsOpen = false;
 

@@ -48,5 +48,115 @@ namespace evranex.com.magic.config
         public static string LastSyncTime { get { return _strResourcePath + "LastSyncTime.txt"; } }
         public static string LanConfigurationFile { get { return _strResourcePath + "LanConfiguration.xml"; } }
         public static string PssInfo { get { return _strResourcePath + "PssInfo.xml"; } }
+
+        // The embedded viewers: the reader (its files under downloadedData), the web pages and the logs.
+        public static string mReadPath { get { return _strResourcePath + "downloadedData\\sapphire\\index.html"; } }
+        public static string ReaderThemePath { get { return _strResourcePath + "downloadedData\\readerThemes\\"; } }
+        public static string ReaderConfigFilePath { get { return _strResourcePath + "downloadedData\\readerConfig\\"; } }
+        public static string NucleiBundlePath { get { return _strResourcePath + "downloadedData\\nuclei\\"; } }
+        public static string ProductLocalFilePath { get { return _strResourcePath + "downloadedData\\products\\"; } }
+        public static string ProductResourcesPath { get { return _strResourcePath + "downloadedData\\productResources\\"; } }
+        public static string LogFile { get { return _strResourcePath + "logs\\log.txt"; } }
+        public static string SapphireLogFilePath { get { return _strResourcePath + "logs\\sapphireLog.txt"; } }
+
+        /// <summary>
+        /// The app's icon, among its own resources; the dialogs it opens show it.
+        /// </summary>
+        public const string FavIcon = "resources/images/favicon.ico";
+
+        /// <summary>
+        /// The server's scheme ("http://" or "https://"), which the reader's address tells it.
+        /// </summary>
+        public static string httpStatus { get { return new Uri(ServerURL).Scheme + "://"; } }
+
+        public static bool MReadOfflineEnabled { get { return IsSettingOn("MReadOfflineEnabled"); } }
+        public static bool AllowNucleiBundleDownload { get { return IsSettingOn("AllowNucleiBundleDownload"); } }
+        public static bool AllowDynamicReaderConfig { get { return IsSettingOn("AllowDynamicReaderConfig"); } }
+        public static bool ChildWindowFullScreenMode { get { return IsSettingOn("ChildWindowFullScreenMode"); } }
+        public static bool WriteLog { get { return IsSettingOn("WriteLog"); } }
+
+        // Where the single sign-on portals send the browser back with their codes.
+        public static string CleverRedirectURI { get { return ConfigurationManager.AppSettings["CleverRedirectURI"]; } }
+        public static string TCMCleverRedirectURIHost { get { return ConfigurationManager.AppSettings["TCMCleverRedirectURIHost"]; } }
+        public static string TCMCleverRedirectURILocalPath { get { return ConfigurationManager.AppSettings["TCMCleverRedirectURILocalPath"]; } }
+        public static string DeviceType { get { return ConfigurationManager.AppSettings["DeviceType"]; } }
+
+        /// <summary>
+        /// The hosts of the tenant's sign-in pages; the setting's value until the tenant's information sets another.
+        /// </summary>
+        public static string DomainURL { get { return _strDomainURL ?? ConfigurationManager.AppSettings["DomainURL"]; } set { _strDomainURL = value; } }
+        private static string _strDomainURL;
+
+        /// <summary>
+        /// Where Adobe Reader is downloaded from, when a PDF is to be shown and it is not installed.
+        /// </summary>
+        public static string AdobeReaderDownloadURL { get { return ConfigurationManager.AppSettings["AdobeReaderDownloadURL"]; } }
+
+        // The files of the Windows user (dots in the name become underscores): the profile picture and the recordings made with the audio recorder.
+        public static string UserResourcePath { get { return _strResourcePath + "users\\" + Environment.UserName.Replace(".", "_") + "\\"; } }
+        public static string AudioRecordingPath { get { return UserResourcePath + "audio\\"; } }
+
+        // The profile picture: taken or picked pictures wait in the folder UserProfileImage to be cropped; the cropped one is ProfileImagePath.
+        public static string UserProfileImage { get { return UserResourcePath + "UserProfileImage"; } }
+        public static string ProfileImagePath { get { return UserResourcePath + "ProfileImage.png"; } }
+
+        /// <summary>
+        /// Whether students see their profile picture, and whether they may take it with the webcam.
+        /// </summary>
+        public static bool UserProfileVisibility { get { return IsSettingOn("UserProfileVisibility"); } }
+        public static bool WebCamForUserProfileVisibility { get { return IsSettingOn("WebCamForUserProfileVisibility"); } }
+
+        /// <summary>
+        /// Whether learners may get the tab that switches between class and shared resources.
+        /// </summary>
+        public static bool StudentResourceTabVisibility { get { return IsSettingOn("StudentResourceTabVisibility"); } }
+
+        /// <summary>
+        /// The address users are asked to write to when something goes wrong.
+        /// </summary>
+        public static string SupportEmail { get { return ConfigurationManager.AppSettings["SupportEmail"]; } }
+
+        // The account menus: the entries they show, the customer the support page names, and the pages they open.
+        public static bool ShowAboutBox { get { return IsSettingOn("ShowAboutBox"); } }
+        public static bool ShowPrivacyPolicy { get { return IsSettingOn("ShowPrivacyPolicy"); } }
+        public static bool ShowSupport { get { return IsSettingOn("ShowSupport"); } }
+        public static bool TeacherNotificationsAvailable { get { return IsSettingOn("TeacherNotificationsAvailable"); } }
+        public static string CustomerName { get { return ConfigurationManager.AppSettings["CustomerName"]; } }
+
+        /// <summary>
+        /// Hours after which the library is synced again when the app is brought to the front.
+        /// </summary>
+        public static int SyncIntervalHours { get { return int.Parse(ConfigurationManager.AppSettings["SyncIntervalHours"]); } }
+
+        /// <summary>
+        /// The app's folder, with no trailing "\"; the privacy policy and the support page's template lie in it.
+        /// </summary>
+        public static string ApplicationPath { get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/'); } }
+        public static string SupportFileTemplatePath { get { return ApplicationPath + "\\SupportTemplate.html"; } }
+        public static string SupportFilePath { get { return _strResourcePath + "Support.html"; } }
+
+        /// <summary>
+        /// The help page, which the account menus fill in place with the features the user has.
+        /// </summary>
+        public static string DynamicHelpPath { get { return _strResourcePath + "Help.html"; } }
+
+        private static bool IsSettingOn(string strKey)
+        {
+            return string.Equals(ConfigurationManager.AppSettings[strKey], "true", StringComparison.OrdinalIgnoreCase);
+        }
+
+        // The library's settings and folders.
+        /// <summary>
+        /// Whether learners, individual learners and individual users may archive their products.
+        /// </summary>
+        public static bool AllowLearnerToArchive { get { return IsSet("AllowLearnerToArchive"); } }
+        public static bool AllowIndLearnerToArchive { get { return IsSet("AllowIndLearnerToArchive"); } }
+        public static bool AllowIndUserToArchive { get { return IsSet("AllowIndUserToArchive"); } }
+
+
+        private static bool IsSet(string strKey)
+        {
+            return string.Equals(ConfigurationManager.AppSettings[strKey], "true", StringComparison.OrdinalIgnoreCase);
+        }
     }
 }

@@ -1,5 +1,12 @@
 using System;
+using System.IO;
+using System.Collections.Generic;
+using evranex.com.magic.vm.Properties;
+using System.Net.NetworkInformation;
+using System.Xml.Linq;
 using MvvmFoundation.Wpf;
+using evranex.com.magic.config;
+using evranex.com.utils;
 
 namespace evranex.com.magic.vm
 {
@@ -13,7 +20,7 @@ namespace evranex.com.magic.vm
         /// <summary>
         /// The manager of the signed-in user's library, released when the user signs out.
         /// </summary>
-        public IDisposable BaseUserManager { get; set; }
+        public BaseUserVM BaseUserManager { get { return BaseUserVM.Instance; } }
 
         public LoginVM LoginManager { get { return LoginVM.Instance; } }
 
@@ -28,5 +35,55 @@ namespace evranex.com.magic.vm
         public PopupViewModel PopupManager { get { return PopupViewModel.Instance; } }
 
         public InternalBrowserManager InternalBrowserManager { get { return InternalBrowserManager.Instance; } }
+
+        private bool _bShowBrowerNavigatingLoader;
+        /// <summary>
+        /// True while the internal browser loads a page, so the main window shows its loader.
+        /// </summary>
+        public bool ShowBrowerNavigatingLoader { get { return _bShowBrowerNavigatingLoader; } set { _bShowBrowerNavigatingLoader = value; RaisePropertyChanged("ShowBrowerNavigatingLoader"); } }
+
+        /// <summary>
+        /// Tells the user which programs, opened from the book, are to be closed before the book can close.
+        /// </summary>
+        public void ShowProductResourcesLockedMessage(List<string> lstAppNames)
+        {
+            CommonUtil.ShowMessage(string.Format(Resources.PRODUCT_RESOURCES_LOCKED_MSG, string.Join(", ", lstAppNames)));
+        }
+        public AssignmentsVM AssignmentsManager { get { return AssignmentsVM.Instance; } }
+
+        /// <summary>
+        /// True when the network is up and the server at Config.ServerURL answers a ping.
+        /// </summary>
+        public bool PingNetwork()
+        {
+            try
+            {
+                return Network.IsAvailable && new Ping().Send(new Uri(Config.ServerURL).Host, 3000).Status == IPStatus.Success;
+            }
+            catch (PingException)
+            {
+                return false;
+            }
+        }
+
+        public RecordAudioVM RecordAudioVM { get { return RecordAudioVM.Instance; } }
+
+        public ResourceVM ResourceViewModel { get { return ResourceVM.Instance; } }
+
+        public SortingVM SortManager { get { return SortingVM.Instance; } }
+
+        /// <summary>
+        /// Signs in again with the user name and password kept from the last sign-in, if there is one.
+        /// </summary>
+        public void CheckPersistentLogIn()
+        {
+            if (!File.Exists(Config.PersistentLogIn))
+                return;
+            XElement objLogIn = XElement.Load(Config.PersistentLogIn);
+            LoginVM.Instance.UserName = (string)objLogIn.Element("UserName");
+            LoginVM.Instance.Password = (string)objLogIn.Element("Password");
+            CommonUtil._bSavePersistentLogInInfo = true;
+            LoginVM.Instance.OnSubmit();
+        }
     }
 }

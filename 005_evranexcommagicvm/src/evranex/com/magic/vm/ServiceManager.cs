@@ -1,6 +1,9 @@
 using System;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 using evranex.com.magic.config;
 using evranex.com.magic.events;
@@ -42,6 +45,16 @@ namespace evranex.com.magic.vm
         /// Answer to SubmitForgotPassword.
         /// </summary>
         public event EventHandler<ServiceResponseEventArgs> ForgotPasswordSubmitted;
+
+        /// <summary>
+        /// Answer to GetNotifications: {"notifications": [...]}, kept in CommonUtil._strNotificationsResponse.
+        /// </summary>
+        public event EventHandler<ServiceResponseEventArgs> NotificationsReceived;
+
+        /// <summary>
+        /// Answer to GetAssessmentAssignmentCount: "notificationcount", "pendingAssessmentCount" and "pendingAssignmentCount".
+        /// </summary>
+        public event EventHandler<ServiceResponseEventArgs> AssessmentAssignmentCountReceived;
 
         /// <summary>
         /// Signs in with a user name and password, or with the data a single sign-on portal handed over.
@@ -91,6 +104,70 @@ namespace evranex.com.magic.vm
         public void LogEvent(string strToken, string strVerb, string strEvent)
         {
             Post("log", new { token = strToken, verb = strVerb, eventName = strEvent, time = DateTime.UtcNow }, null);
+        }
+
+        public void GetNotifications(string strToken)
+        {
+            Post("notifications", new { token = strToken }, objAnswer =>
+            {
+                if (objAnswer.Success)
+                    CommonUtil._strNotificationsResponse = objAnswer.Response;
+                Raise(NotificationsReceived, objAnswer);
+            });
+        }
+
+        /// <summary>
+        /// Answer to GetProducts: the user's product list, {"products": [...]}, each product with the Products
+        /// table's column names and its "Filters" ({filter name: value}).
+        /// </summary>
+        public event EventHandler<ServiceResponseEventArgs> ProductsReceived;
+
+        public void GetProducts(string strToken)
+        {
+            Post("products", new { token = strToken }, objAnswer =>
+            {
+                if (objAnswer.Success)
+                    CommonUtil._strProducts = objAnswer.Response;
+                Raise(ProductsReceived, objAnswer);
+            });
+        }
+
+        /// <summary>
+        /// Marks the notifications of the ids read (every one when strIDs is null); nothing waits for the answer.
+        /// </summary>
+        public void MarkNotificationsRead(string strToken, string[] strIDs)
+        {
+            Post("notifications/read", new { token = strToken, ids = strIDs }, null);
+        }
+
+        public void GetAssessmentAssignmentCount(string strToken)
+        {
+            Post("assessmentassignmentcount", new { token = strToken }, objAnswer =>
+            {
+                if (objAnswer.Success)
+                    CommonUtil._strAssessmentAssignmentCountResponse = objAnswer.Response;
+                Raise(AssessmentAssignmentCountReceived, objAnswer);
+            });
+        }
+
+        /// <summary>
+        /// Takes the product off the user's library on the server; nothing waits for the answer.
+        /// </summary>
+        public void ArchiveProduct(string strToken, string strProductID)
+        {
+            Post("archiveproduct", new { token = strToken, productId = strProductID }, null);
+        }
+
+        /// <summary>
+        /// Starts the download of a file at strPath (an address of its own, or one relative to ServerURL), from
+        /// byte lFrom on; the answer's headers come back first and its body is read as a stream.
+        /// </summary>
+        public Task<HttpResponseMessage> GetFile(string strPath, long lFrom, CancellationToken objToken)
+        {
+            HttpRequestMessage objRequest = new HttpRequestMessage(HttpMethod.Get, new Uri(new Uri(Config.ServerURL), strPath));
+            if (lFrom > 0)
+                objRequest.Headers.Range = new RangeHeaderValue(lFrom, null);
+            return _objHttpClient.SendAsync(objRequest, HttpCompletionOption.ResponseHeadersRead, objToken);
         }
 
         private void OnTokenAnswer(ServiceResponseEventArgs objAnswer)
