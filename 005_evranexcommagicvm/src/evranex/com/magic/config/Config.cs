@@ -49,6 +49,15 @@ namespace evranex.com.magic.config
         public static string LanConfigurationFile { get { return _strResourcePath + "LanConfiguration.xml"; } }
         public static string PssInfo { get { return _strResourcePath + "PssInfo.xml"; } }
 
+        // The library's settings and folders.
+        /// <summary>
+        /// Whether learners, individual learners and individual users may archive their products.
+        /// </summary>
+        public static bool AllowLearnerToArchive { get { return IsSettingOn("AllowLearnerToArchive"); } }
+        public static bool AllowIndLearnerToArchive { get { return IsSettingOn("AllowIndLearnerToArchive"); } }
+        public static bool AllowIndUserToArchive { get { return IsSettingOn("AllowIndUserToArchive"); } }
+
+
         // The embedded viewers: the reader (its files under downloadedData), the web pages and the logs.
         public static string mReadPath { get { return _strResourcePath + "downloadedData\\sapphire\\index.html"; } }
         public static string ReaderThemePath { get { return _strResourcePath + "downloadedData\\readerThemes\\"; } }

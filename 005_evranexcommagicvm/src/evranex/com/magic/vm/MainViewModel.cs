@@ -4,6 +4,8 @@ using evranex.com.magic.vm.Properties;
 using System.Net.NetworkInformation;
 using evranex.com.magic.config;
 using evranex.com.utils;
+using System.IO;
+using System.Xml.Linq;
 using MvvmFoundation.Wpf;
 
 namespace evranex.com.magic.vm
@@ -18,7 +20,7 @@ namespace evranex.com.magic.vm
         /// <summary>
         /// The manager of the signed-in user's library, released when the user signs out.
         /// </summary>
-        public IDisposable BaseUserManager { get; set; }
+        public BaseUserVM BaseUserManager { get { return BaseUserVM.Instance; } }
 
         public LoginVM LoginManager { get { return LoginVM.Instance; } }
 
@@ -67,5 +69,21 @@ namespace evranex.com.magic.vm
         public RecordAudioVM RecordAudioVM { get { return RecordAudioVM.Instance; } }
 
         public ResourceVM ResourceViewModel { get { return ResourceVM.Instance; } }
+
+        public SortingVM SortManager { get { return SortingVM.Instance; } }
+
+        /// <summary>
+        /// Signs in again with the user name and password kept from the last sign-in, if there is one.
+        /// </summary>
+        public void CheckPersistentLogIn()
+        {
+            if (!File.Exists(Config.PersistentLogIn))
+                return;
+            XElement objLogIn = XElement.Load(Config.PersistentLogIn);
+            LoginVM.Instance.UserName = (string)objLogIn.Element("UserName");
+            LoginVM.Instance.Password = (string)objLogIn.Element("Password");
+            CommonUtil._bSavePersistentLogInInfo = true;
+            LoginVM.Instance.OnSubmit();
+        }
     }
 }
