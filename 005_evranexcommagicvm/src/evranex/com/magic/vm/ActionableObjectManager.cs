@@ -1,0 +1,32 @@
+using System;
+using System.Linq;
+using evranex.com.magic.config;
+
+namespace evranex.com.magic.vm
+{
+    /// <summary>
+    /// Opens what a notification points at: a product (its book info until it is downloaded), or an assignment or
+    /// assessment, a page of the server shown in the internal browser.
+    /// </summary>
+    public class ActionableObjectManager
+    {
+        public static ActionableObjectManager Instance { get; } = new ActionableObjectManager();
+
+        public void PerformAction(string strCategory, string strType, string strSectionID, string strEntityID, string strEntityTitle, string strObjectID)
+        {
+            if (strCategory == "Product" || strCategory == "Collaboration")
+            {
+                ProductViewModel objProduct = ProductsViewModel.Instance.Products.FirstOrDefault(objTemp => objTemp.ID == strEntityID || objTemp.Name == strEntityTitle);
+                if (objProduct == null)
+                    return;
+                if (objProduct.IsDownloaded && objProduct.IsProductExtracted)
+                    objProduct.SelectProduct.Execute(null);
+                else
+                    BookInfoViewModel.Instance.InitiateValues(objProduct);
+                return;
+            }
+            InternalBrowserManager.Instance.NavigateToURL(string.Format("{0}{1}?type={2}&sectionId={3}&id={4}&objectId={5}&token={6}", Config.ServerURL, Uri.EscapeDataString(strCategory.ToLower()),
+                Uri.EscapeDataString(strType ?? ""), Uri.EscapeDataString(strSectionID ?? ""), Uri.EscapeDataString(strEntityID ?? ""), Uri.EscapeDataString(strObjectID ?? ""), Uri.EscapeDataString(LoginVM.Instance.Token ?? "")));
+        }
+    }
+}
