@@ -14,7 +14,6 @@ using System.Windows.Threading;
 using evranex.com.magic.WindowFormAndBrowser;
 using System.Windows.Automation;
 using HtmlAgilityPack;
-using evranex.com.media.watchers;
 
 namespace evranex.com.magic.view
 {
