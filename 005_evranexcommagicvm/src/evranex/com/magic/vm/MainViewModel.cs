@@ -3,10 +3,10 @@ using System.IO;
 using System.Collections.Generic;
 using evranex.com.magic.vm.Properties;
 using System.Net.NetworkInformation;
-using System.Xml.Linq;
-using MvvmFoundation.Wpf;
 using evranex.com.magic.config;
 using evranex.com.utils;
+using System.Xml.Linq;
+using MvvmFoundation.Wpf;
 
 namespace evranex.com.magic.vm
 {
