@@ -1,10 +1,8 @@
 using evranex.com.magic.enums;
 using evranex.com.magic.events;
-using evranex.com.magic.model.readSessionData;
 using evranex.com.magic.vm;
 using evranex.com.magic.vm.externalComponents;
 using evranex.com.utils;
-using evranex.Start;
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;

@@ -73,7 +73,7 @@ namespace evranex.com.magic.WindowFormAndBrowser
                 }
                 else
                 {
-                    new Thread(delegate {
+                    new Thread(delegate () {
                         MainViewModel.Instance.ShowProductResourcesLockedMessage(lstAppNames);
                         this._bProductClosing = false;
                         Thread.CurrentThread.Abort();

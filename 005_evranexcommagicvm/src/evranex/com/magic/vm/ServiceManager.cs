@@ -128,6 +128,30 @@ namespace evranex.com.magic.vm
             });
         }
 
+        /// <summary>
+        /// Sends the reader's data of a product (the ProductInformation rows, as JSON) to the server.
+        /// </summary>
+        public void SaveProductData(string strToken, string strProductID, string strRows, Action<ServiceResponseEventArgs> onAnswer)
+        {
+            Post("productdata/save", new { token = strToken, productId = strProductID, rows = strRows }, onAnswer);
+        }
+
+        /// <summary>
+        /// Asks for the user's reader data of a product; the answer holds its rows, {"rows": [...]}.
+        /// </summary>
+        public void GetProductData(string strToken, string strProductID, Action<ServiceResponseEventArgs> onAnswer)
+        {
+            Post("productdata", new { token = strToken, productId = strProductID }, onAnswer);
+        }
+
+        /// <summary>
+        /// Sends the files the user made in a product (the AnnotationFilesData rows with their files' contents, as JSON).
+        /// </summary>
+        public void SaveProductResources(string strToken, string strProductID, string strRows, Action<ServiceResponseEventArgs> onAnswer)
+        {
+            Post("productresources/save", new { token = strToken, productId = strProductID, rows = strRows }, onAnswer);
+        }
+
         private void OnTokenAnswer(ServiceResponseEventArgs objAnswer)
         {
             if (objAnswer.Success)
