@@ -54,7 +54,6 @@ namespace evranex.com.magic.config
         public static string ReaderThemePath { get { return _strResourcePath + "downloadedData\\readerThemes\\"; } }
         public static string ReaderConfigFilePath { get { return _strResourcePath + "downloadedData\\readerConfig\\"; } }
         public static string NucleiBundlePath { get { return _strResourcePath + "downloadedData\\nuclei\\"; } }
-        public static string ProductLocalFilePath { get { return _strResourcePath + "downloadedData\\products\\"; } }
         public static string ProductResourcesPath { get { return _strResourcePath + "downloadedData\\productResources\\"; } }
         public static string LogFile { get { return _strResourcePath + "logs\\log.txt"; } }
         public static string SapphireLogFilePath { get { return _strResourcePath + "logs\\sapphireLog.txt"; } }
@@ -141,6 +140,24 @@ namespace evranex.com.magic.config
         public static string DynamicHelpPath { get { return _strResourcePath + "Help.html"; } }
 
         private static bool IsSettingOn(string strKey)
+        {
+            return string.Equals(ConfigurationManager.AppSettings[strKey], "true", StringComparison.OrdinalIgnoreCase);
+        }
+
+        // The library's settings and folders.
+        /// <summary>
+        /// Whether learners, individual learners and individual users may archive their products.
+        /// </summary>
+        public static bool AllowLearnerToArchive { get { return IsSet("AllowLearnerToArchive"); } }
+        public static bool AllowIndLearnerToArchive { get { return IsSet("AllowIndLearnerToArchive"); } }
+        public static bool AllowIndUserToArchive { get { return IsSet("AllowIndUserToArchive"); } }
+
+        /// <summary>
+        /// The folder the products are downloaded to, each unzipped in a folder named after its ID.
+        /// </summary>
+        public static string ProductLocalFilePath { get { return _strResourcePath + "products\\"; } }
+
+        private static bool IsSet(string strKey)
         {
             return string.Equals(ConfigurationManager.AppSettings[strKey], "true", StringComparison.OrdinalIgnoreCase);
         }
