@@ -63,7 +63,6 @@ namespace evranex.com.magic.config
         public static string ReaderThemePath { get { return _strResourcePath + "downloadedData\\readerThemes\\"; } }
         public static string ReaderConfigFilePath { get { return _strResourcePath + "downloadedData\\readerConfig\\"; } }
         public static string NucleiBundlePath { get { return _strResourcePath + "downloadedData\\nuclei\\"; } }
-        public static string ProductLocalFilePath { get { return _strResourcePath + "downloadedData\\products\\"; } }
         public static string ProductResourcesPath { get { return _strResourcePath + "downloadedData\\productResources\\"; } }
         public static string LogFile { get { return _strResourcePath + "logs\\log.txt"; } }
         public static string SapphireLogFilePath { get { return _strResourcePath + "logs\\sapphireLog.txt"; } }
@@ -148,6 +147,11 @@ namespace evranex.com.magic.config
         /// The help page, which the account menus fill in place with the features the user has.
         /// </summary>
         public static string DynamicHelpPath { get { return _strResourcePath + "Help.html"; } }
+
+        /// <summary>
+        /// The folder the products are downloaded to, each unzipped in a folder named after its ID.
+        /// </summary>
+        public static string ProductLocalFilePath { get { return _strResourcePath + "products\\"; } }
 
         private static bool IsSettingOn(string strKey)
         {

@@ -49,6 +49,7 @@ namespace evranex.com.magic.vm
         {
             CommonUtil.ShowMessage(string.Format(Resources.PRODUCT_RESOURCES_LOCKED_MSG, string.Join(", ", lstAppNames)));
         }
+
         public AssignmentsVM AssignmentsManager { get { return AssignmentsVM.Instance; } }
 
         /// <summary>

@@ -151,6 +151,30 @@ namespace evranex.com.magic.vm
         }
 
         /// <summary>
+        /// Sends the reader's data of a product (the ProductInformation rows, as JSON) to the server.
+        /// </summary>
+        public void SaveProductData(string strToken, string strProductID, string strRows, Action<ServiceResponseEventArgs> onAnswer)
+        {
+            Post("productdata/save", new { token = strToken, productId = strProductID, rows = strRows }, onAnswer);
+        }
+
+        /// <summary>
+        /// Asks for the user's reader data of a product; the answer holds its rows, {"rows": [...]}.
+        /// </summary>
+        public void GetProductData(string strToken, string strProductID, Action<ServiceResponseEventArgs> onAnswer)
+        {
+            Post("productdata", new { token = strToken, productId = strProductID }, onAnswer);
+        }
+
+        /// <summary>
+        /// Sends the files the user made in a product (the AnnotationFilesData rows with their files' contents, as JSON).
+        /// </summary>
+        public void SaveProductResources(string strToken, string strProductID, string strRows, Action<ServiceResponseEventArgs> onAnswer)
+        {
+            Post("productresources/save", new { token = strToken, productId = strProductID, rows = strRows }, onAnswer);
+        }
+
+        /// <summary>
         /// Takes the product off the user's library on the server; nothing waits for the answer.
         /// </summary>
         public void ArchiveProduct(string strToken, string strProductID)
