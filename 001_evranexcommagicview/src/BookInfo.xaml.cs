@@ -266,6 +266,8 @@ namespace evranex.com.magic.view
 
             /*Analysis GroupBox Visiblity*/
             GrdAnalytics.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookInfoAnalyticsVisbility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            TxtTitle.SetBinding(TextBlock.TextProperty, CommonUtil.GetBinding("Title", null, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            TxtAuthor.SetBinding(TextBlock.TextProperty, CommonUtil.GetBinding("ProductVM.Author", null, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
 
             /* For Updating CircularProgressbar Percentage From Download Percent*/
             BookInfoViewModel.Instance.UpdateCpbPercentage += UpdateCircularProgressbarPercentage;

@@ -58,6 +58,13 @@ namespace evranex.com.magic.config
         public static bool AllowIndUserToArchive { get { return IsSet("AllowIndUserToArchive"); } }
 
         /// <summary>
+        /// Whether the app runs read-only (no sign-in), and whether the shelf offers sync and assessments.
+        /// </summary>
+        public static bool ReadOnlyMode { get { return IsSet("ReadOnlyMode"); } }
+        public static bool ShowSync { get { return IsSet("ShowSync"); } }
+        public static bool AssessmentButtonVisibility { get { return IsSet("AssessmentButtonVisibility"); } }
+
+        /// <summary>
         /// The folder the products are downloaded to, each unzipped in a folder named after its ID.
         /// </summary>
         public static string ProductLocalFilePath { get { return _strResourcePath + "products\\"; } }
