@@ -1,7 +1,14 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Data;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using evranex.com.magic.config;
 using evranex.com.magic.enums;
 
@@ -88,9 +95,59 @@ namespace evranex.com.utils
                 objNo();
         }
 
+        /// <summary>
+        /// The brush of a colour written as text, such as "#FFDDDDDD" or "White".
+        /// </summary>
+        public static Brush ConvertColorToBrush(string strColor)
+        {
+            return (Brush)new BrushConverter().ConvertFromString(strColor);
+        }
+
+        public static bool IsValidEmail(string strEmail)
+        {
+            return strEmail != null && Regex.IsMatch(strEmail, @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
+        }
+
         public static string ConcatenateString(params string[] strParts)
         {
             return string.Concat(strParts);
+        }
+
+        /// <summary>
+        /// True in a designer, where the embedded browsers are not built.
+        /// </summary>
+        public static bool DesignMode = DesignerProperties.GetIsInDesignMode(new DependencyObject());
+
+        public static string Base64Encode(string strText)
+        {
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(strText));
+        }
+
+        /// <summary>
+        /// A file built into the app (its relative path), such as its icon.
+        /// </summary>
+        public static Stream GetImageStreamFromAppResources(string strPath)
+        {
+            return Application.GetResourceStream(new Uri("pack://application:,,,/" + strPath)).Stream;
+        }
+
+        /// <summary>
+        /// A binding of a control's property to several properties of objSource (each path with its converter), joined by objConverter.
+        /// </summary>
+        public static MultiBinding GetMultiBinding(List<KeyValuePair<string, IValueConverter>> lstPaths, IMultiValueConverter objConverter, object objSource, PropertyType type)
+        {
+            MultiBinding objBinding = new MultiBinding { Converter = objConverter, Mode = GetBindingMode(type) };
+            foreach (KeyValuePair<string, IValueConverter> objPath in lstPaths)
+                objBinding.Bindings.Add(GetBinding(objPath.Key, objPath.Value, objSource, type));
+            return objBinding;
+        }
+
+        /// <summary>
+        /// The image at strUri, such as "/GarlaVik;component/resources/images/x.png" for one of the app's own.
+        /// </summary>
+        public static ImageSource GetImage(string strUri)
+        {
+            return new BitmapImage(new Uri(strUri, UriKind.RelativeOrAbsolute));
         }
     }
 }

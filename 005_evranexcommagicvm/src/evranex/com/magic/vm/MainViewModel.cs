@@ -1,5 +1,11 @@
 using System.IO;
 using System.Xml.Linq;
+using System;
+using System.Collections.Generic;
+using evranex.com.magic.vm.Properties;
+using System.Net.NetworkInformation;
+using evranex.com.magic.config;
+using evranex.com.utils;
 using MvvmFoundation.Wpf;
 using evranex.com.magic.config;
 using evranex.com.utils;
@@ -35,14 +41,6 @@ namespace evranex.com.magic.vm
         public SortingVM SortManager { get { return SortingVM.Instance; } }
 
         /// <summary>
-        /// True when the network is up, so a product can be downloaded or updated.
-        /// </summary>
-        public bool PingNetwork()
-        {
-            return Network.IsAvailable;
-        }
-
-        /// <summary>
         /// Signs in again with the user name and password kept from the last sign-in, if there is one.
         /// </summary>
         public void CheckPersistentLogIn()
@@ -55,5 +53,39 @@ namespace evranex.com.magic.vm
             CommonUtil._bSavePersistentLogInInfo = true;
             LoginVM.Instance.OnSubmit();
         }
+
+        private bool _bShowBrowerNavigatingLoader;
+        /// <summary>
+        /// True while the internal browser loads a page, so the main window shows its loader.
+        /// </summary>
+        public bool ShowBrowerNavigatingLoader { get { return _bShowBrowerNavigatingLoader; } set { _bShowBrowerNavigatingLoader = value; RaisePropertyChanged("ShowBrowerNavigatingLoader"); } }
+
+        /// <summary>
+        /// Tells the user which programs, opened from the book, are to be closed before the book can close.
+        /// </summary>
+        public void ShowProductResourcesLockedMessage(List<string> lstAppNames)
+        {
+            CommonUtil.ShowMessage(string.Format(Resources.PRODUCT_RESOURCES_LOCKED_MSG, string.Join(", ", lstAppNames)));
+        }
+        public AssignmentsVM AssignmentsManager { get { return AssignmentsVM.Instance; } }
+
+        /// <summary>
+        /// True when the network is up and the server at Config.ServerURL answers a ping.
+        /// </summary>
+        public bool PingNetwork()
+        {
+            try
+            {
+                return Network.IsAvailable && new Ping().Send(new Uri(Config.ServerURL).Host, 3000).Status == IPStatus.Success;
+            }
+            catch (PingException)
+            {
+                return false;
+            }
+        }
+
+        public RecordAudioVM RecordAudioVM { get { return RecordAudioVM.Instance; } }
+
+        public ResourceVM ResourceViewModel { get { return ResourceVM.Instance; } }
     }
 }

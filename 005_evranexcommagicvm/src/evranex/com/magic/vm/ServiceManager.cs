@@ -47,6 +47,16 @@ namespace evranex.com.magic.vm
         public event EventHandler<ServiceResponseEventArgs> ForgotPasswordSubmitted;
 
         /// <summary>
+        /// Answer to GetNotifications: {"notifications": [...]}, kept in CommonUtil._strNotificationsResponse.
+        /// </summary>
+        public event EventHandler<ServiceResponseEventArgs> NotificationsReceived;
+
+        /// <summary>
+        /// Answer to GetAssessmentAssignmentCount: "notificationcount", "pendingAssessmentCount" and "pendingAssignmentCount".
+        /// </summary>
+        public event EventHandler<ServiceResponseEventArgs> AssessmentAssignmentCountReceived;
+
+        /// <summary>
         /// Signs in with a user name and password, or with the data a single sign-on portal handed over.
         /// </summary>
         public void GetToken(string strUserName, string strPassword, string strSSOData, string strSSOToken, string strTCMCleverData, string strCampionUserName, string strTenant, string strAppID)
@@ -93,6 +103,16 @@ namespace evranex.com.magic.vm
             Post("log", new { token = strToken, verb = strVerb, eventName = strEvent, time = DateTime.UtcNow }, null);
         }
 
+        public void GetNotifications(string strToken)
+        {
+            Post("notifications", new { token = strToken }, objAnswer =>
+            {
+                if (objAnswer.Success)
+                    CommonUtil._strNotificationsResponse = objAnswer.Response;
+                Raise(NotificationsReceived, objAnswer);
+            });
+        }
+
         /// <summary>
         /// Answer to GetProducts: the user's product list, {"products": [...]}, each product with the Products
         /// table's column names and its "Filters" ({filter name: value}).
@@ -107,6 +127,48 @@ namespace evranex.com.magic.vm
                     CommonUtil._strProducts = objAnswer.Response;
                 Raise(ProductsReceived, objAnswer);
             });
+        }
+
+        /// <summary>
+        /// Marks the notifications of the ids read (every one when strIDs is null); nothing waits for the answer.
+        /// </summary>
+        public void MarkNotificationsRead(string strToken, string[] strIDs)
+        {
+            Post("notifications/read", new { token = strToken, ids = strIDs }, null);
+        }
+
+        public void GetAssessmentAssignmentCount(string strToken)
+        {
+            Post("assessmentassignmentcount", new { token = strToken }, objAnswer =>
+            {
+                if (objAnswer.Success)
+                    CommonUtil._strAssessmentAssignmentCountResponse = objAnswer.Response;
+                Raise(AssessmentAssignmentCountReceived, objAnswer);
+            });
+        }
+
+        /// <summary>
+        /// Sends the reader's data of a product (the ProductInformation rows, as JSON) to the server.
+        /// </summary>
+        public void SaveProductData(string strToken, string strProductID, string strRows, Action<ServiceResponseEventArgs> onAnswer)
+        {
+            Post("productdata/save", new { token = strToken, productId = strProductID, rows = strRows }, onAnswer);
+        }
+
+        /// <summary>
+        /// Asks for the user's reader data of a product; the answer holds its rows, {"rows": [...]}.
+        /// </summary>
+        public void GetProductData(string strToken, string strProductID, Action<ServiceResponseEventArgs> onAnswer)
+        {
+            Post("productdata", new { token = strToken, productId = strProductID }, onAnswer);
+        }
+
+        /// <summary>
+        /// Sends the files the user made in a product (the AnnotationFilesData rows with their files' contents, as JSON).
+        /// </summary>
+        public void SaveProductResources(string strToken, string strProductID, string strRows, Action<ServiceResponseEventArgs> onAnswer)
+        {
+            Post("productresources/save", new { token = strToken, productId = strProductID, rows = strRows }, onAnswer);
         }
 
         /// <summary>
