@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using evranex.com.magic.controller.external;
 using evranex.com.magic.vm;
 using evranex.com.magic.view.externalComponents;
 using evranex.com.magic.events;

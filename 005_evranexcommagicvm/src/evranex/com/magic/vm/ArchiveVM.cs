@@ -17,7 +17,7 @@ namespace evranex.com.magic.vm
         public void ArchiveProduct(ProductViewModel objProduct)
         {
             objProduct.Archiving = true;
-            SQLiteHelper.Execute("UPDATE Products SET isArchived='true' WHERE ProductId=@p0", objProduct.ID);
+            LocalDatabase.Execute("UPDATE Products SET isArchived='true' WHERE ProductId=@ID", "@ID", objProduct.ID);
             ServiceManager.Instance.ArchiveProduct(LoginVM.Instance.Token, objProduct.ID);
             ProductsViewModel.Instance.RemoveProduct(objProduct);
             objProduct.Archiving = false;

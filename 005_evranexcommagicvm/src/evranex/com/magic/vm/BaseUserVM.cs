@@ -96,25 +96,26 @@ namespace evranex.com.magic.vm
             {
                 string strID = (string)objItem["ProductId"];
                 lstIDs.Add(strID);
-                List<Dictionary<string, object>> lstRows = SQLiteHelper.Select("SELECT Version, isProductDownloaded FROM Products WHERE ProductId=@p0", strID);
-                if (lstRows.Count == 0)
-                    SQLiteHelper.Execute("INSERT INTO Products (ProductId) VALUES (@p0)", strID);
-                else if (string.Equals(Convert.ToString(lstRows[0]["isProductDownloaded"]), "true", StringComparison.OrdinalIgnoreCase) && objItem["Version"] != null && Convert.ToString(lstRows[0]["Version"]) != (string)objItem["Version"])
-                    SQLiteHelper.Execute("UPDATE Products SET " + ((bool?)objItem["ForceUpdate"] == true ? "ForceUpdate" : "OptionalUpdate") + "='True' WHERE ProductId=@p0", strID);
+                JArray objRows = LocalDatabase.Query("SELECT Version, isProductDownloaded FROM Products WHERE ProductId=@ID", "@ID", strID);
+                if (objRows.Count == 0)
+                    LocalDatabase.Execute("INSERT INTO Products (ProductId) VALUES (@ID)", "@ID", strID);
+                else if (string.Equals((string)objRows[0]["isProductDownloaded"], "true", StringComparison.OrdinalIgnoreCase) && objItem["Version"] != null && (string)objRows[0]["Version"] != (string)objItem["Version"])
+                    LocalDatabase.Execute("UPDATE Products SET " + ((bool?)objItem["ForceUpdate"] == true ? "ForceUpdate" : "OptionalUpdate") + "='True' WHERE ProductId=@ID", "@ID", strID);
                 string[] arrColumns = _arrServerColumns.Where(strColumn => objItem[strColumn] != null).ToArray();
                 if (arrColumns.Length > 0)
-                    SQLiteHelper.Execute("UPDATE Products SET " + string.Join(", ", arrColumns.Select((strColumn, i) => strColumn + "=@p" + (i + 1))) + " WHERE ProductId=@p0",
-                        new object[] { strID }.Concat(arrColumns.Select(strColumn => (object)(string)objItem[strColumn])).ToArray());
-                SQLiteHelper.Execute("DELETE FROM ProductFilters WHERE ProductID=@p0", strID);
+                    LocalDatabase.Execute("UPDATE Products SET " + string.Join(", ", arrColumns.Select(strColumn => strColumn + "=@" + strColumn)) + " WHERE ProductId=@ID",
+                        new object[] { "@ID", strID }.Concat(arrColumns.SelectMany(strColumn => new object[] { "@" + strColumn, (string)objItem[strColumn] })).ToArray());
+                LocalDatabase.Execute("DELETE FROM ProductFilters WHERE ProductID=@ID", "@ID", strID);
                 foreach (JProperty objFilter in (objItem["Filters"] as JObject ?? new JObject()).Properties())
-                    SQLiteHelper.Execute("INSERT INTO ProductFilters (ProductID, FilterName, FilterRange) VALUES (@p0, @p1, @p2)", strID, objFilter.Name, (string)objFilter.Value);
+                    LocalDatabase.Execute("INSERT INTO ProductFilters (ProductID, FilterName, FilterRange) VALUES (@ID, @Name, @Range)", "@ID", strID, "@Name", objFilter.Name, "@Range", (string)objFilter.Value);
             }
-            foreach (Dictionary<string, object> objRow in SQLiteHelper.Select("SELECT ProductId FROM Products"))
+            foreach (JObject objRow in LocalDatabase.Query("SELECT ProductId FROM Products"))
             {
-                if (lstIDs.Contains(Convert.ToString(objRow["ProductId"])))
+                string strID = (string)objRow["ProductId"];
+                if (lstIDs.Contains(strID))
                     continue;
-                SQLiteHelper.Execute("DELETE FROM Products WHERE ProductId=@p0", objRow["ProductId"]);
-                SQLiteHelper.Execute("DELETE FROM ProductFilters WHERE ProductID=@p0", objRow["ProductId"]);
+                LocalDatabase.Execute("DELETE FROM Products WHERE ProductId=@ID", "@ID", strID);
+                LocalDatabase.Execute("DELETE FROM ProductFilters WHERE ProductID=@ID", "@ID", strID);
             }
         }
 
@@ -145,12 +146,12 @@ namespace evranex.com.magic.vm
         /// </summary>
         private void LoadProducts()
         {
-            List<ProductViewModel> lstProducts = SQLiteHelper.Select("SELECT * FROM Products WHERE isArchived IS NULL OR lower(isArchived) <> 'true'").Select(objRow => new ProductViewModel(objRow)).ToList();
-            foreach (Dictionary<string, object> objRow in SQLiteHelper.Select("SELECT ProductID, FilterName, FilterRange FROM ProductFilters"))
+            List<ProductViewModel> lstProducts = LocalDatabase.Query("SELECT * FROM Products WHERE isArchived IS NULL OR lower(isArchived) <> 'true'").Select(objRow => new ProductViewModel((JObject)objRow)).ToList();
+            foreach (JObject objRow in LocalDatabase.Query("SELECT ProductID, FilterName, FilterRange FROM ProductFilters"))
             {
-                ProductViewModel objProduct = lstProducts.Find(p => p.ID == Convert.ToString(objRow["ProductID"]));
+                ProductViewModel objProduct = lstProducts.Find(p => p.ID == (string)objRow["ProductID"]);
                 if (objProduct != null)
-                    objProduct.FilterValues[Convert.ToString(objRow["FilterName"])] = Convert.ToString(objRow["FilterRange"]);
+                    objProduct.FilterValues[(string)objRow["FilterName"]] = (string)objRow["FilterRange"];
             }
             FiltersViewModel.Instance.Populate(lstProducts);
             ProductsViewModel.Instance.SetProducts(lstProducts);

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
 using MvvmFoundation.Wpf;
+using Newtonsoft.Json.Linq;
 using evranex.com.magic.commands;
 using evranex.com.magic.events;
 using evranex.com.utils;
@@ -122,14 +123,14 @@ namespace evranex.com.magic.vm
         private void ReadAnalytics()
         {
             BookInfoAnalyticsVisbility = ProductVM.IsProductExtracted;
-            var lstRows = SQLiteHelper.Select("SELECT lower(Product_Data_Type) AS DataType, Page_Num FROM ProductInformation WHERE ProductID=@p0 AND Login_ID=@p1", ProductVM.ID, LoginVM.Instance.UserName);
+            JArray lstRows = LocalDatabase.Query("SELECT lower(Product_Data_Type) AS DataType, Page_Num FROM ProductInformation WHERE ProductID=@ProductID AND Login_ID=@Login_ID", "@ProductID", ProductVM.ID, "@Login_ID", LoginVM.Instance.UserInfo.LoginID);
             Func<string, int> Count = strType => lstRows.Count(p => (string)p["DataType"] == strType);
             BookmarksCreated = Count("bookmark");
             HighlightsCreated = Count("highlight");
             NotesCreated = Count("note");
             int iPages;
             int.TryParse(ProductVM.TotalContent, out iPages);
-            ReadStatusPercent = iPages > 0 ? Math.Min(100, lstRows.Select(p => p["Page_Num"]).Distinct().Count() * 100 / iPages) : 0;
+            ReadStatusPercent = iPages > 0 ? Math.Min(100, lstRows.Select(p => (string)p["Page_Num"]).Distinct().Count() * 100 / iPages) : 0;
             NoDataAvailableVisibility = lstRows.Count == 0;
             AnalyticsSectionVisibility = BookReadGroupVisibility = true;
             if (UpdateCpbPercentage != null)

@@ -7,8 +7,6 @@ using System.Net.NetworkInformation;
 using evranex.com.magic.config;
 using evranex.com.utils;
 using MvvmFoundation.Wpf;
-using evranex.com.magic.config;
-using evranex.com.utils;
 
 namespace evranex.com.magic.vm
 {

@@ -10,6 +10,7 @@ using System.Windows;
 using System.Windows.Input;
 using Ionic.Zip;
 using MvvmFoundation.Wpf;
+using Newtonsoft.Json.Linq;
 using evranex.com.magic.commands;
 using evranex.com.magic.config;
 using evranex.com.magic.enums;
@@ -42,9 +43,9 @@ namespace evranex.com.magic.vm
 
         private CancellationTokenSource _objDownload;
 
-        public ProductViewModel(Dictionary<string, object> objRow)
+        public ProductViewModel(JObject objRow)
         {
-            Func<string, string> Text = strColumn => Convert.ToString(objRow[strColumn]);
+            Func<string, string> Text = strColumn => (string)objRow[strColumn] ?? string.Empty;
             Func<string, bool> Flag = strColumn => string.Equals(Text(strColumn), "true", StringComparison.OrdinalIgnoreCase);
             ID = Text("ProductId");
             Name = Text("Title");
@@ -57,8 +58,9 @@ namespace evranex.com.magic.vm
             Key = Text("ProductAuth");
             ReaderThemeID = Text("ReaderThemeId");
             TotalContent = Text("TotalContent");
+            TypeName = Text("ProductType");
             ProductType objType;
-            Type = Enum.TryParse(Text("ProductType"), true, out objType) ? objType : ProductType.BOOK;
+            Type = Enum.TryParse(TypeName, true, out objType) ? objType : ProductType.BOOK;
             _bIsDownloaded = _bProductMenuVisibility = Flag("isProductDownloaded");
             _bIsProductExtracted = Flag("isProductExtracted");
             _bOptionalUpdate = Flag("OptionalUpdate");
@@ -96,6 +98,7 @@ namespace evranex.com.magic.vm
         public bool ExpiryPeriodVisibility { get; private set; }
 
         // What the library sorts, filters and opens the product with.
+        internal string TypeName { get; private set; }
         internal string ServerPath { get; private set; }
         internal string ModifiedDate { get; private set; }
         internal string Key { get; private set; }
@@ -301,7 +304,7 @@ namespace evranex.com.magic.vm
                 File.Delete(strZip);
             });
             ProductPath = strFolder;
-            SQLiteHelper.Execute("UPDATE Products SET isProductDownloaded='true', isProductExtracted='true', Downloaded='true', ProductPath=@p1, OptionalUpdate='False', ForceUpdate='False' WHERE ProductId=@p0", ID, strFolder);
+            LocalDatabase.Execute("UPDATE Products SET isProductDownloaded='true', isProductExtracted='true', Downloaded='true', ProductPath=@ProductPath, OptionalUpdate='False', ForceUpdate='False' WHERE ProductId=@ID", "@ID", ID, "@ProductPath", strFolder);
             bool bWasForced = ForceUpdate;
             OptionalUpdate = ForceUpdate = false;
             IsPreProcessing = ShowAnimation = false;
@@ -326,12 +329,18 @@ namespace evranex.com.magic.vm
         }
 
         /// <summary>
-        /// Records the downloaded theme as in use ("themed"), so it is not checked again.
+        /// Moves the downloaded theme to the reader's themes, where the products naming it find it, and records it
+        /// as in use ("themed"), so it is not checked again.
         /// </summary>
         public void UpdateThemeDownloadCompleteStatus()
         {
+            string strTheme = Config.ReaderThemePath + ID;
+            if (Directory.Exists(strTheme))
+                Directory.Delete(strTheme, true);
+            Directory.CreateDirectory(Config.ReaderThemePath);
+            Directory.Move(Folder, strTheme);
             ProductPath = "themed";
-            SQLiteHelper.Execute("UPDATE Products SET ProductPath=@p1 WHERE ProductId=@p0", ID, ProductPath);
+            LocalDatabase.Execute("UPDATE Products SET ProductPath=@ProductPath WHERE ProductId=@ID", "@ID", ID, "@ProductPath", ProductPath);
         }
 
         #endregion

@@ -9,6 +9,7 @@ using MvvmFoundation.Wpf;
 using evranex.com.magic.commands;
 using evranex.com.magic.config;
 using evranex.com.magic.enums;
+using evranex.com.magic.events;
 using evranex.com.utils;
 
 namespace evranex.com.magic.vm
@@ -226,10 +227,39 @@ namespace evranex.com.magic.vm
         }
 
         /// <summary>
-        /// Opens the downloaded product in the reader.
+        /// The reader manager, which opens the products and answers for the open one.
+        /// </summary>
+        public BaseReaderManager BookReader { get { return MReadManager.Instance; } }
+
+        /// <summary>
+        /// True while the open product holds data not yet saved, and while it has opened programs that may still
+        /// hold its files; the app saves the data and asks for the programs before it closes.
+        /// </summary>
+        public bool AllowDataSavingForcefully { get { return BookReader.AllowDataSavingForcefully; } set { BookReader.AllowDataSavingForcefully = value; } }
+        public bool CheckForProblematicProcesses { get { return BookReader.CheckForProblematicProcesses; } set { BookReader.CheckForProblematicProcesses = value; } }
+
+        /// <summary>
+        /// Asks the reader for the programs it opened that still run; the answer comes in BookReader.ProblematicProcessesDataReceived.
+        /// </summary>
+        public void GetProblematicProcesses()
+        {
+            BookReader.GetProblematicProcesses();
+        }
+
+        /// <summary>
+        /// Asks the reader to save the open product's data now; the answer comes in BookReader.DataForcefullySavedEvent.
+        /// </summary>
+        public void ForcefullySaveBookData()
+        {
+            BookReader.SaveDataForcefully();
+        }
+
+        /// <summary>
+        /// Opens the downloaded product in the reader, with the user's saved reading data.
         /// </summary>
         internal void Open(ProductViewModel objProduct)
         {
+            BookReader.LaunchBook(new LaunchBookEventArgs { ID = objProduct.ID, Title = objProduct.Name, Type = objProduct.TypeName, Key = objProduct.Key, ReadSessionData = true, strReaderThemeID = objProduct.ReaderThemeID });
         }
 
         /// <summary>
