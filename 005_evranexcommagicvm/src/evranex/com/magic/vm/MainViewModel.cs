@@ -1,5 +1,5 @@
 using System.IO;
-using System.Xml.Linq;
+using System.Text.RegularExpressions;
 using System;
 using System.Collections.Generic;
 using evranex.com.magic.vm.Properties;
@@ -45,9 +45,10 @@ namespace evranex.com.magic.vm
         {
             if (!File.Exists(Config.PersistentLogIn))
                 return;
-            XElement objLogIn = XElement.Load(Config.PersistentLogIn);
-            LoginVM.Instance.UserName = (string)objLogIn.Element("UserName");
-            LoginVM.Instance.Password = (string)objLogIn.Element("Password");
+            // The file holds the server's answers as they came (JSON, not escaped), so it is read as text, not as XML.
+            string strLogIn = File.ReadAllText(Config.PersistentLogIn);
+            LoginVM.Instance.UserName = Regex.Match(strLogIn, "<UserName>(.*?)</UserName>", RegexOptions.Singleline).Groups[1].Value;
+            LoginVM.Instance.Password = Regex.Match(strLogIn, "<Password>(.*?)</Password>", RegexOptions.Singleline).Groups[1].Value;
             CommonUtil._bSavePersistentLogInInfo = true;
             LoginVM.Instance.OnSubmit();
         }
