@@ -57,6 +57,12 @@ namespace evranex.com.magic.config
         public static bool AllowIndLearnerToArchive { get { return IsSettingOn("AllowIndLearnerToArchive"); } }
         public static bool AllowIndUserToArchive { get { return IsSettingOn("AllowIndUserToArchive"); } }
 
+        /// <summary>
+        /// Whether the app runs read-only (no sign-in), and whether the shelf offers sync and assessments.
+        /// </summary>
+        public static bool ReadOnlyMode { get { return IsSettingOn("ReadOnlyMode"); } }
+        public static bool ShowSync { get { return IsSettingOn("ShowSync"); } }
+        public static bool AssessmentButtonVisibility { get { return IsSettingOn("AssessmentButtonVisibility"); } }
 
         // The embedded viewers: the reader (its files under downloadedData), the web pages and the logs.
         public static string mReadPath { get { return _strResourcePath + "downloadedData\\sapphire\\index.html"; } }

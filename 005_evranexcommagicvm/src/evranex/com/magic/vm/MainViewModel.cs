@@ -1,11 +1,11 @@
-using System;
 using System.IO;
+using System.Text.RegularExpressions;
+using System;
 using System.Collections.Generic;
 using evranex.com.magic.vm.Properties;
 using System.Net.NetworkInformation;
 using evranex.com.magic.config;
 using evranex.com.utils;
-using System.Xml.Linq;
 using MvvmFoundation.Wpf;
 
 namespace evranex.com.magic.vm
@@ -35,6 +35,23 @@ namespace evranex.com.magic.vm
         public PopupViewModel PopupManager { get { return PopupViewModel.Instance; } }
 
         public InternalBrowserManager InternalBrowserManager { get { return InternalBrowserManager.Instance; } }
+
+        public SortingVM SortManager { get { return SortingVM.Instance; } }
+
+        /// <summary>
+        /// Signs in again with the user name and password kept from the last sign-in, if there is one.
+        /// </summary>
+        public void CheckPersistentLogIn()
+        {
+            if (!File.Exists(Config.PersistentLogIn))
+                return;
+            // The file holds the server's answers as they came (JSON, not escaped), so it is read as text, not as XML.
+            string strLogIn = File.ReadAllText(Config.PersistentLogIn);
+            LoginVM.Instance.UserName = Regex.Match(strLogIn, "<UserName>(.*?)</UserName>", RegexOptions.Singleline).Groups[1].Value;
+            LoginVM.Instance.Password = Regex.Match(strLogIn, "<Password>(.*?)</Password>", RegexOptions.Singleline).Groups[1].Value;
+            CommonUtil._bSavePersistentLogInInfo = true;
+            LoginVM.Instance.OnSubmit();
+        }
 
         private bool _bShowBrowerNavigatingLoader;
         /// <summary>
@@ -70,21 +87,5 @@ namespace evranex.com.magic.vm
         public RecordAudioVM RecordAudioVM { get { return RecordAudioVM.Instance; } }
 
         public ResourceVM ResourceViewModel { get { return ResourceVM.Instance; } }
-
-        public SortingVM SortManager { get { return SortingVM.Instance; } }
-
-        /// <summary>
-        /// Signs in again with the user name and password kept from the last sign-in, if there is one.
-        /// </summary>
-        public void CheckPersistentLogIn()
-        {
-            if (!File.Exists(Config.PersistentLogIn))
-                return;
-            XElement objLogIn = XElement.Load(Config.PersistentLogIn);
-            LoginVM.Instance.UserName = (string)objLogIn.Element("UserName");
-            LoginVM.Instance.Password = (string)objLogIn.Element("Password");
-            CommonUtil._bSavePersistentLogInInfo = true;
-            LoginVM.Instance.OnSubmit();
-        }
     }
 }
