@@ -6,11 +6,9 @@ using evranex.com.magic.vm;
 using evranex.com.magic.converter;
 using evranex.com.utils;
 using evranex.com.magic.enums;
-using evranex.com.magic.data;
 using evranex.Properties;
 using System.Windows.Forms; // for the message box manager (n.b. need to add references of System.Windows.Forms and System.Drawing from the .NET tab)
 using evranex.com.magic.config;
-using evranex.com.utils.MultipleClickCancellation;
 
 namespace evranex.com.magic.view
 {

@@ -39,6 +39,9 @@ namespace evranex.com.utils
         // True while the sign-in is to be saved for the next start.
         public static bool _bSavePersistentLogInInfo;
 
+        // True when the app signed in at start with the sign-in saved last time.
+        public static bool _bPersistentLogIn;
+
         /// <summary>
         /// Shows Windows' on-screen keyboard, for typing on a touch screen.
         /// </summary>

@@ -155,6 +155,28 @@ namespace evranex.com.magic.config
         public static string DynamicHelpPath { get { return _strResourcePath + "Help.html"; } }
 
         /// <summary>
+        /// Whether the app asks the server for a newer version of itself when it starts.
+        /// </summary>
+        public static bool AppUpgradeAvailable { get { return IsSettingOn("AppUpgradeAvailable"); } }
+
+        /// <summary>
+        /// Whether the library syncs with the server by itself when the window is activated.
+        /// </summary>
+        public static bool AllowAutoSync { get { return IsSettingOn("AllowAutoSync"); } }
+
+        // The reader's package as downloaded, the version of the reader unpacked beside its index.html, and the
+        // folder the app's installer is downloaded to.
+        public static string ReaderPackagePath { get { return _strResourcePath + "downloadedData\\sapphire.zip"; } }
+        public static string ReaderVersionFile { get { return _strResourcePath + "downloadedData\\sapphire\\version.txt"; } }
+        public static string InstallerPath { get { return _strResourcePath + "installer\\"; } }
+
+        // The browser engine's files beside the app, the hosts the browser signs in to with Windows' account, and
+        // the tenant the app is set up for ({"tenatName", "appId", "tenantPrimaryDomain"}).
+        public static string XULRunnerPath { get { return ApplicationPath + "\\xulrunner"; } }
+        public static string WhiteListPath { get { return _strResourcePath + "WhiteList.txt"; } }
+        public static string TenantInfo { get { return _strResourcePath + "TenantInfo.json"; } }
+
+        /// <summary>
         /// The folder the products are downloaded to, each unzipped in a folder named after its ID.
         /// </summary>
         public static string ProductLocalFilePath { get { return _strResourcePath + "products\\"; } }

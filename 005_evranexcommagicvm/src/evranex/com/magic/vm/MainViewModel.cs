@@ -38,8 +38,10 @@ namespace evranex.com.magic.vm
 
         public SortingVM SortManager { get { return SortingVM.Instance; } }
 
+        public AppUpgrade AppUpgradeVM { get { return AppUpgrade.Instance; } }
+
         /// <summary>
-        /// Signs in again with the user name and password kept from the last sign-in, if there is one.
+        /// Signs in again as the sign-in kept last time (its user name and password, or a portal's data), if there is one.
         /// </summary>
         public void CheckPersistentLogIn()
         {
@@ -47,9 +49,14 @@ namespace evranex.com.magic.vm
                 return;
             // The file holds the server's answers as they came (JSON, not escaped), so it is read as text, not as XML.
             string strLogIn = File.ReadAllText(Config.PersistentLogIn);
-            LoginVM.Instance.UserName = Regex.Match(strLogIn, "<UserName>(.*?)</UserName>", RegexOptions.Singleline).Groups[1].Value;
-            LoginVM.Instance.Password = Regex.Match(strLogIn, "<Password>(.*?)</Password>", RegexOptions.Singleline).Groups[1].Value;
-            CommonUtil._bSavePersistentLogInInfo = true;
+            Func<string, string> Read = strTag => Regex.Match(strLogIn, "<" + strTag + ">(.*?)</" + strTag + ">", RegexOptions.Singleline).Groups[1].Value;
+            LoginVM.Instance.UserName = Read("UserName");
+            LoginVM.Instance.Password = Read("Password");
+            CommonUtil._strCleverResponseData = Read("CleverData");
+            CommonUtil._strGoogleResponseData = Read("GoogleData");
+            CommonUtil._strCampionResponseData = Read("CampionData");
+            CommonUtil._strSalesForceSSOResponseData = Read("SalesForceData");
+            CommonUtil._bSavePersistentLogInInfo = CommonUtil._bPersistentLogIn = true;
             LoginVM.Instance.OnSubmit();
         }
 

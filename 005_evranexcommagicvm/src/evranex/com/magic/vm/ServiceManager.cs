@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
@@ -192,6 +193,45 @@ namespace evranex.com.magic.vm
             if (lFrom > 0)
                 objRequest.Headers.Range = new RangeHeaderValue(lFrom, null);
             return _objHttpClient.SendAsync(objRequest, HttpCompletionOption.ResponseHeadersRead, objToken);
+        }
+
+        /// <summary>
+        /// Asks for the newest version of the app, or of the reader ("app" or "reader"): {"version": "1.2.3", "url": "..."}.
+        /// </summary>
+        public void GetLatestVersion(string strOf, Action<ServiceResponseEventArgs> onAnswer)
+        {
+            Post("latestversion", new { of = strOf }, onAnswer);
+        }
+
+        /// <summary>
+        /// Downloads the file at strPath to strFile, telling onProgress the percent done; false when it failed.
+        /// </summary>
+        public async Task<bool> DownloadFile(string strPath, string strFile, Action<int> onProgress)
+        {
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(strFile));
+                using (HttpResponseMessage objResponse = await GetFile(strPath, 0, CancellationToken.None))
+                using (FileStream objFile = File.Create(strFile))
+                {
+                    objResponse.EnsureSuccessStatusCode();
+                    long lTotal = objResponse.Content.Headers.ContentLength ?? 0, lDone = 0;
+                    Stream objBody = await objResponse.Content.ReadAsStreamAsync();
+                    byte[] buffer = new byte[81920];
+                    for (int iRead; (iRead = await objBody.ReadAsync(buffer, 0, buffer.Length)) > 0;)
+                    {
+                        await objFile.WriteAsync(buffer, 0, iRead);
+                        lDone += iRead;
+                        if (lTotal > 0)
+                            onProgress((int)(lDone * 100 / lTotal));
+                    }
+                }
+                return true;
+            }
+            catch (Exception ex) when (ex is HttpRequestException || ex is IOException || ex is UriFormatException)
+            {
+                return false;
+            }
         }
 
         private void OnTokenAnswer(ServiceResponseEventArgs objAnswer)

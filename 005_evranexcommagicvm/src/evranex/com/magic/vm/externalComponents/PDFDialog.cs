@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using AxAcroPDFLib;
+using evranex.com.magic.WindowFormAndBrowser;
 
 namespace evranex.com.magic.vm.externalComponents
 {

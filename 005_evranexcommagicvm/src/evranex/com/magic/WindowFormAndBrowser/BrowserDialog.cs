@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using Gecko;
 
-namespace evranex.com.magic.vm.externalComponents
+namespace evranex.com.magic.WindowFormAndBrowser
 {
     /// <summary>
     /// A window holding a browser, for web pages opened from a book or a page.

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace evranex.com.magic.vm.externalComponents
+namespace evranex.com.magic.WindowFormAndBrowser
 {
     /// <summary>
     /// A window of its own that shows one page or file opened from the app.
