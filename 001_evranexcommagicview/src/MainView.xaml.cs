@@ -93,6 +93,7 @@ namespace evranex.com.magic.view
             LoginVM.Focusmanagaerlogin += LoginVM_Focusmanagaerlogin;
             Reader.focusmanagerreader += Reader_focusmanagerreader;
             AppUpgrade.appupgradefocus += AppUpgrade_appupgradefocus;
+            SplashScreen.ShowViewEvent += SplashScreen_ShowViewEvent;
 
             NucleiBundleVM.Instance.UpdateLayOut += Instance_UpdateLayOut;
         }
@@ -131,6 +132,12 @@ namespace evranex.com.magic.view
             {
                 Keyboard.Focus(TxtMessage);
             }
+        }
+
+        // The splash screen hands over to this window once the upgrade is done with.
+        private void SplashScreen_ShowViewEvent(object sender, EventArgs e)
+        {
+            Activate();
         }
 
         private void AppUpgrade_appupgradefocus(object sender, EventArgs e)

@@ -314,6 +314,18 @@ namespace evranex.com.magic.vm
         }
 
         /// <summary>
+        /// Opens Clever's sign-in page in the internal browser; the code it hands back reaches OnCleverResponseReceived.
+        /// </summary>
+        public void OnCleverLogIn()
+        {
+            ProcessingCleverLogIn = true;
+            DispatchEvent(kq);
+            ScreenVisibility = Visibility.Hidden;
+            InternalBrowserManager.Instance.NavigateToURL(Config.CleverLogInURL + "?response_type=token&redirect_uri=" + Uri.EscapeDataString(Config.CleverRedirectURI) + "&state=" + Config.Tenant + Config.DeviceType + "Clever");
+            ComponentViewManager.ShowComponent(Component.BROWSER);
+        }
+
+        /// <summary>
         /// Raised by ExitApplication, so the app closes.
         /// </summary>
         public event EventHandler ExitApplicationEvent;

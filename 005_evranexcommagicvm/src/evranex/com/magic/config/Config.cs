@@ -91,6 +91,7 @@ namespace evranex.com.magic.config
 
         // Where the single sign-on portals send the browser back with their codes.
         public static string CleverRedirectURI { get { return ConfigurationManager.AppSettings["CleverRedirectURI"]; } }
+        public static string CleverLogInURL { get { return ConfigurationManager.AppSettings["CleverLogInURL"]; } }
         public static string TCMCleverRedirectURIHost { get { return ConfigurationManager.AppSettings["TCMCleverRedirectURIHost"]; } }
         public static string TCMCleverRedirectURILocalPath { get { return ConfigurationManager.AppSettings["TCMCleverRedirectURILocalPath"]; } }
         public static string DeviceType { get { return ConfigurationManager.AppSettings["DeviceType"]; } }
