@@ -13,7 +13,7 @@ namespace evranex.com.magic.converter
         public Visibility Value_True { get; set; } = Visibility.Visible;
         public Visibility Value_False { get; set; } = Visibility.Collapsed;
 
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        public virtual object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             return (bool)value ? Value_True : Value_False;
         }

@@ -1,7 +1,5 @@
 using System;
 using System.Globalization;
-using System.Windows;
-using System.Windows.Data;
 
 namespace evranex.com.magic.converter
 {
@@ -9,19 +7,11 @@ namespace evranex.com.magic.converter
     /// Turns the inverse of a bool into the Visibility set for true or for false (by default Visible and Collapsed):
     /// false gives Value_True.
     /// </summary>
-    public class InverseBoolToVisibilityConverter : IValueConverter
+    public class InverseBoolToVisibilityConverter : BoolToVisibilityConverter
     {
-        public Visibility Value_True { get; set; } = Visibility.Visible;
-        public Visibility Value_False { get; set; } = Visibility.Collapsed;
-
-        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return (bool)value ? Value_False : Value_True;
-        }
-
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
-        {
-            throw new NotSupportedException();
+            return base.Convert(!(bool)value, targetType, parameter, culture);
         }
     }
 }
