@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Threading;
 using System.Threading.Tasks;
 using MvvmFoundation.Wpf;
 using Newtonsoft.Json.Linq;
@@ -125,20 +123,8 @@ namespace evranex.com.magic.vm
             string strFile = Config.GridThumbnailPath + strID + ".png";
             if (File.Exists(strFile) || string.IsNullOrEmpty(strServerPath))
                 return;
-            try
-            {
-                Directory.CreateDirectory(Config.GridThumbnailPath);
-                using (HttpResponseMessage objResponse = await ServiceManager.Instance.GetFile(strServerPath, 0, CancellationToken.None))
-                {
-                    objResponse.EnsureSuccessStatusCode();
-                    File.WriteAllBytes(strFile, await objResponse.Content.ReadAsByteArrayAsync());
-                }
-            }
-            catch (HttpRequestException)
-            {
-                // Without its thumbnail the tile stays hidden; the next product list tries again.
-                return;
-            }
+            // Without its thumbnail the tile stays hidden; the next product list tries again.
+            await ServiceManager.Instance.DownloadFile(strServerPath, strFile);
         }
 
         /// <summary>

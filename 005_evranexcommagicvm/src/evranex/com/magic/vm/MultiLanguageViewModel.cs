@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using System.Data.SQLite;
+using System.Linq;
 using System.Globalization;
 using System.Threading;
 using MvvmFoundation.Wpf;
-using evranex.com.magic.config;
+using evranex.com.utils;
 
 namespace evranex.com.magic.vm
 {
@@ -29,12 +29,7 @@ namespace evranex.com.magic.vm
         /// </summary>
         public string GetLanguage()
         {
-            using (var con = new SQLiteConnection("Data Source=" + Config.DbPath))
-            {
-                con.Open();
-                using (var cmd = new SQLiteCommand("select Language from LanguageApplied", con))
-                    return (string)cmd.ExecuteScalar();
-            }
+            return LocalDatabase.Query("select Language from LanguageApplied").Select(objRow => (string)objRow["Language"]).FirstOrDefault();
         }
 
         /// <summary>
@@ -51,16 +46,7 @@ namespace evranex.com.magic.vm
         /// </summary>
         public void ApplyLanguage(MultiLanguageItemViewModel objItem)
         {
-            using (var con = new SQLiteConnection("Data Source=" + Config.DbPath))
-            {
-                con.Open();
-                using (var cmd = new SQLiteCommand("update LanguageApplied set Name = @Name, Language = @Language", con))
-                {
-                    cmd.Parameters.AddWithValue("@Name", objItem.Code);
-                    cmd.Parameters.AddWithValue("@Language", objItem.Language);
-                    cmd.ExecuteNonQuery();
-                }
-            }
+            LocalDatabase.Execute("update LanguageApplied set Name = @Name, Language = @Language", "@Name", objItem.Code, "@Language", objItem.Language);
             CultureInfo.DefaultThreadCurrentUICulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo(objItem.Code);
         }
     }

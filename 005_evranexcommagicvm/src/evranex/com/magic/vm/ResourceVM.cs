@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
+using System.Linq;
 using MvvmFoundation.Wpf;
-using evranex.com.magic.config;
 using evranex.com.magic.enums;
+using evranex.com.utils;
 
 namespace evranex.com.magic.vm
 {
@@ -33,21 +33,8 @@ namespace evranex.com.magic.vm
         /// </summary>
         public void SetResource(ResourceType objType, bool bRepopulateView)
         {
-            var lstItems = new List<ResourceItemVM>();
-            using (var con = new SQLiteConnection("Data Source=" + Config.DbPath))
-            {
-                con.Open();
-                using (var cmd = new SQLiteCommand("select ProductId, Title from Products where ResourceType = @ResourceType order by Title", con))
-                {
-                    cmd.Parameters.AddWithValue("@ResourceType", objType.ToString());
-                    using (var reader = cmd.ExecuteReader())
-                    {
-                        while (reader.Read())
-                            lstItems.Add(new ResourceItemVM(Convert.ToString(reader["ProductId"]), Convert.ToString(reader["Title"])));
-                    }
-                }
-            }
-            Items = lstItems;
+            Items = LocalDatabase.Query("select ProductId, Title from Products where ResourceType = @ResourceType order by Title", "@ResourceType", objType.ToString())
+                .Select(objRow => new ResourceItemVM(Convert.ToString((string)objRow["ProductId"]), Convert.ToString((string)objRow["Title"]))).ToList();
             if (bRepopulateView && RepopulateResourceView != null)
                 RepopulateResourceView(this, EventArgs.Empty);
         }

@@ -204,17 +204,17 @@ namespace evranex.com.magic.vm
         }
 
         /// <summary>
-        /// Downloads the file at strPath to strFile, telling onProgress the percent done; false when it failed.
+        /// Downloads the file at strPath to strFile, telling onProgress (if any) the percent done; false when it
+        /// failed, and then no file is left.
         /// </summary>
-        public async Task<bool> DownloadFile(string strPath, string strFile, Action<int> onProgress)
+        public async Task<bool> DownloadFile(string strPath, string strFile, Action<int> onProgress = null)
         {
             try
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(strFile));
-                using (HttpResponseMessage objResponse = await GetFile(strPath, 0, CancellationToken.None))
+                using (HttpResponseMessage objResponse = (await GetFile(strPath, 0, CancellationToken.None)).EnsureSuccessStatusCode())
                 using (FileStream objFile = File.Create(strFile))
                 {
-                    objResponse.EnsureSuccessStatusCode();
                     long lTotal = objResponse.Content.Headers.ContentLength ?? 0, lDone = 0;
                     Stream objBody = await objResponse.Content.ReadAsStreamAsync();
                     byte[] buffer = new byte[81920];
@@ -222,7 +222,7 @@ namespace evranex.com.magic.vm
                     {
                         await objFile.WriteAsync(buffer, 0, iRead);
                         lDone += iRead;
-                        if (lTotal > 0)
+                        if (lTotal > 0 && onProgress != null)
                             onProgress((int)(lDone * 100 / lTotal));
                     }
                 }
@@ -230,6 +230,8 @@ namespace evranex.com.magic.vm
             }
             catch (Exception ex) when (ex is HttpRequestException || ex is IOException || ex is UriFormatException)
             {
+                if (File.Exists(strFile))
+                    File.Delete(strFile);
                 return false;
             }
         }
