@@ -247,8 +247,7 @@ namespace evranex.com.magic.vm
 
         private void ShowMessage(string strMessage)
         {
-            PopupViewModel.Instance.PopupMessage = strMessage;
-            PopupViewModel.Instance.DisplayMessagePopup = true;
+            PopupViewModel.Instance.ShowMessage(strMessage);
             if (Focusmanagaerlogin != null)
                 Focusmanagaerlogin(this, EventArgs.Empty);
         }

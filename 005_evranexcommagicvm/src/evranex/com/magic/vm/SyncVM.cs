@@ -56,8 +56,7 @@ namespace evranex.com.magic.vm
             File.WriteAllText(Config.LastSyncTime, DateTime.Now.ToString("o"));
             if (ResetFilterViewCount != null)
                 ResetFilterViewCount(this, EventArgs.Empty);
-            PopupViewModel.Instance.PopupMessage = Resources.SYNC_IN_PROGRESS_MSG;
-            PopupViewModel.Instance.DisplayMessagePopup = true;
+            PopupViewModel.Instance.ShowMessage(Resources.SYNC_IN_PROGRESS_MSG);
             if (focusControlevent != null)
                 focusControlevent(this, EventArgs.Empty);
             LoginVM.Instance.OnSubmit();
