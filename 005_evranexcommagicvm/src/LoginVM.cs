@@ -14,6 +14,7 @@ using evranex.com.magic.config;
 using evranex.com.magic.enums;
 using evranex.com.magic.events;
 using evranex.com.magic.model;
+using evranex.com.magic.vm.externalComponents;
 using evranex.com.utils;
 using MvvmFoundation.Wpf;
 using TinCanAPILibrary;

@@ -1,7 +1,6 @@
 // Stand-in for Geckofx's GeckoWebBrowser, the Gecko (Firefox) engine's Windows Forms control. It renders nothing and
 // runs no script: Navigate raises Navigating, then (unless cancelled) Navigated and DocumentCompleted for the address
-// it was given, so the handlers of the code that hosts it run. The page's messages reach the listeners through
-// DispatchMessageEvent, as the page's ExternalInterface.dispatchMessageEvent would.
+// it was given, so the handlers of the code that hosts it run. No page runs, so no page message reaches a listener.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -12,8 +11,6 @@ namespace Gecko
 {
     public class GeckoWebBrowser : Control
     {
-        private readonly Dictionary<string, Action<string>> _dicListeners = new Dictionary<string, Action<string>>();
-
         public GeckoWebBrowser()
         {
             WebBrowserFocus = new nsIWebBrowserFocus(this);
@@ -63,17 +60,6 @@ namespace Gecko
 
         public void AddMessageEventListener(string strEventName, Action<string> listener)
         {
-            _dicListeners[strEventName] = listener;
-        }
-
-        /// <summary>
-        /// What a page's message event of this type would do: runs the listener added for it.
-        /// </summary>
-        public void DispatchMessageEvent(string strEventName, string strData)
-        {
-            Action<string> listener;
-            if (_dicListeners.TryGetValue(strEventName, out listener))
-                listener(strData);
         }
 
         protected override void OnClick(EventArgs e)
@@ -104,17 +90,13 @@ namespace Gecko
             _objBrowser = objBrowser;
         }
 
-        public bool Active { get; private set; }
-
         public void Activate()
         {
-            Active = true;
             _objBrowser.Focus();
         }
 
         public void Deactivate()
         {
-            Active = false;
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Geckofx's XPCOM access (Xpcom, GeckoPreferences, IOService, LauncherDialog) and the XPCOM interfaces the
-// app calls. There is no engine: Initialize only notes the folder, preferences are kept in memory, and every component
+// app calls. There is no engine: Initialize does nothing, preferences are kept in memory, and every component
 // asked for is one plain object that takes the calls (it keeps no cookies and saves no downloads).
 using System;
 using System.Collections.Generic;
@@ -8,16 +8,13 @@ namespace Gecko
 {
     public static class Xpcom
     {
-        public static string ProfileDirectory { get; private set; }
-
         public static void Initialize(string strXulRunnerPath)
         {
-            ProfileDirectory = strXulRunnerPath;
         }
 
         public static T CreateInstance<T>(string strContractID)
         {
-            return (T)(object)new XpcomComponent(strContractID);
+            return (T)(object)new XpcomComponent();
         }
 
         public static T GetService<T>(string strContractID)
@@ -49,7 +46,7 @@ namespace Gecko
     {
         public static nsIURI CreateNsIUri(string strUri)
         {
-            return new XpcomComponent(strUri);
+            return new XpcomComponent();
         }
     }
 
@@ -97,24 +94,15 @@ namespace Gecko
 
     internal class XpcomComponent : nsIURI, nsICookieManager, nsIDownloadManager, nsIWebBrowserPersist, nsIDownload
     {
-        public XpcomComponent(string strName)
-        {
-            Name = strName;
-        }
-
-        public string Name { get; private set; }
-        public uint PersistFlags { get; private set; }
-        public nsIWebProgressListener ProgressListener { get; private set; }
-
         public void RemoveAll() { }
 
         public nsIDownload AddDownload(short aDownloadType, nsIURI aSource, nsIURI aTarget, nsAString aDisplayName, string aMIMEInfo, long aStartTime, nsIFile aTempFile, nsICancelable aCancelable, bool aIsPrivate)
         {
-            return new XpcomComponent(aDisplayName.Value);
+            return new XpcomComponent();
         }
 
-        public void SetPersistFlagsAttribute(uint aPersistFlags) { PersistFlags = aPersistFlags; }
-        public void SetProgressListenerAttribute(nsIWebProgressListener aProgressListener) { ProgressListener = aProgressListener; }
+        public void SetPersistFlagsAttribute(uint aPersistFlags) { }
+        public void SetProgressListenerAttribute(nsIWebProgressListener aProgressListener) { }
         public void SaveURI(nsIURI aURI, nsISupports aCacheKey, nsIURI aReferrer, nsISupports aPostData, string aExtraHeaders, nsISupports aFile, nsISupports aPrivacyContext) { }
     }
 }

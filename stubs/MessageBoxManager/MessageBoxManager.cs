@@ -1,5 +1,5 @@
 // Stand-in for System.Windows.Forms.MessageBoxManager, which relabels the buttons of Windows' own message box through
-// a window hook. The stand-in keeps the texts and whether they are registered; it hooks nothing.
+// a window hook. The stand-in keeps the texts; it hooks nothing.
 namespace System.Windows.Forms
 {
     public static class MessageBoxManager
@@ -9,16 +9,12 @@ namespace System.Windows.Forms
         public static string Yes = "Yes";
         public static string No = "No";
 
-        public static bool Registered { get; private set; }
-
         public static void Register()
         {
-            Registered = true;
         }
 
         public static void Unregister()
         {
-            Registered = false;
         }
     }
 }

@@ -77,8 +77,6 @@ namespace evranex.com.utils
                     return BindingMode.TwoWay;
                 case PropertyType.OneTime:
                     return BindingMode.OneTime;
-                case PropertyType.OneWayToSource:
-                    return BindingMode.OneWayToSource;
                 case PropertyType.BindsTwoWayByDefault:
                     return BindingMode.Default;
                 default:

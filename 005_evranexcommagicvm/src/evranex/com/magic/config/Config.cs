@@ -69,7 +69,6 @@ namespace evranex.com.magic.config
         public static string ReaderThemePath { get { return _strResourcePath + "downloadedData\\readerThemes\\"; } }
         public static string ReaderConfigFilePath { get { return _strResourcePath + "downloadedData\\readerConfig\\"; } }
         public static string NucleiBundlePath { get { return _strResourcePath + "downloadedData\\nuclei\\"; } }
-        public static string ProductResourcesPath { get { return _strResourcePath + "downloadedData\\productResources\\"; } }
         public static string LogFile { get { return _strResourcePath + "logs\\log.txt"; } }
         public static string SapphireLogFilePath { get { return _strResourcePath + "logs\\sapphireLog.txt"; } }
 

@@ -2,8 +2,8 @@ namespace evranex.com.magic.enums
 {
     /// <summary>
     /// What a binding made by CommonUtil.GetBinding sets. The two-way kinds write the control's value back to the
-    /// source, OneTime and OneWayToSource bind as their names say, BindsTwoWayByDefault takes the target property's
-    /// own default, and every other kind follows the source one way.
+    /// source, OneTime binds once, BindsTwoWayByDefault takes the target property's own default, and every other kind
+    /// follows the source one way.
     /// </summary>
     public enum PropertyType
     {
@@ -22,7 +22,6 @@ namespace evranex.com.magic.enums
         NotifyAndOneWay,
         OneTime,
         OneWay,
-        OneWayToSource,
         PublicProperty,
         Settable,
         SyncInitViewModel,

@@ -10,24 +10,19 @@ namespace evranex.com.magic.vm
     {
         public static AccountPanelManager Instance { get; } = new AccountPanelManager();
 
-        private bool _bAccountPanelVisibility;
-        public bool AccountPanelVisibility { get { return _bAccountPanelVisibility; } set { _bAccountPanelVisibility = value; RaisePropertyChanged("AccountPanelVisibility"); } }
-
         /// <summary>
         /// Opens the user's account settings, a page of the server shown in the internal browser.
         /// </summary>
         public void OpenAccountPanel()
         {
-            AccountPanelVisibility = true;
             InternalBrowserManager.Instance.OpenServerPage("account", Component.BROWSER);
         }
 
         /// <summary>
-        /// Closes the panel when its user signs out.
+        /// Called when its user signs out; the panel is a page of the internal browser and keeps nothing of its own.
         /// </summary>
         public void Dispose()
         {
-            AccountPanelVisibility = false;
         }
     }
 }

@@ -1,7 +1,4 @@
 using System;
-using System.IO;
-using Ionic.Zip;
-using evranex.com.magic.config;
 
 namespace evranex.com.magic.vm
 {
@@ -22,17 +19,5 @@ namespace evranex.com.magic.vm
         /// </summary>
         public event EventHandler UpdateLayOut;
 
-        /// <summary>
-        /// Puts the bundle in the zip file strZipFile in place of the old one.
-        /// </summary>
-        public void InstallBundle(string strZipFile)
-        {
-            if (Directory.Exists(Config.NucleiBundlePath))
-                Directory.Delete(Config.NucleiBundlePath, true);
-            using (ZipFile objZip = ZipFile.Read(strZipFile))
-                objZip.ExtractAll(Config.NucleiBundlePath);
-            OnClearHistory?.Invoke(this, EventArgs.Empty);
-            UpdateLayOut?.Invoke(this, EventArgs.Empty);
-        }
     }
 }

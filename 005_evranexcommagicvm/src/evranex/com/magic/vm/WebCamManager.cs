@@ -31,7 +31,7 @@ namespace evranex.com.magic.vm
 
         private bool _bProfileImageDownloadComplete;
         /// <summary>
-        /// True from the saving of a new picture until a profile view has shown it.
+        /// Set false by a profile view once it has shown a new picture.
         /// </summary>
         public bool ProfileImageDownloadComplete { get { return _bProfileImageDownloadComplete; } set { _bProfileImageDownloadComplete = value; RaisePropertyChanged("ProfileImageDownloadComplete"); } }
 
@@ -54,7 +54,6 @@ namespace evranex.com.magic.vm
             objEncoder.Frames.Add(BitmapFrame.Create(objImage));
             using (FileStream objStream = File.Create(Config.ProfileImagePath))
                 objEncoder.Save(objStream);
-            ProfileImageDownloadComplete = true;
             ProfileImageFlag = !ProfileImageFlag;
         }
     }

@@ -2,8 +2,6 @@ using System.Diagnostics;
 using System.Windows;
 using Microsoft.Win32;
 using evranex.com.magic.config;
-using evranex.com.magic.enums;
-using evranex.com.magic.events;
 using evranex.com.magic.vm.Properties;
 using evranex.com.utils;
 
@@ -19,7 +17,7 @@ namespace evranex.com.magic.vm.externalComponents
         /// <summary>
         /// The file the viewer shows.
         /// </summary>
-        public string Source { get; private set; }
+        public string Source { get; }
 
         /// <summary>
         /// Adobe Reader's viewer control is registered under this name.
@@ -36,29 +34,6 @@ namespace evranex.com.magic.vm.externalComponents
         public void AskForReaderDownload()
         {
             CommonUtil.ShowMessage(Resources.ADOBE_READER_REQUIRED_MSG, MessageBoxButton.YesNo, () => Process.Start(Config.AdobeReaderDownloadURL));
-        }
-
-        /// <summary>
-        /// Shows the PDF at strPath in the main window's viewer.
-        /// </summary>
-        public void Open(string strPath)
-        {
-            if (!IsAdobeReaderInstalled())
-            {
-                AskForReaderDownload();
-                return;
-            }
-            Source = strPath;
-            ComponentViewManager.ShowComponent(Component.PDFViewer);
-        }
-
-        /// <summary>
-        /// Closes the PDF and goes back to the main view.
-        /// </summary>
-        public void Close()
-        {
-            Source = null;
-            ComponentViewManager.ShowComponent(Component.MAIN_VIEW);
         }
     }
 }

@@ -1,6 +1,3 @@
-using evranex.com.magic.enums;
-using evranex.com.magic.events;
-
 namespace evranex.com.magic.vm.externalComponents
 {
     /// <summary>
@@ -13,24 +10,6 @@ namespace evranex.com.magic.vm.externalComponents
         /// <summary>
         /// The path of the video file played.
         /// </summary>
-        public string Source { get; private set; }
-
-        /// <summary>
-        /// Plays the video at strPath in the main window's player.
-        /// </summary>
-        public void Play(string strPath)
-        {
-            Source = strPath;
-            ComponentViewManager.ShowComponent(Component.VIDEO_CONTROL);
-        }
-
-        /// <summary>
-        /// Stops the video and goes back to the main view, which closes the player.
-        /// </summary>
-        public void Close()
-        {
-            Source = null;
-            ComponentViewManager.ShowComponent(Component.MAIN_VIEW);
-        }
+        public string Source { get; }
     }
 }
