@@ -44,8 +44,8 @@ namespace evranex.com.magic.vm
         public event EventHandler OnClearHistory { add { kh += value; } remove { kh -= value; } }
 
         /// <summary>
-        /// Raised when logging out has reset the Campion log-in fields and the log-in screen is back, so the shelf
-        /// hides its Library button until the next sign-in.
+        /// Raised when the Clever sign-in button opens Clever's page, and when logging out has reset the Campion log-in
+        /// fields and the log-in screen is back, so the shelf hides its Library button until the next sign-in.
         /// </summary>
         public event EventHandler OnCleverLogInButtonClick { add { kq += value; } remove { kq -= value; } }
 
@@ -55,7 +55,7 @@ namespace evranex.com.magic.vm
         public event EventHandler LoadLanguages;
 
         /// <summary>
-        /// Raised when the server has found the token valid (ValidateToken), so the module that asked goes on with it.
+        /// Raised when the server has found the token valid (ValidateToken), or has renewed it, so the module that asked goes on with it.
         /// </summary>
         public event EventHandler OnTokenValidated;
 
@@ -185,7 +185,7 @@ namespace evranex.com.magic.vm
             if (e.Success)
                 OnSubmit();
             else
-                OnRequestFailed(e);
+                OnRequestFailed(e, true);
         }
 
         private void Instance_TokenReceived(object sender, ServiceResponseEventArgs e)
@@ -195,7 +195,7 @@ namespace evranex.com.magic.vm
             ProcessingCleverLogIn = ProcessingClassLinkLogIn = ProcessingGoogleLogIn = ProcessingSalesForceSSOLogIn = processingCampionSSO = false;
             if (!e.Success)
             {
-                OnRequestFailed(e);
+                OnRequestFailed(e, ScreenVisibility == Visibility.Visible); // a sign-in; a sync or a renewal runs behind the library
                 return;
             }
             JObject objAnswer = JObject.Parse(e.Response);
@@ -206,7 +206,10 @@ namespace evranex.com.magic.vm
             GetVisibilityvalues();
             AllowLogin = true;
             if (bSessionRenewal)
-                return; // the new token carries on the session the user is in
+            {
+                AnswerTokenCheck(); // the new token carries on the session the user is in
+                return;
+            }
             LogLoginLogoutEvent(Verbs.Login, "login");
             ComponentVisibilityManager.Instance.LibraryVisibility = true;
             HideLoginScreen();
@@ -218,8 +221,16 @@ namespace evranex.com.magic.vm
         {
             if (!e.Success)
                 ExpireSession();
-            else if (OnTokenValidated != null)
+            else
+                AnswerTokenCheck();
+        }
+
+        // The module that asked ValidateToken is answered once, when the token is valid or renewed.
+        private void AnswerTokenCheck()
+        {
+            if (_module != null && OnTokenValidated != null)
                 OnTokenValidated(this, EventArgs.Empty);
+            _module = null;
         }
 
         private void Instance_ForgotPasswordSubmitted(object sender, ServiceResponseEventArgs e)
@@ -230,11 +241,12 @@ namespace evranex.com.magic.vm
                 OnRequestFailed(e);
         }
 
-        private void OnRequestFailed(ServiceResponseEventArgs e)
+        private void OnRequestFailed(ServiceResponseEventArgs e, bool bSignIn = false)
         {
             _strErrorCode = e.ErrorCode;
             AllowLogin = true;
-            ForgetSingleSignOnData();
+            if (bSignIn)
+                ForgetSingleSignOnData();
             ShowMessage(string.Format(Resources.REQUEST_FAILED_MSG, e.ErrorCode));
         }
 
