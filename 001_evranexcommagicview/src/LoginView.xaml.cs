@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using evranex.com.magic.vm;
@@ -15,6 +16,14 @@ namespace evranex.com.magic.view
             InitializeComponent();
             DataContext = LoginVM.Instance;
             LoginVM.Instance.MoveFocus += OnMoveFocus;
+            LoginVM.Instance.PropertyChanged += LoginVM_PropertyChanged;
+        }
+
+        // The box shows the password LoginVM holds: cleared on sign-out, set by the saved sign-in.
+        private void LoginVM_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "Password" && Password.Password != (LoginVM.Instance.Password ?? string.Empty))
+                Password.Password = LoginVM.Instance.Password;
         }
 
         // LoginVM names the field to focus: CompanyName, CampionUserName, UserName or Password.
