@@ -581,7 +581,7 @@ namespace evranex.com.magic.view
 
         private void TxtMessage_LostKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
-
+            PopupViewModel.Instance.DisplayMessagePopup = false;
         }
     }
 }

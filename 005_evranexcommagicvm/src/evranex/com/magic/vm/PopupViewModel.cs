@@ -58,7 +58,9 @@ namespace evranex.com.magic.vm
         /// </summary>
         public void ShowDownloadProgress(string strMessage, int iPercent)
         {
-            SplashScreenPopupMessage = strMessage;
+            if (PopupMessage != strMessage) // shown once, so a popup the user put away stays away
+                DisplayMessagePopup = strMessage != null;
+            PopupMessage = SplashScreenPopupMessage = strMessage;
             DisplaySplashScreenMessagePopup = strMessage != null;
             SplashScreenProgressBarValue = ProgressBarValue = iPercent;
         }
