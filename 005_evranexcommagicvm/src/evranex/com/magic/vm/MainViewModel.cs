@@ -47,7 +47,7 @@ namespace evranex.com.magic.vm
         {
             if (!File.Exists(Config.PersistentLogIn))
                 return;
-            // The file holds the server's answers as they came (JSON, not escaped), so it is read as text, not as XML.
+            // The file holds the server's answers as they came (JSON; the notifications and counts with their XML characters escaped), so it is read as text, not as XML.
             string strLogIn = File.ReadAllText(Config.PersistentLogIn);
             Func<string, string> Read = strTag => Regex.Match(strLogIn, "<" + strTag + ">(.*?)</" + strTag + ">", RegexOptions.Singleline).Groups[1].Value;
             LoginVM.Instance.UserName = Read("UserName");
@@ -56,6 +56,7 @@ namespace evranex.com.magic.vm
             CommonUtil._strGoogleResponseData = Read("GoogleData");
             CommonUtil._strCampionResponseData = Read("CampionData");
             CommonUtil._strSalesForceSSOResponseData = Read("SalesForceData");
+            CommonUtil._strNotificationsResponse = Read("Notifications").Replace("&apos;", "'").Replace("&gt;", ">").Replace("&lt;", "<").Replace("&amp;", "&");
             CommonUtil._bSavePersistentLogInInfo = CommonUtil._bPersistentLogIn = true;
             LoginVM.Instance.OnSubmit();
         }
