@@ -75,7 +75,7 @@ namespace evranex.com.magic.config
         private bool _bSearchVisible;
         public bool SearchVisible { get { return _bSearchVisible; } set { _bSearchVisible = value; RaisePropertyChanged("SearchVisible"); } }
 
-        private bool _bShowLoginScreen;
+        private bool _bShowLoginScreen = !Config.ReadOnlyMode;
         public bool ShowLoginScreen { get { return _bShowLoginScreen; } set { _bShowLoginScreen = value; RaisePropertyChanged("ShowLoginScreen"); } }
 
         private bool _bSyncVisibility;
