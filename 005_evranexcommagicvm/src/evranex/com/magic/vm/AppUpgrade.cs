@@ -36,11 +36,6 @@ namespace evranex.com.magic.vm
         /// </summary>
         public event EventHandler OnInstallerDownloadError;
 
-        /// <summary>
-        /// True once the upgrade is done with, so the reader's update may run.
-        /// </summary>
-        public bool AppUpgradeProcessCompleted { get; set; }
-
         private string _strInstallerURL;
 
         public void CheckForAppUpgrade()
@@ -85,7 +80,6 @@ namespace evranex.com.magic.vm
         /// </summary>
         public void AppUpgradeDiscarded()
         {
-            AppUpgradeProcessCompleted = true;
             ReaderUpdater.Instance.DownloadLatestReader();
         }
 
