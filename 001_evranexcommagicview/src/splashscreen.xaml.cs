@@ -143,12 +143,15 @@ namespace evranex.com.magic.view
         }
 
         /// <summary>
-        /// The upgrade failed, so the reader update runs. It downloads the latest
+        /// Marks the upgrade as finished so the reader update can run. It downloads the latest
         /// reader when a server URL is configured, otherwise it updates from the reader already
         /// downloaded.
         /// </summary>
         private void OnInstallerDownloadError(object sender, EventArgs e)
         {
+            //set the flag
+            AppUpgrade.Instance.AppUpgradeProcessCompleted = true;
+
             //check if updater is to be downloaded
             if (!String.IsNullOrEmpty(Config.ServerURL))
                 ReaderUpdater.Instance.DownloadLatestReader();

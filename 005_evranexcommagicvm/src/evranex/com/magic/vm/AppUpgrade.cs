@@ -36,6 +36,11 @@ namespace evranex.com.magic.vm
         /// </summary>
         public event EventHandler OnInstallerDownloadError;
 
+        /// <summary>
+        /// Set by the splash screen once a failed download ends the upgrade.
+        /// </summary>
+        public bool AppUpgradeProcessCompleted { get; set; }
+
         private string _strInstallerURL;
 
         public void CheckForAppUpgrade()
