@@ -37,7 +37,7 @@ namespace evranex.com.magic.vm
         public event EventHandler OnInstallerDownloadError;
 
         /// <summary>
-        /// True once the upgrade is done with, so the reader's update may run.
+        /// Set by the splash screen once a failed download ends the upgrade.
         /// </summary>
         public bool AppUpgradeProcessCompleted { get; set; }
 
@@ -85,7 +85,6 @@ namespace evranex.com.magic.vm
         /// </summary>
         public void AppUpgradeDiscarded()
         {
-            AppUpgradeProcessCompleted = true;
             ReaderUpdater.Instance.DownloadLatestReader();
         }
 
