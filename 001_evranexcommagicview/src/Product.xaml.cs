@@ -45,6 +45,11 @@ namespace evranex.com.magic.view
 
 		private void Clickable_MouseUp(object sender, MouseButtonEventArgs e)
 		{
+			// The Border and its Grid both hook this, so the first marks the click handled. A pen
+			// tap was already taken by Clickable_StylusUp.
+			e.Handled = true;
+			if (e.StylusDevice != null)
+				return;
 			BookInfoOrDownloadOrLaunch();
 		}
 
@@ -335,6 +340,9 @@ namespace evranex.com.magic.view
 					ProductFooterGrid.Visibility = Visibility.Visible;
 					LinkText.SetValue(KeyboardNavigation.TabIndexProperty, 14);
 					BookInfobtn.Visibility = Visibility.Hidden;
+					// The two-way binding is cleared first, so hiding the button is not pushed back
+					// through IntValueToVisibilityConverter.ConvertBack.
+					BindingOperations.ClearBinding(BtnDownload, UIElement.VisibilityProperty);
 					BtnDownload.Visibility = Visibility.Hidden;
 				}
 				else
@@ -365,6 +373,7 @@ namespace evranex.com.magic.view
 				if (objProductVM.LaunchToolType.ToLower().Equals("pss"))
 				{
 					BtnPss_x.Content = evranex.Properties.Resources.PSS_CONTENT_PASSWORD_SETUP_TEXT;
+					GrdExternal.Visibility = Visibility.Visible;
 					BtnArchive.Focusable = false;
 					BookInfobtn.Focusable = false;
 					BookInfobtn.FocusVisualStyle = null;
@@ -372,6 +381,7 @@ namespace evranex.com.magic.view
 				else if (objProductVM.LaunchToolType.ToLower().Equals("pssx"))
 				{
 					BtnPss_x.Content = evranex.Properties.Resources.PSSX_CONTENT_PASSWORD_SETUP_TEXT;
+					GrdExternal.Visibility = Visibility.Visible;
 					BtnArchive.Focusable = false;
 					BookInfobtn.Focusable = false;
 					BookInfobtn.FocusVisualStyle = null;
@@ -573,23 +583,33 @@ namespace evranex.com.magic.view
 
 		}
 
+		// The update overlays mark their events handled so they do not bubble on to the tile's
+		// Clickable handlers; a pen tap's promoted mouse event is left to the StylusUp handler.
 		private void GrdOptionalUpdate_MouseUp(object sender, MouseButtonEventArgs e)
 		{
+			e.Handled = true;
+			if (e.StylusDevice != null)
+				return;
 			OptionalUpdate();
 		}
 
 		private void GrdOptionalUpdate_StylusUp(object sender, StylusEventArgs e)
 		{
+			e.Handled = true;
 			OptionalUpdate();
 		}
 
 		private void GrdForceUpdate_MouseUp(object sender, MouseButtonEventArgs e)
 		{
+			e.Handled = true;
+			if (e.StylusDevice != null)
+				return;
 			ForceUpdate();
 		}
 
 		private void GrdForceUpdate_StylusUp(object sender, StylusEventArgs e)
 		{
+			e.Handled = true;
 			ForceUpdate();
 		}
 		#endregion
