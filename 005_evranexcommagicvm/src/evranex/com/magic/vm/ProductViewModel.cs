@@ -203,7 +203,7 @@ namespace evranex.com.magic.vm
                 OpenInBrowser(ServerPath);
             else if (IsDownloading)
                 _objDownload.Cancel();
-            else if (ForceUpdate || !IsProductExtracted)
+            else if (ForceUpdate || IsPaused || !IsProductExtracted)
                 Download();
             else
                 Open();
