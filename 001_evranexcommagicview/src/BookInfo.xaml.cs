@@ -495,6 +495,9 @@ namespace evranex.com.magic.view
         /// <param name="e">The <see cref="MouseButtonEventArgs"/> instance containing the event data.</param>
         private void Download_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap was already taken by Download_StylusUp.
+            if (e.StylusDevice != null)
+                return;
             ThumbnailClicked();
         }
 
