@@ -58,8 +58,16 @@ namespace evranex.com.magic.view
             _filterButtonViewModel.FilterSelect.Execute(null);
         }
 
+        /// <summary>
+        /// Hooked on the preview event, because the CheckBox marks the left button's up event
+        /// handled. A pen tap's promoted mouse event is left to CheckBox_StylusUp.
+        /// </summary>
         private void CheckBox_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            if (e.StylusDevice != null)
+            {
+                return;
+            }
             if (ProductsViewModel.Instance.ProductsManipulation || FiltersViewModel.Instance.FilterManipulation)
             {
                 return;
