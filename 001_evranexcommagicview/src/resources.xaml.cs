@@ -57,8 +57,10 @@ namespace evranex.com.magic.view
             Binding objBinding = CommonUtil.GetBinding("Items", objResourceVM, PropertyType.OneWay);
 
             objElement.SetBinding(ItemsControl.ItemsSourceProperty, objBinding);
-            // Expand toggles the list, so every rebind, including the one from Loaded, either
-            // opens or closes it.
+            // Expand toggles the list, so a rebind, including the one from Loaded, opens it only
+            // when it is closed; a list already open stays open with its new items.
+            if (_resourceVM.ExtendedViewVisibility)
+                return;
             Expand();
         }
 

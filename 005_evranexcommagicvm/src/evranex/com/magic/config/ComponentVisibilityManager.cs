@@ -69,10 +69,10 @@ namespace evranex.com.magic.config
         private bool _bMyResourcesBackButtonVisibility;
         public bool MyResourcesBackButtonVisibility { get { return _bMyResourcesBackButtonVisibility; } set { _bMyResourcesBackButtonVisibility = value; RaisePropertyChanged("MyResourcesBackButtonVisibility"); } }
 
-        private bool _bResourceButtonVisbility;
+        private bool _bResourceButtonVisbility = Config.ResourceButtonVisbility;
         public bool ResourceButtonVisbility { get { return _bResourceButtonVisbility; } set { _bResourceButtonVisbility = value; RaisePropertyChanged("ResourceButtonVisbility"); } }
 
-        private bool _bSearchVisible;
+        private bool _bSearchVisible = Config.SearchVisible;
         public bool SearchVisible { get { return _bSearchVisible; } set { _bSearchVisible = value; RaisePropertyChanged("SearchVisible"); } }
 
         private bool _bShowLoginScreen;

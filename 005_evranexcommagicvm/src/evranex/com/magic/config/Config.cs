@@ -64,6 +64,12 @@ namespace evranex.com.magic.config
         public static bool ShowSync { get { return IsSettingOn("ShowSync"); } }
         public static bool AssessmentButtonVisibility { get { return IsSettingOn("AssessmentButtonVisibility"); } }
 
+        /// <summary>
+        /// Whether the library offers its search box, and the filter panel its resources list.
+        /// </summary>
+        public static bool SearchVisible { get { return IsSettingOn("SearchVisible"); } }
+        public static bool ResourceButtonVisbility { get { return IsSettingOn("ResourceButtonVisbility"); } }
+
         // The embedded viewers: the reader (its files under downloadedData), the web pages and the logs.
         public static string mReadPath { get { return _strResourcePath + "downloadedData\\sapphire\\index.html"; } }
         public static string ReaderThemePath { get { return _strResourcePath + "downloadedData\\readerThemes\\"; } }

@@ -31,7 +31,7 @@ namespace evranex.com.magic.vm
         public event EventHandler ProductsAdded;
 
         // The Products table's columns that the server's product list sets.
-        private static readonly string[] _arrServerColumns = { "ProductType", "Title", "Author", "MetaData", "ProductServerPath", "GridThumbnailPath", "Version", "LaunchToolType", "Parent", "SubExpiryDate", "ProductOrder", "modified_date", "ProductAuth", "ReaderThemeId", "TotalContent", "isArchived" };
+        private static readonly string[] _arrServerColumns = { "ProductType", "Title", "Author", "MetaData", "ProductServerPath", "GridThumbnailPath", "Version", "LaunchToolType", "Parent", "SubExpiryDate", "ProductOrder", "modified_date", "ProductAuth", "ReaderThemeId", "ResourceType", "TotalContent", "isArchived" };
 
         private bool _bSignedIn;
 
