@@ -340,9 +340,6 @@ namespace evranex.com.magic.view
 					ProductFooterGrid.Visibility = Visibility.Visible;
 					LinkText.SetValue(KeyboardNavigation.TabIndexProperty, 14);
 					BookInfobtn.Visibility = Visibility.Hidden;
-					// The two-way binding is cleared first, so hiding the button is not pushed back
-					// through IntValueToVisibilityConverter.ConvertBack.
-					BindingOperations.ClearBinding(BtnDownload, UIElement.VisibilityProperty);
 					BtnDownload.Visibility = Visibility.Hidden;
 				}
 				else

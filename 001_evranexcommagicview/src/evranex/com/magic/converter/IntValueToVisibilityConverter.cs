@@ -30,9 +30,12 @@ namespace evranex.com.magic.converter
             return bVisible ? Visibility.Visible : Visibility.Collapsed;
         }
 
+        /// <summary>
+        /// A visibility that a view sets on a two-way bound element stays on the element; the int value is left as it is.
+        /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            throw new NotSupportedException();
+            return Binding.DoNothing;
         }
     }
 }
