@@ -243,7 +243,6 @@ namespace evranex.com.magic.vm
 
         private void OnRequestFailed(ServiceResponseEventArgs e, bool bSignIn = false)
         {
-            _strErrorCode = e.ErrorCode;
             AllowLogin = true;
             if (bSignIn)
                 ForgetSingleSignOnData();

@@ -9,14 +9,12 @@ namespace evranex.com.magic.vm
     /// </summary>
     public class ResourceItemVM : ObservableObject
     {
-        public ResourceItemVM(string strID, string strTitle)
+        public ResourceItemVM(string strTitle)
         {
-            ID = strID;
             Title = strTitle;
             ItemSelect = new DelegateCommand(() => ResourceVM.Instance.SelectItem(this), () => true);
         }
 
-        public string ID { get; private set; }
         public string Title { get; private set; }
 
         private bool _bSelected;

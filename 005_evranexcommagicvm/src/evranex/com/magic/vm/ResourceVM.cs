@@ -33,8 +33,8 @@ namespace evranex.com.magic.vm
         /// </summary>
         public void SetResource(ResourceType objType, bool bRepopulateView)
         {
-            Items = LocalDatabase.Query("select ProductId, Title from Products where ResourceType = @ResourceType order by Title", "@ResourceType", objType.ToString())
-                .Select(objRow => new ResourceItemVM(Convert.ToString((string)objRow["ProductId"]), Convert.ToString((string)objRow["Title"]))).ToList();
+            Items = LocalDatabase.Query("select Title from Products where ResourceType = @ResourceType order by Title", "@ResourceType", objType.ToString())
+                .Select(objRow => new ResourceItemVM(Convert.ToString((string)objRow["Title"]))).ToList();
             if (bRepopulateView && RepopulateResourceView != null)
                 RepopulateResourceView(this, EventArgs.Empty);
         }
