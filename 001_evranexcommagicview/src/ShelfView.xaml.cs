@@ -126,6 +126,7 @@ namespace evranex.com.magic.view
             // BookInfo visibility follows ComponentVisibilityManager.BookInfoVisibility;
             // ShowHideBookInfo toggles that flag rather than the control.
             ViewBookInfo.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookInfoVisibility", new BoolToVisibilityConverter(), ComponentVisibilityManager.Instance, PropertyType.PublicProperty));
+            web.SetBinding(VisibilityProperty, CommonUtil.GetBinding("Visible", new BoolToVisibilityConverter(), MainViewModel.Instance.InternalBrowserManager, PropertyType.PublicProperty));
             Library.Visibility = Visibility.Visible;
             HomeButton.Visibility = Visibility.Collapsed;
             LoginVM.Instance.ShelfViewLoaded = true;
@@ -515,10 +516,9 @@ namespace evranex.com.magic.view
             switch (ComponentViewManager.ComponentType)
             {
                 case Component.BROWSER:
-                    MainViewModel.Instance.AssignmentsManager.AssignmentViewerVisible = true;
                     break;
                 case Component.ASSIGNMENT:
-                    MainViewModel.Instance.InternalBrowserManager.Visible = true;
+                    MainViewModel.Instance.AssignmentsManager.AssignmentViewerVisible = true;
                     break;
                 case Component.SHELF:
                     break;
@@ -529,6 +529,9 @@ namespace evranex.com.magic.view
                 case Component.Assessment:
                     break;
             }
+            // The internal browser comes back only while its page is still the one shown; ShowShelf has
+            // cleared BrowserVisibility even for a guest, whose ComponentType stays the page's.
+            MainViewModel.Instance.InternalBrowserManager.Visible = ComponentVisibilityManager.Instance.BrowserVisibility;
 
 
             // The Library button stays collapsed while the My Resources back button is shown, and

@@ -85,6 +85,7 @@ namespace evranex.com.magic.view.externalComponents
         private void OnClose(object sender, EventArgs e)
         {
             ProductsViewModel.Instance.LockScreenMsg = Properties.Resources.PRODUCT_RESOURCES_SYNCING_MSG;
+            Visibility = Visibility.Collapsed;
             ComponentViewManager.ShowComponent(Component.PRODUCT_RESOURCES);
         }
 
@@ -95,6 +96,7 @@ namespace evranex.com.magic.view.externalComponents
                 // The loading text is set before opening, so a lock screen shown while the book
                 // loads shows it.
                 ProductsViewModel.Instance.LockScreenMsg = Properties.Resources.CONTENT_LOADING_MSG;
+                Visibility = Visibility.Visible;
                 _objBrowser.Open(e.ID, e.Title, e.Type, e.Key, e.ReadSessionData, e.strReaderThemeID);
             }
         }

@@ -32,7 +32,8 @@ namespace evranex.com.magic.view.externalComponents {
         #region Event Handlers
         private void OnShowComponentEvent(object sender, ShowComponentEventArgs e) {
 
-            // Only PDFViewer requests are handled; other component types are ignored.
+            // The viewer shows only for PDFViewer; other component types hide it and are otherwise ignored.
+            Visibility = e.Type == enums.Component.PDFViewer ? Visibility.Visible : Visibility.Collapsed;
             if (e.Type != enums.Component.PDFViewer)
                 return;
 

@@ -1,6 +1,7 @@
 using System;
 using evranex.com.magic.config;
 using evranex.com.magic.enums;
+using evranex.com.magic.vm;
 
 namespace evranex.com.magic.events
 {
@@ -24,6 +25,8 @@ namespace evranex.com.magic.events
         public static void ShowComponent(Component type)
         {
             ComponentType = type;
+            // The server's pages (and the sign-in services') show in the internal browser, which is hidden for every other component.
+            ComponentVisibilityManager.Instance.BrowserVisibility = InternalBrowserManager.Instance.Visible = type == Component.BROWSER || type == Component.ASSIGNMENT || type == Component.Assessment || type == Component.ADMIN;
             if (ComponentVisibilityManager.Instance.PrivacyPolicyViewVisibility)
             {
                 ComponentVisibilityManager.Instance.PrivacyPolicyViewVisibility = false;
