@@ -128,12 +128,12 @@ namespace evranex.com.magic.WindowFormAndBrowser
         }
 
         /// <summary>
-        /// Unloads the book and tells the view it is closed.
+        /// Unloads the book and tells the view it is closed; the book's ID stays until the next Open, so its data can
+        /// still be sent to the server.
         /// </summary>
         protected virtual void CloseBrowser()
         {
             Navigate("about:blank");
-            _strID = null;
             OnClose?.Invoke(this, EventArgs.Empty);
         }
 
