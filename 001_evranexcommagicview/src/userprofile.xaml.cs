@@ -14,6 +14,7 @@ using System.Windows.Media.Imaging;
 using evranex.com.magic.view;
 using evranex.com.utils;
 using evranex.com.magic.vm;
+using evranex.com.magic.enums;
 using MessageBox = System.Windows.MessageBox;
 using Application = System.Windows.Application;
 using UserControl = System.Windows.Controls.UserControl;
@@ -48,6 +49,8 @@ namespace evranex.com.magic.view
             // the user who was signed in when this instance was created.
             GrdUserProfile.ToolTip = evranex.Properties.Resources.USER_PROFILE_TOOLTIP + LoginVM.Instance.UserInfo.FirstName;
             AutomationProperties.SetName(GrdUserProfile, evranex.Properties.Resources.USER_PROFILE_TOOLTIP + LoginVM.Instance.UserInfo.FirstName);
+            // The signed-in user's first name under the picture; Unloaded clears this binding.
+            UserName.SetBinding(TextBlock.TextProperty, CommonUtil.GetBinding("UserInfo.FirstName", LoginVM.Instance, PropertyType.OneWay));
         }
 
         #endregion Constructor
