@@ -153,7 +153,7 @@ namespace evranex.com.magic.config
         /// <summary>
         /// The help page, which the account menus fill in place with the features the user has.
         /// </summary>
-        public static string DynamicHelpPath { get { return _strResourcePath + "Help.html"; } }
+        public static string DynamicHelpPath { get { return ApplicationPath + "\\Help.html"; } }
 
         /// <summary>
         /// Whether the app asks the server for a newer version of itself when it starts.
