@@ -20,7 +20,10 @@ namespace evranex.com.magic.vm
                 if (objProduct == null)
                     return;
                 if (objProduct.IsDownloaded && objProduct.IsProductExtracted)
+                {
+                    ProductsViewModel.Instance.ObjectID = strObjectID;
                     objProduct.SelectProduct.Execute(null);
+                }
                 else
                     BookInfoViewModel.Instance.InitiateValues(objProduct);
                 return;
