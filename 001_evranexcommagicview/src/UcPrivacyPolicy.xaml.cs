@@ -52,13 +52,14 @@ namespace evranex.com.magic.view
                 if (!string.IsNullOrEmpty(language))
                 {
                     MultiLanguageViewModel.Instance.GetLanguageCode(language);
-                    // Both files are shipped beside the app, in an installed copy and in the build
-                    // folder alike. Any non-empty language loads the en-US file.
-                    path = Config.ApplicationPath + @"\Privacy Policy_en-US.rtf";
+                    // Both paths drop "\bin\Debug", so a run from the build folder reads the
+                    // policy file from the project folder. Any non-empty language loads the en-US
+                    // file.
+                    path = Config.ApplicationPath.Replace(@"\bin\Debug", "") + @"\Privacy Policy_en-US.rtf";
                 }
                 else
                 {
-                    path = Config.ApplicationPath + @"\Privacy Policy.rtf";
+                    path = Config.ApplicationPath.Replace(@"\bin\Debug", "") + @"\Privacy Policy.rtf";
                 }
                 // If the file is absent, the document stays empty, but the help text and heading
                 // are still set.
