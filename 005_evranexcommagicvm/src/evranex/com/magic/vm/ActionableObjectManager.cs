@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using evranex.com.magic.config;
+using evranex.com.magic.enums;
+using evranex.com.magic.events;
 
 namespace evranex.com.magic.vm
 {
@@ -30,6 +32,9 @@ namespace evranex.com.magic.vm
             }
             InternalBrowserManager.Instance.NavigateToURL(string.Format("{0}{1}?type={2}&sectionId={3}&id={4}&objectId={5}&token={6}", Config.ServerURL, Uri.EscapeDataString(strCategory.ToLower()),
                 Uri.EscapeDataString(strType ?? ""), Uri.EscapeDataString(strSectionID ?? ""), Uri.EscapeDataString(strEntityID ?? ""), Uri.EscapeDataString(strObjectID ?? ""), Uri.EscapeDataString(LoginVM.Instance.Token ?? "")));
+            // An assignment or assessment has already brought its page to the front; any other category's page is shown here.
+            if (!InternalBrowserManager.Instance.Visible)
+                ComponentViewManager.ShowComponent(Component.BROWSER);
         }
     }
 }
