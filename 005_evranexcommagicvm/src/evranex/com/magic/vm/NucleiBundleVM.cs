@@ -3,7 +3,8 @@ using System;
 namespace evranex.com.magic.vm
 {
     /// <summary>
-    /// The nuclei bundle: the shared files the reader's books load from Config.NucleiBundlePath.
+    /// The nuclei bundle: the shared files the reader's books load from Config.NucleiBundlePath. The views listen for a
+    /// new bundle; nothing in the app installs one, so its events are not raised.
     /// </summary>
     public class NucleiBundleVM
     {
@@ -18,6 +19,5 @@ namespace evranex.com.magic.vm
         /// Raised once a new bundle is in place, so the main window lays itself out again.
         /// </summary>
         public event EventHandler UpdateLayOut;
-
     }
 }
