@@ -249,7 +249,7 @@ namespace evranex.com.magic.view
                             ComponentVisibilityManager.Instance.AssignmentButtonVisibility = true;
                         }
                     }
-                    if (!popup.admin_check && (!LoginVM.Instance.UserTypeInJSON.Equals(evranex.com.magic.enums.UserType.LEARNER) && !LoginVM.Instance.UserTypeInJSON.Equals("ECOM_USER")))
+                    if (!popup.admin_check && (!LoginVM.Instance.UserTypeInJSON.Equals("LEARNER") && !LoginVM.Instance.UserTypeInJSON.Equals("ECOM_USER")))
                     {
                         popup.admin_check = true;
                         ComponentVisibilityManager.Instance.AdminButtonVisible = true;
@@ -288,7 +288,7 @@ namespace evranex.com.magic.view
                         info.assignment_check = true;
                         ComponentVisibilityManager.Instance.AssignmentButtonVisibility = true;
                     }
-                    if (!info.admin_check && (!LoginVM.Instance.UserTypeInJSON.Equals(evranex.com.magic.enums.UserType.LEARNER) && (!LoginVM.Instance.UserTypeInJSON.Equals("ECOM_USER") && !LoginVM.Instance.UserTypeInJSON.Equals("IND_USER"))))
+                    if (!info.admin_check && (!LoginVM.Instance.UserTypeInJSON.Equals("LEARNER") && (!LoginVM.Instance.UserTypeInJSON.Equals("ECOM_USER") && !LoginVM.Instance.UserTypeInJSON.Equals("IND_USER"))))
                     {
                         info.admin_check = true;
                         ComponentVisibilityManager.Instance.AdminButtonVisible = true;

@@ -150,6 +150,15 @@ namespace evranex.com.magic.vm
             _objServiceManager.GetToken(UserName, Password, FirstNotEmpty(CommonUtil._strCleverResponseData, CommonUtil._strClassLinkResponseData, CommonUtil._strGoogleResponseData), FirstNotEmpty(CommonUtil._strSalesForceSSOResponseData, CommonUtil._strCampionResponseData), CommonUtil._strTCMCleverResponseData, CampionUserName, Config.Tenant, Config.AppID);
         }
 
+        /// <summary>
+        /// Signs in from a token answer kept last time, as the server's answer does; used when there is no network.
+        /// </summary>
+        public void SignInOffline(string strUserDetails)
+        {
+            CommonUtil._strUserDetails = strUserDetails;
+            Instance_TokenReceived(this, new ServiceResponseEventArgs { Response = strUserDetails });
+        }
+
         // A portal that handed over nothing leaves "" behind, so the first value that is not empty is the one sent.
         private static string FirstNotEmpty(params string[] strValues)
         {
@@ -355,6 +364,7 @@ namespace evranex.com.magic.vm
             if (File.Exists(Config.PersistentLogIn))
                 File.Delete(Config.PersistentLogIn);
             CommonUtil._bSavePersistentLogInInfo = false;
+            CommonUtil._strNotificationsResponse = null; // the next user is not shown this user's notifications
         }
     }
 }

@@ -41,7 +41,8 @@ namespace evranex.com.magic.vm
         public AppUpgrade AppUpgradeVM { get { return AppUpgrade.Instance; } }
 
         /// <summary>
-        /// Signs in again as the sign-in kept last time (its user name and password, or a portal's data), if there is one.
+        /// Signs in again as the sign-in kept last time (its user name and password, or a portal's data), if there is one;
+        /// with no network, from the server's answer to that sign-in.
         /// </summary>
         public void CheckPersistentLogIn()
         {
@@ -58,7 +59,10 @@ namespace evranex.com.magic.vm
             CommonUtil._strSalesForceSSOResponseData = Read("SalesForceData");
             CommonUtil._strNotificationsResponse = Read("Notifications").Replace("&apos;", "'").Replace("&gt;", ">").Replace("&lt;", "<").Replace("&amp;", "&");
             CommonUtil._bSavePersistentLogInInfo = CommonUtil._bPersistentLogIn = true;
-            LoginVM.Instance.OnSubmit();
+            if (Network.IsAvailable)
+                LoginVM.Instance.OnSubmit();
+            else
+                LoginVM.Instance.SignInOffline(Read("UserDetails"));
         }
 
         private bool _bShowBrowerNavigatingLoader;
