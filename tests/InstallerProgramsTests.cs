@@ -165,8 +165,11 @@ namespace Tests
             Run(Path.Combine(PreInstaller, "DbUpgrader.exe"));
 
             Assert.Equal(new[] { "2.1.0" }, Versions(Db));
-            Assert.Contains("Parent", Columns(Db, "Products"));
-            Assert.Contains("AgeTo", Columns(Db, "Products"));
+            Assert.Subset(Tables(Db).ToHashSet(), new[] { "ProductFilters", "ReaderThemeInfo", "LanguageApplied" }.ToHashSet());
+            Assert.Subset(Columns(Db, "Products").ToHashSet(), new[]
+            {
+                "OptionalUpdate", "KeyWords", "ReaderThemeId", "ResourceType", "LaunchToolId", "Parent", "AgeTo"
+            }.ToHashSet());
         }
 
         [Fact]

@@ -254,11 +254,12 @@ namespace DbUpgrader
                         var field_names = new[] { "VersionNumber" };
                         var field_types = new[] { "TEXT" };
                         AddTable("Version", field_names, field_types, "", strDbPath);
-                        InsertVersion("1.17.2", strDbPath);
+                        InsertVersion("1.8.1", strDbPath);
 
-                        // The step at this label adds columns to Products, so this path assumes
+                        // A database without the Version table predates every listed version, so
+                        // it runs every step. They add columns to Products, so this path assumes
                         // that table already exists.
-                        goto case "1.17.2";
+                        goto case "1.8.1";
                     case "1.8.1":
                         AddColumn("Products", "OptionalUpdate", "TEXT", "False", strDbPath);
                         AddColumn("Products", "ForceUpdate", "TEXT", "False", strDbPath);
@@ -390,30 +391,28 @@ namespace DbUpgrader
                 // Each helper uses its own connection and no transaction, so every statement
                 // commits on its own. A failure part-way through a step leaves the earlier
                 // statements applied.
-                var con = new SQLiteConnection("Data Source=" + strDbPath);
-                con.Open();
-
-                SQLiteCommand cmd = con.CreateCommand();
-
-                if (string.IsNullOrEmpty(strDefaultValue))
-                    cmd.CommandText = "alter table " + strTale + " add column " + strColumn + " " + strType;
-                else
+                using (var con = new SQLiteConnection("Data Source=" + strDbPath))
+                using (SQLiteCommand cmd = con.CreateCommand())
                 {
-                    // Only a type that is exactly "TEXT" after trimming gets a quoted default. Any
-                    // other type, including lowercase "text", gets the value inserted raw, so it
-                    // must already be valid SQL there.
-                    if (strType.Trim().Equals("TEXT"))
-                        cmd.CommandText = "alter table " + strTale + " add column " + strColumn + " " + strType +
-                                          " default '" + strDefaultValue + "'";
+                    con.Open();
+
+                    if (string.IsNullOrEmpty(strDefaultValue))
+                        cmd.CommandText = "alter table " + strTale + " add column " + strColumn + " " + strType;
                     else
-                        cmd.CommandText = "alter table " + strTale + " add column " + strColumn + " " + strType +
-                                          " default " + strDefaultValue;
+                    {
+                        // Only a type that is exactly "TEXT" after trimming gets a quoted default. Any
+                        // other type, including lowercase "text", gets the value inserted raw, so it
+                        // must already be valid SQL there.
+                        if (strType.Trim().Equals("TEXT"))
+                            cmd.CommandText = "alter table " + strTale + " add column " + strColumn + " " + strType +
+                                              " default '" + strDefaultValue + "'";
+                        else
+                            cmd.CommandText = "alter table " + strTale + " add column " + strColumn + " " + strType +
+                                              " default " + strDefaultValue;
+                    }
+
+                    cmd.ExecuteNonQuery();
                 }
-
-                cmd.ExecuteNonQuery();
-
-                cmd.Dispose();
-                con.Dispose();
             }
             catch
             {
@@ -575,26 +574,25 @@ namespace DbUpgrader
         {
             try
             {
-                var con = new SQLiteConnection("Data Source=" + strDbPath);
-                con.Open();
+                using (var con = new SQLiteConnection("Data Source=" + strDbPath))
+                using (SQLiteCommand cmd = con.CreateCommand())
+                {
+                    con.Open();
 
-                SQLiteCommand cmd = con.CreateCommand();
-                cmd.CommandText = "create table '" + strTable + "' (";
+                    cmd.CommandText = "create table '" + strTable + "' (";
 
-                for (var j = 0; j < strFields.Length - 1; j++)
-                    cmd.CommandText += "'" + strFields[j] + "' " + strTypes[j] + ", ";
+                    for (var j = 0; j < strFields.Length - 1; j++)
+                        cmd.CommandText += "'" + strFields[j] + "' " + strTypes[j] + ", ";
 
-                if (string.IsNullOrEmpty(strConstrains))
-                    cmd.CommandText += "'" + strFields[strFields.Length - 1] + "' " + strTypes[strTypes.Length - 1] +
-                                       ")";
-                else
-                    cmd.CommandText += "'" + strFields[strFields.Length - 1] + "' " + strTypes[strTypes.Length - 1] +
-                                       ", " + strConstrains + ")";
+                    if (string.IsNullOrEmpty(strConstrains))
+                        cmd.CommandText += "'" + strFields[strFields.Length - 1] + "' " + strTypes[strTypes.Length - 1] +
+                                           ")";
+                    else
+                        cmd.CommandText += "'" + strFields[strFields.Length - 1] + "' " + strTypes[strTypes.Length - 1] +
+                                           ", " + strConstrains + ")";
 
-                cmd.ExecuteNonQuery();
-
-                cmd.Dispose();
-                con.Dispose();
+                    cmd.ExecuteNonQuery();
+                }
             }
             catch (Exception ex)
             {
@@ -667,22 +665,24 @@ namespace DbUpgrader
 
             try
             {
-                var con = new SQLiteConnection("Data Source=" + strDbPath);
-                con.Open();
-
-                SQLiteCommand cmd = con.CreateCommand();
-                // The table name is concatenated directly, so it must be a plain identifier.
-                cmd.CommandText = "select * from " + strTable;
-
-                var data_adapter = new SQLiteDataAdapter
-
+                using (var con = new SQLiteConnection("Data Source=" + strDbPath))
                 {
-                    SelectCommand = cmd
-                };
+                    con.Open();
 
-                // The filled DataTable takes the name given here, which is what callers look it up
-                // by.
-                data_adapter.Fill(ds, strTable);
+                    SQLiteCommand cmd = con.CreateCommand();
+                    // The table name is concatenated directly, so it must be a plain identifier.
+                    cmd.CommandText = "select * from " + strTable;
+
+                    var data_adapter = new SQLiteDataAdapter
+
+                    {
+                        SelectCommand = cmd
+                    };
+
+                    // The filled DataTable takes the name given here, which is what callers look it up
+                    // by.
+                    data_adapter.Fill(ds, strTable);
+                }
             }
             catch
             {
