@@ -17,9 +17,8 @@ namespace Launcher
             processBackup.StartInfo.FileName = Path.Combine(launcherPath, "Package", "PreInstaller", "DbBackUp.exe");
             processBackup.StartInfo.CreateNoWindow = true;
             processBackup.Start();
-            // A fixed pause only; the backup is never awaited, so the upgrader may start while it
-            // still runs.
-            Thread.Sleep(3000);
+            // The upgrader starts only once the backup has moved the database away.
+            processBackup.WaitForExit();
             var processUpgrade = new Process();
             processUpgrade.StartInfo.UseShellExecute = false;
             processUpgrade.StartInfo.FileName = Path.Combine(launcherPath, "Package", "PreInstaller", "DbUpgrader.exe");
