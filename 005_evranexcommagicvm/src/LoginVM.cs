@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
 using System.IO;
+using System.Security;
 using System.Text;
 using System.Threading;
 using System.Windows;
@@ -212,8 +213,8 @@ namespace evranex.com.magic.vm
             strBuilder.Append(CommonUtil._strTenantConfigInfo);
             strBuilder.Append("\n\t</TenantConfigInfo>");
             strBuilder.Append("\n\t<UserName>");
-            strBuilder.Append(Instance.UserName + "</UserName>\n\t<Password>");
-            strBuilder.Append(Instance.Password + "</Password>\n\t<UserDetails>");
+            strBuilder.Append(SecurityElement.Escape(Instance.UserName) + "</UserName>\n\t<Password>");
+            strBuilder.Append(SecurityElement.Escape(Instance.Password) + "</Password>\n\t<UserDetails>");
             CommonUtil._strUserDetails = String.IsNullOrEmpty(CommonUtil._strUserDetails) ? "{\"code\": 0}" : CommonUtil._strUserDetails;
             strBuilder.Append(CommonUtil._strUserDetails + "</UserDetails>\n\t<ExternalLinkInfo>");
             CommonUtil._strExternalLinkInfo = String.IsNullOrEmpty(CommonUtil._strExternalLinkInfo) ? "" : CommonUtil._strExternalLinkInfo;

@@ -48,16 +48,17 @@ namespace evranex.com.magic.vm
         {
             if (!File.Exists(Config.PersistentLogIn))
                 return;
-            // The file holds the server's answers as they came (JSON; the notifications and counts with their XML characters escaped), so it is read as text, not as XML.
+            // The file holds the server's answers as they came (JSON; the user name, password, notifications and counts with their XML characters escaped), so it is read as text, not as XML.
             string strLogIn = File.ReadAllText(Config.PersistentLogIn);
             Func<string, string> Read = strTag => Regex.Match(strLogIn, "<" + strTag + ">(.*?)</" + strTag + ">", RegexOptions.Singleline).Groups[1].Value;
-            LoginVM.Instance.UserName = Read("UserName");
-            LoginVM.Instance.Password = Read("Password");
+            Func<string, string> Unescape = strText => strText.Replace("&apos;", "'").Replace("&quot;", "\"").Replace("&gt;", ">").Replace("&lt;", "<").Replace("&amp;", "&");
+            LoginVM.Instance.UserName = Unescape(Read("UserName"));
+            LoginVM.Instance.Password = Unescape(Read("Password"));
             CommonUtil._strCleverResponseData = Read("CleverData");
             CommonUtil._strGoogleResponseData = Read("GoogleData");
             CommonUtil._strCampionResponseData = Read("CampionData");
             CommonUtil._strSalesForceSSOResponseData = Read("SalesForceData");
-            CommonUtil._strNotificationsResponse = Read("Notifications").Replace("&apos;", "'").Replace("&gt;", ">").Replace("&lt;", "<").Replace("&amp;", "&");
+            CommonUtil._strNotificationsResponse = Unescape(Read("Notifications"));
             CommonUtil._bSavePersistentLogInInfo = CommonUtil._bPersistentLogIn = true;
             if (Network.IsAvailable)
                 LoginVM.Instance.OnSubmit();
