@@ -131,6 +131,7 @@ namespace evranex.com.magic.view
             // Both update badges share one resource string, upper-cased for display.
             LblForceUpdate.Content = evranex.Properties.Resources.UPDATE_CONTENT_TEXT.ToUpper();
             LblOptionalUpdate.Content = evranex.Properties.Resources.UPDATE_CONTENT_TEXT.ToUpper();
+            LibrarySection.SetBookInfoBindings -= new EventHandler(LibrarySection_SetBookInfoBindings);
             LibrarySection.SetBookInfoBindings += new EventHandler(LibrarySection_SetBookInfoBindings);
             // Under a forced update, the update button shows with the disabled look but stays
             // focusable.
@@ -270,6 +271,7 @@ namespace evranex.com.magic.view
             TxtAuthor.SetBinding(TextBlock.TextProperty, CommonUtil.GetBinding("ProductVM.Author", null, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
 
             /* For Updating CircularProgressbar Percentage From Download Percent*/
+            BookInfoViewModel.Instance.UpdateCpbPercentage -= UpdateCircularProgressbarPercentage;
             BookInfoViewModel.Instance.UpdateCpbPercentage += UpdateCircularProgressbarPercentage;
         }
 
@@ -306,6 +308,9 @@ namespace evranex.com.magic.view
         /// <param name="e">The <see cref="MouseButtonEventArgs"/> instance containing the event data.</param>
         private void GrdOptionalUpdate_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap was already taken by GrdOptionalUpdate_StylusUp.
+            if (e.StylusDevice != null)
+                return;
             OptionalUpdate();
         }
 
@@ -322,8 +327,8 @@ namespace evranex.com.magic.view
 
         private void OptionalUpdate()
         {
-            // Any exception, including one from a null ProductVM, is swallowed here, so the tap
-            // ends with no message.
+            // Any exception, including one from a null ProductVM, ends the tap with the generic
+            // error message.
             try
             {
                 ProductViewModel objProductViewModel = BookInfoViewModel.Instance.ProductVM;
@@ -374,6 +379,8 @@ namespace evranex.com.magic.view
             }
             catch
             {
+                MessageBoxManager.Unregister();
+                CommonUtil.ShowMessage(evranex.Properties.Resources.UNEXPECTED_ERROR_OTHERS.Replace("{{supportmail}}", Config.SupportEmail));
             }
         }
 
@@ -385,6 +392,9 @@ namespace evranex.com.magic.view
         /// <param name="e">The <see cref="MouseButtonEventArgs"/> instance containing the event data.</param>
         private void GrdForceUpdate_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap was already taken by GrdForceUpdate_StylusUp.
+            if (e.StylusDevice != null)
+                return;
             ForceUpdate();
             // Marked handled so the MouseUp does not bubble on to parent elements.
             e.Handled = true;
@@ -403,8 +413,7 @@ namespace evranex.com.magic.view
 
         private void ForceUpdate()
         {
-            // Any exception is swallowed, so a failure leaves the screen as it was, with no
-            // message.
+            // Any exception leaves the screen as it was and shows the generic error message.
             try
             {
                 ProductViewModel objProductViewModel = BookInfoViewModel.Instance.ProductVM;
@@ -453,6 +462,8 @@ namespace evranex.com.magic.view
             }
             catch
             {
+                MessageBoxManager.Unregister();
+                CommonUtil.ShowMessage(evranex.Properties.Resources.UNEXPECTED_ERROR_OTHERS.Replace("{{supportmail}}", Config.SupportEmail));
             }
         }
 
@@ -595,7 +606,12 @@ namespace evranex.com.magic.view
                     BookInfoViewModel.Instance.ProductVM.UpdateThemeDownloadCompleteStatus(); /* For downloading dummy theme */
                 }
             }
-            catch { }
+            catch
+            {
+                // A theme that could not be checked or moved is not opened.
+                CommonUtil.ShowMessage(evranex.Properties.Resources.UNSUCCESSFUL_DOWNLOAD_MSG);
+                return;
+            }
 
 
 
@@ -641,6 +657,9 @@ namespace evranex.com.magic.view
         /// </summary>
         private void ImgContainer_MouseUp_1(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap was already taken by ImgContainer_StylusUp_1.
+            if (e.StylusDevice != null)
+                return;
             ReadButtonClicked();
         }
 
@@ -753,7 +772,7 @@ namespace evranex.com.magic.view
             // navigation continues.
             if (e.Key == Key.Return || e.Key == Key.Space)// Pressing Enter Key
             {
-                BookInfoViewModel.Instance.Archive.Execute(null);
+                ArchiveProduct();
                 e.Handled = true;
                 return;
             }
