@@ -515,14 +515,15 @@ namespace evranex.com.magic.view {
             // find empty width
             double dWidthError = dVacantWidth - dTotalGridWidth;
 
-            // find each box width margin
-            double dWidthMargin = dWidthError / iTotalCount;
+            // find each box width margin; with no whole thumbnail in the row the width stays 200
+            double dWidthMargin = iTotalCount > 0 ? dWidthError / iTotalCount : 0;
             // Spreads the leftover width over the row. For example, 1100 usable gives 5 x 200 =
             // 1000, leaving 100, so each thumbnail becomes 220.
             ProductViewGrid.MIN_WIDTH = ProductViewGrid.MIN_WIDTH + dWidthMargin;
 
-            // find num of boxes can be accomodated
-            iTotalCount = Convert.ToInt32(Math.Floor((dTotalGridWidth / ProductViewGrid.MIN_WIDTH)));
+            // find num of boxes can be accomodated: the widened thumbnails fill the usable width
+            // exactly, so the count is rounded rather than floored against the division's error
+            iTotalCount = Convert.ToInt32(Math.Round((dVacantWidth / ProductViewGrid.MIN_WIDTH)));
             _iNoOfThumbnailsInEachRow = iTotalCount;
 
             // A count of 0 becomes 1 only for the row arithmetic below. _iNoOfThumbnailsInEachRow
@@ -644,9 +645,16 @@ namespace evranex.com.magic.view {
         private void UserControl_Unloaded(object sender, RoutedEventArgs e) {
                 iFilterVM = 0;
             Filters.CloseOpenedPopUps -= new EventHandler(OnCloseOpenedPopUps);
+            view.NotificationIcon.CloseOpenedPopUps -= new EventHandler(OnCloseOpenedPopUps);
+            TeacherAndSAHeaderPanel.CloseOpenedPopUps -= new EventHandler(OnCloseOpenedPopUps);
+            view.UcPrivacyPolicy.HidePrivacyPolicy -= new EventHandler(UcPrivacyPolicy_HidePrivacyPolicy);
+            LearnerHeaderPanel.CloseOpenedPopUps -= new EventHandler(OnCloseOpenedPopUps);
+            ShelfView.CloseOpenedPopUps -= new EventHandler(OnCloseOpenedPopUps);
+            SyncVM.Instance.ResetFilterViewCount -= Instance_ResetFilterViewCount;
             ProductsViewModel.Instance.UpdateLibraryHeight -= new EventHandler(Instance_TitleAuthorVisibilityChanged);
             Filters.BindScrollableFilterItemsToView -= new EventHandler(setScrollableFilterItemBindingToView);
             BaseUserVM.SetSelectedSortText -= new EventHandler(SortingVM_SetSelectedSortText);
+            SortingVM.RepopulateSortView -= new EventHandler(SortingVM_RepopulateSortView);
             ShelfView.ShowSearch -= new EventHandler(ShowSearch);
             ShelfView.HideSearch -= new EventHandler(HideSearch);
               
@@ -665,6 +673,7 @@ namespace evranex.com.magic.view {
             FilterToggleButton.MouseLeave -= new MouseEventHandler(FilterToggleButton_MouseLeave); 
 
             Product.DisplayFolder -= Product_DisplayFolder;
+            Product.DisplayFolderNA -= Product_DisplayFolderNA;
             GridScrollViewer.ScrollChanged -= GridScrollViewer_ScrollChanged;
              MainViewModel.Instance.BaseUserManager.ProductsAdded -= BaseUserManager_ProductsAdded;
              
