@@ -46,7 +46,9 @@ namespace evranex.com.magic.view
                 while (eventHandler != eventHandler2);
             }
         }
-        public static DependencyProperty ParticleColorProperty;
+        // Registered with the type, so styles and setters parsed before the first instance
+        // resolve the property.
+        public static readonly DependencyProperty ParticleColorProperty = DependencyProperty.Register("ParticleColor", typeof(SolidColorBrush), typeof(Animation), null);
         public SolidColorBrush ParticleColor
         {
             get { return (SolidColorBrush)GetValue(ParticleColorProperty); }
@@ -59,12 +61,6 @@ namespace evranex.com.magic.view
         {
             InitializeComponent();
             this.IsVisibleChanged += new DependencyPropertyChangedEventHandler(LoginControl_IsVisibleChanged);
-            // Registration happens in the first constructor call, since registering the same name
-            // twice for one owner throws. The property stays null until an instance exists.
-            if (ParticleColorProperty == null)
-            {
-                ParticleColorProperty = DependencyProperty.Register("ParticleColor", typeof(SolidColorBrush), typeof(Animation), null);
-            }
         }
         private void LoginControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {

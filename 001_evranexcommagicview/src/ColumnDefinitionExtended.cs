@@ -63,6 +63,8 @@ namespace evranex.com.magic.view {
                     if (column == index) {
                         break;
                     }
+                    // Only a child in this column is shown or hidden; none found leaves uie null.
+                    uie = null;
                 }
                 if (uie != null) {
                     uie.Visibility = coldefex.Visible ? Visibility.Visible : Visibility.Hidden;
@@ -74,8 +76,9 @@ namespace evranex.com.magic.view {
                     return nValue;
                 }
             }
-            // Until the column belongs to a Grid its width is coerced to 0, whatever Visible is.
-            return new GridLength(0); ;
+            // Until the column belongs to a Grid, Visible alone decides, so a width set in XAML is
+            // kept.
+            return coldefex.Visible ? nValue : new GridLength(0);
         }
     }
 }

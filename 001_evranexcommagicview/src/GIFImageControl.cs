@@ -20,11 +20,38 @@ namespace evranex.com.magic.view
         public static extern IntPtr DeleteObject(IntPtr hDc);
 
         private Bitmap _Bitmap;
+        private string _Path;
 
         public GIFImageControl(string path)
         {
+            _Path = path;
             _Bitmap = (Bitmap)System.Drawing.Image.FromFile(path);
+            // The first frame is shown at once; a single-frame image raises no frame change.
+            this.Source = GetBitmapSource(_Bitmap);
+            this.Loaded += OnLoaded;
+            this.Unloaded += OnUnloaded;
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            // The bitmap is released on unload, so a later load opens the file again.
+            if (_Bitmap == null)
+            {
+                _Bitmap = (Bitmap)System.Drawing.Image.FromFile(_Path);
+            }
             System.Drawing.ImageAnimator.Animate(_Bitmap, OnFrameChanged);
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            // Stopping drops the animator's reference to this control, and disposing the bitmap
+            // unlocks the file.
+            if (_Bitmap != null)
+            {
+                System.Drawing.ImageAnimator.StopAnimate(_Bitmap, OnFrameChanged);
+                _Bitmap.Dispose();
+                _Bitmap = null;
+            }
         }
 
         private void OnFrameChanged(object sender, EventArgs e)
@@ -37,6 +64,11 @@ namespace evranex.com.magic.view
         private delegate void OnFrameChangedDelegate();
         private void OnFrameChangedInMainThread()
         {
+            // A frame queued before the unload finds the bitmap already released.
+            if (_Bitmap == null)
+            {
+                return;
+            }
             ImageAnimator.UpdateFrames(_Bitmap);
             this.Source = GetBitmapSource(_Bitmap);
             this.InvalidateVisual();

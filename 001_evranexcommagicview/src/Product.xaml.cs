@@ -145,6 +145,9 @@ namespace evranex.com.magic.view
 				}
 				catch
 				{
+					// A check or move that throws fails the theme as well.
+					CommonUtil.ShowMessage(evranex.Properties.Resources.UNSUCCESSFUL_DOWNLOAD_MSG);
+					return;
 				}
 
 				// Extracted products and folders open. Everything else shows book info.
@@ -158,8 +161,10 @@ namespace evranex.com.magic.view
 
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				HandleException.ExceptionLogging(Config.LogFile, "Product ==> BookInfoOrDownloadOrLaunch() ::: " + ex.Message, ex.StackTrace, Config.WriteLog);
+				CommonUtil.ShowMessage(evranex.Properties.Resources.UNEXPECTED_ERROR_OTHERS.Replace("{{supportmail}}", Config.SupportEmail));
 			}
 
 		}
@@ -384,6 +389,8 @@ namespace evranex.com.magic.view
 					BookInfobtn.FocusVisualStyle = null;
 				}
 
+				// Loaded can run again for this instance, so the handler is removed before it is added.
+				ProductViewModel.Download_Completed -= ProductViewModel_Download_Completed;
 				ProductViewModel.Download_Completed += ProductViewModel_Download_Completed;
 				GrdPauseDownload.SetBinding(UIElement.VisibilityProperty, CommonUtil.GetBinding("IsDownloading", visibilityConverter, objProductVM, PropertyType.UIValueTwoWay));
 

@@ -117,6 +117,7 @@ namespace evranex.com.magic.view
             if (ProductsViewModel.Instance.Products.IndexOf(_objProductVM) == -1)
             {
                 this._objProductVM.PropertyChanged -= objProduct_PropertyChanged;
+                this._objProductVM.UpdateProductHeight -= UpdateHeight;
                 if(this._objProductView != null)
                 {
                     try
