@@ -224,7 +224,10 @@ namespace evranex.com.magic.WindowFormAndBrowser
         {
             if (strURL.ToLower().Contains("environmenttarget=win_browser"))
             {
-                Process.Start(strURL);
+                // Only a web address goes to the default browser; the shell would run any other target.
+                Uri objBrowserURI;
+                if (Uri.TryCreate(strURL, UriKind.Absolute, out objBrowserURI) && (objBrowserURI.Scheme == Uri.UriSchemeHttp || objBrowserURI.Scheme == Uri.UriSchemeHttps))
+                    Process.Start(objBrowserURI.AbsoluteUri);
                 return;
             }
             string productName = string.Empty;
@@ -297,7 +300,11 @@ namespace evranex.com.magic.WindowFormAndBrowser
             {
                 try
                 {
-                    Process process = Process.Start(Uri.UnescapeDataString(objURI.LocalPath));
+                    // Only the book's own files are opened; the shell would run any other file the page names.
+                    string strLocalPath = Path.GetFullPath(Uri.UnescapeDataString(objURI.LocalPath));
+                    if (!strLocalPath.StartsWith(Path.GetFullPath(Config.ProductLocalFilePath + base._strID) + @"\", StringComparison.OrdinalIgnoreCase))
+                        return;
+                    Process process = Process.Start(strLocalPath);
                     KeyValuePair<string, string> pair = base._lstProcess.Find(delegate (KeyValuePair<string, string> obj) {
                         return obj.Key == objURI.LocalPath;
                     });
@@ -342,9 +349,7 @@ namespace evranex.com.magic.WindowFormAndBrowser
             {
                 case JSPropertyType.STRING:
                     {
-                        stringBuilder.Append("'");
-                        stringBuilder.Append(e.Data);
-                        stringBuilder.Append("'");
+                        stringBuilder.Append(JsonConvert.SerializeObject(e.Data ?? string.Empty));
                         break;
                     }
                 case JSPropertyType.JSON_OBJECT:
