@@ -6,6 +6,7 @@ using evranex.com.magic.vm.externalComponents;
 using evranex.com.magic.WindowFormAndBrowser;
 using evranex.com.utils;
 using evranex.Properties;
+using Newtonsoft.Json;
 using System;
 using System.ComponentModel;
 using System.IO;
@@ -119,7 +120,7 @@ namespace evranex.com.magic.view.externalComponents
 
             Action<string> action2 = strData =>
             {
-                _objBrowser.ExecuteScript(strData + "('" + AudioManager.Instance.AudioPath + "')");
+                _objBrowser.ExecuteScript(strData + "(" + JsonConvert.SerializeObject(AudioManager.Instance.AudioPath) + ")");
             };
 
             Action<string> action3 = strData =>
@@ -242,8 +243,10 @@ namespace evranex.com.magic.view.externalComponents
                                         {
                                             System.Diagnostics.Process.Start(target.AbsoluteUri);
                                         }
-                                        catch (System.ComponentModel.Win32Exception)
+                                        catch (System.ComponentModel.Win32Exception ex)
                                         {
+                                            if (ex.NativeErrorCode == 0x483)
+                                                CommonUtil.ShowMessage(ex.Message);
                                         }
                                         catch
                                         {
@@ -266,6 +269,7 @@ namespace evranex.com.magic.view.externalComponents
                     {
                         PDFDialog objPDFDialog = new PDFDialog();
                         System.Drawing.Icon icon = new System.Drawing.Icon(CommonUtil.GetImageStreamFromAppResources(Config.FavIcon));
+                        objPDFDialog.Icon = icon;
                         objPDFDialog.Open(e.Uri);
                         objPDFDialog.StartPosition = FormStartPosition.CenterScreen;
                         objPDFDialog.Text = Config.ApplicationName;
@@ -275,6 +279,7 @@ namespace evranex.com.magic.view.externalComponents
                         else
                             objPDFDialog.WindowState = FormWindowState.Normal;
                         objPDFDialog.ShowDialog();
+                        icon.Dispose();
                     }
                     else
                         PDFManager.Instance.AskForReaderDownload();
