@@ -13,8 +13,8 @@ namespace evranex.com.magic.view.externalComponents
     public partial class VideoControl : UserControl
     {
         /// <summary>
-        /// Created on the first VIDEO_CONTROL show and disposed and nulled on MAIN_VIEW, so the
-        /// next show builds a new player and host.
+        /// Created on the first VIDEO_CONTROL show and disposed and nulled on MAIN_VIEW, with its
+        /// host taken out of WFHContainer, so the next show builds a new player and host.
         /// </summary>
         private AxWindowsMediaPlayer _objPlayer;
 
@@ -48,11 +48,15 @@ namespace evranex.com.magic.view.externalComponents
             }
             else if (e.Type == Component.MAIN_VIEW && _objPlayer != null)
             {
-                // Playback is stopped and the media closed before the control is disposed.
+                // Playback is stopped and the media closed before the control is disposed; its host
+                // then leaves the container and is disposed too.
                 _objPlayer.Ctlcontrols.stop();
                 _objPlayer.close();
                 _objPlayer.Dispose();
                 _objPlayer = null;
+                var objWindowsFormsHost = (WindowsFormsHost)WFHContainer.Children[0];
+                WFHContainer.Children.Clear();
+                objWindowsFormsHost.Dispose();
             }
         }
     }
