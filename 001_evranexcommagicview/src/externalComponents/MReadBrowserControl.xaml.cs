@@ -27,7 +27,8 @@ namespace evranex.com.magic.view.externalComponents
         private MReadBrowser _objBrowser;
         /// <summary>
         /// Subscribes to the manager at construction, before Loaded has built the browser; the
-        /// launch and save handlers do nothing while _objBrowser is null.
+        /// launch and save handlers do nothing while _objBrowser is null, and the process check
+        /// then answers with no processes.
         /// </summary>
         public MReadBrowserControl()
         {
@@ -120,7 +121,7 @@ namespace evranex.com.magic.view.externalComponents
         private void OnCheckForProblematicProcessesEvent(object sender, EventArgs ea)
         {
             ProblematicProcessesEventArgs e = new ProblematicProcessesEventArgs();
-            e.ProblematicProcessNames = _objBrowser.FindProblematicProcesses();
+            e.ProblematicProcessNames = _objBrowser != null ? _objBrowser.FindProblematicProcesses() : new List<string>();
 
             ((BaseReaderManager)MReadManager.Instance).SendGetProblematicProcessesList(e);
         }
