@@ -176,7 +176,7 @@ namespace evranex.com.magic.view
 
         /// <summary>
         /// Copies the on-screen preview instead of reading a frame from the device. Failures are
-        /// logged and not rethrown, so the click handler still goes on to the cropper.
+        /// logged and rethrown, so the click handler does not go on to the cropper.
         /// </summary>
         private void TakeSnapshot()
         {
@@ -219,6 +219,7 @@ namespace evranex.com.magic.view
             catch (Exception ex)
             {
                 HandleException.ExceptionLogging(Config.LogFile, "TakeSnapshot:" + Environment.NewLine + ":\t" + ex.Message, "", Config.WriteLog);
+                throw;
             }
         }
     }
