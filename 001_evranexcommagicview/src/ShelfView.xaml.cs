@@ -64,8 +64,8 @@ namespace evranex.com.magic.view
 
         /// <summary>
         /// Handlers are attached before the login step below, so a LoginSuccess or ShowComponent
-        /// raised during that step reaches this view. Loaded can run again after Unloaded, and
-        /// every handler here is then added again.
+        /// raised during that step reaches this view. Loaded can run again after Unloaded, which
+        /// has detached every handler added here.
         /// </summary>
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
@@ -459,8 +459,7 @@ namespace evranex.com.magic.view
         }
 
         /// <summary>
-        /// Only the handlers listed here are detached; a later Loaded adds all of OnLoaded's
-        /// handlers again.
+        /// Detaches every handler OnLoaded adds; a later Loaded adds them again.
         /// </summary>
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
@@ -469,22 +468,31 @@ namespace evranex.com.magic.view
             UcPrivacyPolicy.HidePrivacyPolicy -= DecideVisbileComponent;
             ComponentViewManager.HidePrivacyPolicy -= DecideVisbileComponent;
 
+            // Accessibility
+            Accessibility.HideAccessibility -= DecideVisbileComponent;
+
             //LanConfigurationInfo
             LanConfigurationInfo.HidePrivacyPolicy -= DecideVisbileComponent;
 
             // Language
             Multilanguage_popup.HidePrivacyPolicy -= DecideVisbileComponent;
 
+            WebBrowserControl.browsertoback -= WebBrowserControl_browsertoback;
+
             Branding.MouseDown -= ShowShelfView;
             LearnerHeaderPanel.DeselectLibraryIcon -= HeaderPanel_DeselectLibraryIcon;
             TeacherAndSAHeaderPanel.DeselectLibraryIcon -= HeaderPanel_DeselectLibraryIcon;
             MainViewModel.Instance.LoginManager.LoginSuccess -= OnLoginSuccess;
             MainViewModel.Instance.LoginManager.OnLogout -= OnLogout;
+            ComponentViewManager.ShowComponentEvent -= CommonEventHandler_ShowComponentEvent;
+            LoginVM.Instance.OnCleverLogInButtonClick -= OnCleverLogInButtonClick;
             Product.DisplayFolder -= Product_DisplayFolder;
+            Product.DisplayFolderNA -= Product_DisplayFolderNA;
             Product.DisplayBookInfo -= ShowHideBookInfo;
             ProductsViewModel.DisplayBookInfo -= ShowHideBookInfo;
             BookInfo.HideBookInfo -= ShowHideBookInfo;
             LibrarySection.HideFolder -= LibrarySection_HideFolder;
+            LibrarySection.shelfload -= LibrarySection_shelfload;
         }
 
         public void showBrand()
