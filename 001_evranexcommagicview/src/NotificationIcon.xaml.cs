@@ -48,6 +48,11 @@ namespace evranex.com.magic.view
 
         void OnLoaded(object sender, RoutedEventArgs e)
         {
+            // Unloaded removes these, so they are made again on every load.
+            LibrarySection.CloseNotificationPopUp -= LibrarySection_CloseNotificationPopUp;
+            LibrarySection.CloseNotificationPopUp += LibrarySection_CloseNotificationPopUp;
+            NotificationPopUp.NotiPopupClosed -= NotificationPopUp_NotiPopupClosed;
+            NotificationPopUp.NotiPopupClosed += NotificationPopUp_NotiPopupClosed;
             try
             {
                 NotificationIcon objNotificationIcon = (NotificationIcon)sender;
@@ -132,6 +137,7 @@ namespace evranex.com.magic.view
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             LibrarySection.CloseNotificationPopUp -= LibrarySection_CloseNotificationPopUp;
+            NotificationPopUp.NotiPopupClosed -= NotificationPopUp_NotiPopupClosed;
             // Bindings set in OnLoaded are removed here and set again if the control loads again.
             BindingOperations.ClearAllBindings(txtUnreadCount);
             BindingOperations.ClearAllBindings(BrdNotificationrUnreadCount);
@@ -171,8 +177,8 @@ namespace evranex.com.magic.view
         {
             if (e.Key == Key.Return || e.Key == Key.Space)
             {
-                NotificationPopUp popUp = new NotificationPopUp();
-                Keyboard.Focus(popUp.NotificationPopup);
+                this.ShowNotificationPopup();
+                Keyboard.Focus(NotificationPopUp1.NotificationPopup);
 
                 var converter = new System.Windows.Media.BrushConverter();
                 lblNoticificationTitle.Foreground = (Brush)converter.ConvertFromString(Application.Current.FindResource("HeaderIconsNormalText").ToString());
@@ -249,7 +255,7 @@ namespace evranex.com.magic.view
         {
             // The help text is rebuilt on every focus, so screen readers read the current unread
             // count.
-            AutomationProperties.SetHelpText(tbNotification, NotificationItemsVM.Instance.UnreadNotifications + "unread Notifications");
+            AutomationProperties.SetHelpText(tbNotification, NotificationItemsVM.Instance.UnreadNotifications + " unread Notifications");
         }
     }
 }
