@@ -64,9 +64,11 @@ namespace evranex.com.magic.view
             DecideMarkAllReadOpacity();
 
             // Event registered when model is presented
+            NotificationItemVM.DisableMarkAllAsRead -= NotificationItemVM_DisableMarkAllAsRead;
             NotificationItemVM.DisableMarkAllAsRead += NotificationItemVM_DisableMarkAllAsRead;
 
             // Event registered when model is presented
+            NotificationItem.DisableMarkAllAsRead -= NotificationItemVM_DisableMarkAllAsRead;
             NotificationItem.DisableMarkAllAsRead += NotificationItemVM_DisableMarkAllAsRead;
 
             if (!this._flag)
@@ -93,7 +95,7 @@ namespace evranex.com.magic.view
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             NotificationItemVM.DisableMarkAllAsRead -= NotificationItemVM_DisableMarkAllAsRead;
-            this.NotificationPopup = null;
+            NotificationItem.DisableMarkAllAsRead -= NotificationItemVM_DisableMarkAllAsRead;
         }
 
         /// <summary>
@@ -188,7 +190,7 @@ namespace evranex.com.magic.view
             }
             else if (dVerticalOffSet > ScrollViewerNotifications.ExtentHeight - ScrollViewerNotifications.ViewportHeight)
             {
-                dVerticalOffSet = ScrollViewerNotifications.ExtentHeight - ScrollViewerNotifications.ViewportHeight;
+                dVerticalOffSet = Math.Max(0, ScrollViewerNotifications.ExtentHeight - ScrollViewerNotifications.ViewportHeight);
             }
 
             NotificationItemsVM.Instance.NotificationManipulation = false;
@@ -196,6 +198,9 @@ namespace evranex.com.magic.view
 
         private void Label_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap was already taken by Label_StylusUp.
+            if (e.StylusDevice != null)
+                return;
             this.MarkAllAsRead();
         }
 
