@@ -64,6 +64,9 @@ namespace evranex.com.magic.view
         /// <param name="e"></param>
         private void OnItemClick(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap was already taken by ClickableArea_StylusUp.
+            if (e != null && e.StylusDevice != null)
+                return;
             // The DataContext must be a NotificationItemVM or this cast throws. Mouse, stylus and
             // keyboard all reach this method for read and unread items alike.
             var objItem = (NotificationItemVM)DataContext;
@@ -88,8 +91,8 @@ namespace evranex.com.magic.view
                 // matches none of them goes straight to PerformAction.
                 if (objItem.NotificationCategory == "Assignment")
                 {
-                    // Assignment pings before hiding the header buttons, so an offline return
-                    // leaves them as they were. Assessment hides them first and then pings.
+                    // Assignment and Assessment ping before hiding the header buttons, so an
+                    // offline return leaves them as they were.
                     bool isConnected = MainViewModel.Instance.PingNetwork();
                     if (!isConnected)
                     {
@@ -106,10 +109,6 @@ namespace evranex.com.magic.view
 
                 if (objItem.NotificationCategory == "Assessment")
                 {
-                    ComponentVisibilityManager.Instance.AssessmentButtonVisibility = false;
-                    ComponentVisibilityManager.Instance.SyncVisibility = false;
-                    ComponentVisibilityManager.Instance.AssignmentButtonVisibility = false;
-                    ComponentVisibilityManager.Instance.NotificationVisibility = false;
                     bool isConnected = MainViewModel.Instance.PingNetwork();
                     if (!isConnected)
                     {
@@ -117,6 +116,10 @@ namespace evranex.com.magic.view
                         return;
                     }
 
+                    ComponentVisibilityManager.Instance.AssessmentButtonVisibility = false;
+                    ComponentVisibilityManager.Instance.SyncVisibility = false;
+                    ComponentVisibilityManager.Instance.AssignmentButtonVisibility = false;
+                    ComponentVisibilityManager.Instance.NotificationVisibility = false;
                     AssessmentManager.Instance.OpenAssessment();
                 }
 
@@ -149,6 +152,7 @@ namespace evranex.com.magic.view
                         {
                             BacktoNoti(null, null);
                         }
+                        return;
                     }
                 }
 
@@ -499,8 +503,14 @@ namespace evranex.com.magic.view
             // or reattach anything.
             this.Unloaded -= OnUserControlUnloaded;
 
-            var objNotificationIcon = new NotificationIcon();
-            Keyboard.Focus(objNotificationIcon.lblNoticificationTitle);
+            // The icon that holds this item's popup is found up the tree (logical parents, and
+            // visual ones inside templates).
+            DependencyObject objParent = this;
+            while (objParent != null && !(objParent is NotificationIcon))
+                objParent = LogicalTreeHelper.GetParent(objParent) ?? System.Windows.Media.VisualTreeHelper.GetParent(objParent);
+            var objNotificationIcon = objParent as NotificationIcon;
+            if (objNotificationIcon != null)
+                Keyboard.Focus(objNotificationIcon.lblNoticificationTitle);
             _objCursor = null;
         }
 
@@ -539,8 +549,8 @@ namespace evranex.com.magic.view
         {
             if (e.Key == Key.Escape)
             {
-                NotificationPopUp objRef = new NotificationPopUp();
-                objRef.NotificationPopup.IsOpen = false;
+                // The open popup's IsOpen is bound to this flag.
+                NotificationItemsVM.Instance.NotificationPopUpIsOpen = false;
             }
         }
 
