@@ -25,8 +25,7 @@ namespace evranex.com.magic.view
         private bool _bProfileImageLoaded = false;
 
         /// <summary>
-        /// This subscription stays in place after Unloaded, so the control still reloads when
-        /// WebCamManager raises LoadProfileImage.
+        /// Unloaded removes this subscription and Loaded makes it again.
         /// </summary>
         public UserProfileImage()
         {
@@ -180,12 +179,17 @@ namespace evranex.com.magic.view
         }
 
         /// <summary>
-        /// Attached here and removed in Unloaded, so the handler follows the control's presence in
+        /// Attached here and removed in Unloaded, so the handlers follow the control's presence in
         /// the tree.
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            WebCamManager.Instance.PropertyChanged -= Instance_PropertyChanged;
             WebCamManager.Instance.PropertyChanged += Instance_PropertyChanged;
+            WebCamManager.Instance.LoadProfileImage -= Instance_LoadProfileImage;
+            WebCamManager.Instance.LoadProfileImage += Instance_LoadProfileImage;
+            ProfileClickable.MouseUp -= OnItemClick;
+            ProfileClickable.MouseUp += OnItemClick;
             LoadProfileImage();
         }
 
@@ -204,15 +208,14 @@ namespace evranex.com.magic.view
         }
 
         /// <summary>
-        /// Also detaches Loaded and Unloaded, so this instance handles a single load/unload cycle.
+        /// Loaded attaches these again when the control is loaded again.
         /// </summary>
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             _bProfileImageLoaded = false;
             ProfileClickable.MouseUp -= OnItemClick;
             WebCamManager.Instance.PropertyChanged -= Instance_PropertyChanged;
-            this.Loaded -= UserControl_Loaded;
-            this.Unloaded -= UserControl_Unloaded;
+            WebCamManager.Instance.LoadProfileImage -= Instance_LoadProfileImage;
         }
 
         private void LoadProfileImage()

@@ -42,15 +42,12 @@ namespace evranex.com.magic.view
         {
 
             InitializeComponent();
-            // This is subscribed once per instance here, while PropertyChanged is subscribed on
-            // each Loaded.
+            // Loaded subscribes this again after each Unloaded, as it does PropertyChanged.
             WebCamManager.Instance.LoadProfileImage += Instance_LoadProfileImage;
             // The first name is read once at construction, so the tooltip and automation name show
             // the user who was signed in when this instance was created.
             GrdUserProfile.ToolTip = evranex.Properties.Resources.USER_PROFILE_TOOLTIP + LoginVM.Instance.UserInfo.FirstName;
             AutomationProperties.SetName(GrdUserProfile, evranex.Properties.Resources.USER_PROFILE_TOOLTIP + LoginVM.Instance.UserInfo.FirstName);
-            // The signed-in user's first name under the picture; Unloaded clears this binding.
-            UserName.SetBinding(TextBlock.TextProperty, CommonUtil.GetBinding("UserInfo.FirstName", LoginVM.Instance, PropertyType.OneWay));
         }
 
         #endregion Constructor
@@ -233,9 +230,16 @@ namespace evranex.com.magic.view
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            // This is paired with the removal in Unloaded, so the singleton holds no reference to
-            // a control that has gone.
+            // These are paired with the removals in Unloaded, so the singleton holds no reference to
+            // a control that has gone, and a control loaded again is wired again.
+            WebCamManager.Instance.PropertyChanged -= Instance_PropertyChanged;
             WebCamManager.Instance.PropertyChanged += Instance_PropertyChanged;
+            WebCamManager.Instance.LoadProfileImage -= Instance_LoadProfileImage;
+            WebCamManager.Instance.LoadProfileImage += Instance_LoadProfileImage;
+            ProfileClickable.MouseUp -= OnItemClick;
+            ProfileClickable.MouseUp += OnItemClick;
+            // The signed-in user's first name under the picture; Unloaded clears this binding.
+            UserName.SetBinding(TextBlock.TextProperty, CommonUtil.GetBinding("UserInfo.FirstName", LoginVM.Instance, PropertyType.OneWay));
             // MVP 3.5 - STUDENTVIEW -USERPROFILE- Method: Load profile image from local machine or the default image.
             LoadProfileImage();
             LoadProfileImage();
@@ -283,8 +287,7 @@ namespace evranex.com.magic.view
             // A static singleton keeps every subscriber alive, so this detach lets the control be
             // collected.
             WebCamManager.Instance.PropertyChanged -= Instance_PropertyChanged;
-            Loaded -= UserControl_Loaded;
-            Unloaded -= UserControl_Unloaded;
+            WebCamManager.Instance.LoadProfileImage -= Instance_LoadProfileImage;
             BindingOperations.ClearAllBindings(UserName);
         }
 
