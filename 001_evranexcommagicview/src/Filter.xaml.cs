@@ -73,18 +73,21 @@ namespace evranex.com.magic.view
 
         /// <summary>
         /// Loaded can fire again when the control re-enters the visual tree; the flag stops a
-        /// second subscription and a second advance of iIndex.
+        /// second advance of iIndex. Unloaded removes the two handlers, so each load adds them
+        /// again, removing them first so they are never added twice.
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            Filters.BindFilterItemsToView -= new EventHandler(setScrollableFilterItemBindingToView);
+            Filters.BindFilterItemsToView += new EventHandler(setScrollableFilterItemBindingToView);
+            Filters.Dispose -= new EventHandler(Dispose);
+            Filters.Dispose+=new EventHandler(Dispose);
+
             if (!_bLoaded)
             {
                 _objFilterViewModel = (FilterViewModel)this.DataContext;
 
                 txtFilterName.SetBinding(TextBlock.TextProperty, CommonUtil.GetBinding("FilterBy", null, _objFilterViewModel));
-
-                Filters.BindFilterItemsToView += new EventHandler(setScrollableFilterItemBindingToView);
-                Filters.Dispose+=new EventHandler(Dispose);
 
                 setBindingToView();
 
@@ -141,7 +144,7 @@ namespace evranex.com.magic.view
                 // + 25 = 149.
                 int iFilterViewHeight = _objFilterViewModel.FilterButtons.Count() * 31 + 25;
                 DoubleAnimation animation = new DoubleAnimation(0, iFilterViewHeight, TimeSpan.FromMilliseconds(150));
-                GrdFilterItems.BeginAnimation(ScaleTransform.ScaleYProperty, animation);
+                GrdFilterItems.BeginAnimation(HeightProperty, animation);
             }
             else
             {
@@ -149,12 +152,17 @@ namespace evranex.com.magic.view
                 // the completion handler flips it.
                 DoubleAnimation animation2 = new DoubleAnimation(50, TimeSpan.FromMilliseconds(150));
                 animation2.Completed += new EventHandler(FilterViewAnimation_Completed);
-                GrdFilterItems.BeginAnimation(ScaleTransform.ScaleYProperty, animation2);
+                GrdFilterItems.BeginAnimation(HeightProperty, animation2);
             }
         }
 
         private void Grid_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap's promoted mouse event is left to Grid_StylusUp.
+            if (e.StylusDevice != null)
+            {
+                return;
+            }
             if (FiltersViewModel.Instance.FilterManipulation || ProductsViewModel.Instance.ProductsManipulation)
             {
                 return;

@@ -20,7 +20,7 @@ namespace evranex.com.magic.view
         {
             InitializeComponent();
             // The event is static, so this item clears its DataContext whenever any Filter is
-            // disposed. The handler is removed in Unloaded.
+            // disposed. The handler is removed in Unloaded and added again in Loaded.
             Filter.DisposeFilterItem += new EventHandler(DisposeFilterItem);
         }
 
@@ -83,6 +83,8 @@ namespace evranex.com.magic.view
             // as-cast gives null for any other DataContext type.
             _filterButtonViewModel = this.DataContext as FilterButtonViewModel;
             grd.ToolTip = _filterButtonViewModel.Name;
+            Filter.DisposeFilterItem -= new EventHandler(DisposeFilterItem);
+            Filter.DisposeFilterItem += new EventHandler(DisposeFilterItem);
         }
 
         public void Dispose()

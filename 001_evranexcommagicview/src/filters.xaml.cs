@@ -150,9 +150,10 @@ namespace evranex.com.magic.view
         #region Manipulation
 
         /// <summary>
-        /// Static, so all instances share it. It holds the scroll offset where the last gesture
-        /// ended. Deltas are cumulative from the gesture start: an offset of 120 and a 50 px
-        /// downward drag give 120 - 50 = 70.
+        /// Static, so all instances share it. It holds the scroll offset read when the gesture
+        /// started, so a scroll by wheel, keyboard or ScrollToTop in between is kept. Deltas are
+        /// cumulative from the gesture start: an offset of 120 and a 50 px downward drag give
+        /// 120 - 50 = 70.
         /// </summary>
         static double dVerticalOffSet = 0;
         double dHeight;
@@ -162,6 +163,7 @@ namespace evranex.com.magic.view
             // Marking the event handled keeps outer elements from starting their own manipulation.
             e.ManipulationContainer = this;
             e.Handled = true;
+            dVerticalOffSet = GrdScrollViewer.VerticalOffset;
             CloseOpenedPopups();
         }
 
