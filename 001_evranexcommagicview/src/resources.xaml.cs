@@ -91,20 +91,23 @@ namespace evranex.com.magic.view
                 DoubleAnimation animation = new DoubleAnimation(0, maxHeight, TimeSpan.FromMilliseconds(150));
                 AnimationClock clock = animation.CreateClock();
 
-                GrdResourceItems.ApplyAnimationClock(ScaleTransform.ScaleYProperty, clock);
+                GrdResourceItems.ApplyAnimationClock(HeightProperty, clock);
             }
             else
             {
-                DoubleAnimation animation = new DoubleAnimation(-5, TimeSpan.FromMilliseconds(150));
+                DoubleAnimation animation = new DoubleAnimation(0, TimeSpan.FromMilliseconds(150));
                 animation.Completed += ResourceViewAnimation_Completed;
                 AnimationClock clock = animation.CreateClock();
 
-                GrdResourceItems.ApplyAnimationClock(ScaleTransform.ScaleYProperty, clock);
+                GrdResourceItems.ApplyAnimationClock(HeightProperty, clock);
             }
         }
 
         private void Grid_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap's promoted mouse event is left to Grid_StylusUp.
+            if (e.StylusDevice != null)
+                return;
             if (FiltersViewModel.Instance.FilterManipulation || ProductsViewModel.Instance.ProductsManipulation)
                 return;
             Expand();
