@@ -155,6 +155,9 @@ namespace evranex.com.magic.view
 
         private void Logout(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap's promoted mouse event is left to the StylusUp handler.
+            if (e.StylusDevice != null)
+                return;
             MainViewModel.Instance.LoginManager.Logout(false);
         }
 
@@ -205,6 +208,9 @@ namespace evranex.com.magic.view
 
         private void AboutBox_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap's promoted mouse event is left to the StylusUp handler.
+            if (e.StylusDevice != null)
+                return;
             ShowAboutBox();
         }
 
@@ -265,6 +271,9 @@ namespace evranex.com.magic.view
 
         private void PrivacyPolicy_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap's promoted mouse event is left to the StylusUp handler.
+            if (e.StylusDevice != null)
+                return;
             ShowPrivacyPolicy();
         }
 
@@ -311,6 +320,8 @@ namespace evranex.com.magic.view
             UcPrivacyPolicy.HidePrivacyPolicy -= UcPrivacyPolicy_HidePrivacyPolicy;
             LanConfigurationInfo.HidePrivacyPolicy -= LanConfigurationInfo_HidePrivacyPolicy;
             Multilanguage_popup.HidePrivacyPolicy -= Multilanguage_popup_HidePrivacyPolicy;
+            AboutBox.AboutBoxClosed -= AboutBox_AboutBoxClosed;
+            Accessibility.HideAccessibility -= Accessibility_HideAccessibility;
             // After the first unload, Loaded and Unloaded no longer run these handlers, even if
             // the control is added to a tree again.
             Loaded -= UserControl_Loaded;
@@ -440,6 +451,9 @@ namespace evranex.com.magic.view
 
         private void ServerDetails_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap's promoted mouse event is left to the StylusUp handler.
+            if (e.StylusDevice != null)
+                return;
             DisplayServerDetailsPopUp();
         }
         private void ServerDetails_StylusUp(object sender, StylusEventArgs e)
@@ -472,6 +486,9 @@ namespace evranex.com.magic.view
 
         private void Support_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap's promoted mouse event is left to the StylusUp handler.
+            if (e.StylusDevice != null)
+                return;
             // With no network, a message is shown and the support page is neither rebuilt nor
             // opened.
             bool isnet = MainViewModel.Instance.PingNetwork();
@@ -528,6 +545,8 @@ namespace evranex.com.magic.view
                 // browser window closes.
                 _isSupportWindowOpened = true;
                 objDialog.ShowDialog();
+                objDialog.Icon.Dispose();
+                objDialog.Dispose();
             }
         }
 
@@ -574,6 +593,8 @@ namespace evranex.com.magic.view
                 objDialog.Closed += objDialog_Closed;
                 _isSupportWindowOpened = true;
                 objDialog.ShowDialog();
+                objDialog.Icon.Dispose();
+                objDialog.Dispose();
             }
         }
         private void objDialog_Closed(object sender, EventArgs e)
@@ -627,7 +648,7 @@ namespace evranex.com.magic.view
                     }
                     // The name field is locked only when a name was filled in. An empty or null
                     // first name leaves it editable.
-                    if (!string.IsNullOrEmpty(userName))
+                    if (string.IsNullOrEmpty(userName))
                     {
                         strTemplateData = strTemplateData.Replace("&disable[name]=true", "");
                     }

@@ -157,6 +157,11 @@ namespace evranex.com.magic.view
 
         private void Logout(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap's promoted mouse event is left to the StylusUp handler.
+            if (e.StylusDevice != null)
+            {
+                return;
+            }
             this.OnLogout();
         }
 
@@ -205,6 +210,11 @@ namespace evranex.com.magic.view
         /// </param>
         private void Account_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap's promoted mouse event is left to the StylusUp handler.
+            if (e.StylusDevice != null)
+            {
+                return;
+            }
             this.OpenAccountPanel();
         }
 
@@ -281,6 +291,11 @@ namespace evranex.com.magic.view
         /// </param>
         private void AboutBox_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap's promoted mouse event is left to the StylusUp handler.
+            if (e.StylusDevice != null)
+            {
+                return;
+            }
             this.ShowAboutBox();
         }
 
@@ -364,6 +379,11 @@ namespace evranex.com.magic.view
         /// </param>
         private void PrivacyPolicy_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap's promoted mouse event is left to the StylusUp handler.
+            if (e.StylusDevice != null)
+            {
+                return;
+            }
             this.ShowPrivacyPolicy();
         }
 
@@ -413,6 +433,11 @@ namespace evranex.com.magic.view
         /// </param>
         private void ServerDetails_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap's promoted mouse event is left to the StylusUp handler.
+            if (e.StylusDevice != null)
+            {
+                return;
+            }
             this.DisplayServerDetailsPopUp();
         }
 
@@ -481,6 +506,8 @@ namespace evranex.com.magic.view
             UcPrivacyPolicy.HidePrivacyPolicy -= new System.EventHandler(UcPrivacyPolicy_HidePrivacyPolicy);
             LanConfigurationInfo.HidePrivacyPolicy-=new EventHandler(LanConfigurationInfo_HidePrivacyPolicy);
             Multilanguage_popup.HidePrivacyPolicy-=new EventHandler(Multilanguage_popup_HidePrivacyPolicy);
+            AboutBox.AboutBoxClosed -= AboutBox_AboutBoxClosed;
+            Accessibility.HideAccessibility -= Accessibility_HideAccessibility;
         }
 
 
@@ -790,6 +817,11 @@ namespace evranex.com.magic.view
         /// <param name="e">Event Args</param>
         private void Support_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            // A pen tap's promoted mouse event is left to the StylusUp handler.
+            if (e.StylusDevice != null)
+            {
+                return;
+            }
             DisplaySupportPopUp();
         }
 
@@ -828,13 +860,13 @@ namespace evranex.com.magic.view
                     fileContent = fileContent.Replace("UserEmail", WebUtility.HtmlEncode(email)).Replace("UserName", WebUtility.HtmlEncode(name)).Replace("CustomerName", customerName);
                     // Whenever email fails this check, the "&disable[requester]=true" parameter is
                     // removed from the page text. The same happens to "&disable[name]=true" below
-                    // when a first name is present.
+                    // when no first name is present.
                     if (!CommonUtil.IsValidEmail(email))
                     {
 
                         fileContent = fileContent.Replace("&disable[requester]=true", "");
                     }
-                    if (!String.IsNullOrEmpty(name))
+                    if (String.IsNullOrEmpty(name))
                     {
 
                         fileContent = fileContent.Replace("&disable[name]=true", "");
@@ -1020,6 +1052,8 @@ namespace evranex.com.magic.view
                 // ShowDialog is modal and returns only after the dialog closes. The Closed handler
                 // then keeps _isSupportWindowOpened true for one more second.
                 BrowserSupportDialog.ShowDialog();     
+                BrowserSupportDialog.Icon.Dispose();
+                BrowserSupportDialog.Dispose();
                
             }
         }
@@ -1507,7 +1541,7 @@ namespace evranex.com.magic.view
             {
                 // Other popups are closed before logout starts.
                 CloseOpenedPopups();
-                MainViewModel.Instance.LoginManager.Logout();
+                this.OnLogout();
             }
         }
 
@@ -1580,6 +1614,8 @@ namespace evranex.com.magic.view
                 // while help is open and for one second after it closes.
                 _isSupportWindowOpened = true;
                 UserDialog.ShowDialog();
+                UserDialog.Icon.Dispose();
+                UserDialog.Dispose();
             }
         }
 
