@@ -524,10 +524,10 @@ namespace evranex.com.magic.view
             switch (ComponentViewManager.ComponentType)
             {
                 case Component.BROWSER:
-                    MainViewModel.Instance.AssignmentsManager.AssignmentViewerVisible = true;
+                    MainViewModel.Instance.InternalBrowserManager.Visible = true;
                     break;
                 case Component.ASSIGNMENT:
-                    MainViewModel.Instance.InternalBrowserManager.Visible = true;
+                    MainViewModel.Instance.AssignmentsManager.AssignmentViewerVisible = true;
                     break;
                 case Component.SHELF:
                     break;
