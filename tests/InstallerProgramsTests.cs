@@ -22,7 +22,7 @@ namespace Tests
         const string BackUp = Resources + "db/db_BackUp.sqlite";
 
         static readonly string LauncherFolder = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory,
-            "../../../../004_Launcher/bin", new DirectoryInfo(AppContext.BaseDirectory).Parent.Name, "net48"));
+            "../../../../Launcher/bin", new DirectoryInfo(AppContext.BaseDirectory).Parent.Name, "net48"));
         static readonly string PreInstaller = Path.Combine(LauncherFolder, "Package", "PreInstaller");
 
         public InstallerProgramsTests()
