@@ -12,12 +12,12 @@ namespace DbUpgrader
         {
             try
             {
-                var mbFoldername = "EvraNex Learning";
+                var folderName = "EvraNex Learning";
                 var commondoc = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
                 // The path always ends with a backslash, so "db\\..." can be appended directly.
-                var m_ResourceFolderPath = commondoc + "\\" + mbFoldername + "\\resources\\";
-                var strDbPath = m_ResourceFolderPath + "db\\db.sqlite";
-                var dbBackupPath = m_ResourceFolderPath + "db\\db_BackUp.sqlite";
+                var resourceFolderPath = commondoc + "\\" + folderName + "\\resources\\";
+                var strDbPath = resourceFolderPath + "db\\db.sqlite";
+                var dbBackupPath = resourceFolderPath + "db\\db_BackUp.sqlite";
                 if (File.Exists(dbBackupPath))
                 {
                     if (File.Exists(strDbPath))
@@ -34,7 +34,7 @@ namespace DbUpgrader
                     UpgradeDatabase(strDbPath);
 
                 else
-                    CreatDatabase(strDbPath);
+                    CreateDatabase(strDbPath);
             }
             catch (Exception ex)
             {
@@ -47,7 +47,7 @@ namespace DbUpgrader
 
         }
 
-        private static void CreatDatabase(string strDbPath)
+        private static void CreateDatabase(string strDbPath)
         {
             try
             {
@@ -383,7 +383,7 @@ namespace DbUpgrader
         /// existing rows get NULL in the new column. Example: ("Products", "Parent", "TEXT", "0")
         /// gives "alter table Products add column Parent TEXT default '0'".
         /// </summary>
-        private static void AddColumn(string strTale, string strColumn, string strType, string strDefaultValue,
+        private static void AddColumn(string strTable, string strColumn, string strType, string strDefaultValue,
             string strDbPath)
         {
             try
@@ -397,17 +397,17 @@ namespace DbUpgrader
                     con.Open();
 
                     if (string.IsNullOrEmpty(strDefaultValue))
-                        cmd.CommandText = "alter table " + strTale + " add column " + strColumn + " " + strType;
+                        cmd.CommandText = "alter table " + strTable + " add column " + strColumn + " " + strType;
                     else
                     {
                         // Only a type that is exactly "TEXT" after trimming gets a quoted default. Any
                         // other type, including lowercase "text", gets the value inserted raw, so it
                         // must already be valid SQL there.
                         if (strType.Trim().Equals("TEXT"))
-                            cmd.CommandText = "alter table " + strTale + " add column " + strColumn + " " + strType +
+                            cmd.CommandText = "alter table " + strTable + " add column " + strColumn + " " + strType +
                                               " default '" + strDefaultValue + "'";
                         else
-                            cmd.CommandText = "alter table " + strTale + " add column " + strColumn + " " + strType +
+                            cmd.CommandText = "alter table " + strTable + " add column " + strColumn + " " + strType +
                                               " default " + strDefaultValue;
                     }
 
@@ -420,7 +420,7 @@ namespace DbUpgrader
             }
         }
 
-        private static void AddColumns(string strTale, string[] strColumns, string[] strTypes,
+        private static void AddColumns(string strTable, string[] strColumns, string[] strTypes,
             string[] strDefaultValue, string strDbPath)
         {
             try
@@ -429,7 +429,7 @@ namespace DbUpgrader
                 con.Open();
 
                 SQLiteCommand cmd = con.CreateCommand();
-                cmd.CommandText = "alter table " + strTale + " add column ";
+                cmd.CommandText = "alter table " + strTable + " add column ";
                 int i;
 
                 for (i = 0; i < strColumns.Count() - 1; i++)
@@ -569,7 +569,7 @@ namespace DbUpgrader
         /// ("Crypto", {"key"}, {"TEXT"}, "") gives "create table 'Crypto' ('key' TEXT)". A
         /// non-empty constraint is appended after the last column.
         /// </summary>
-        private static void AddTable(string strTable, string[] strFields, string[] strTypes, string strConstrains,
+        private static void AddTable(string strTable, string[] strFields, string[] strTypes, string strConstraints,
             string strDbPath)
         {
             try
@@ -584,12 +584,12 @@ namespace DbUpgrader
                     for (var j = 0; j < strFields.Length - 1; j++)
                         cmd.CommandText += "'" + strFields[j] + "' " + strTypes[j] + ", ";
 
-                    if (string.IsNullOrEmpty(strConstrains))
+                    if (string.IsNullOrEmpty(strConstraints))
                         cmd.CommandText += "'" + strFields[strFields.Length - 1] + "' " + strTypes[strTypes.Length - 1] +
                                            ")";
                     else
                         cmd.CommandText += "'" + strFields[strFields.Length - 1] + "' " + strTypes[strTypes.Length - 1] +
-                                           ", " + strConstrains + ")";
+                                           ", " + strConstraints + ")";
 
                     cmd.ExecuteNonQuery();
                 }
@@ -674,7 +674,6 @@ namespace DbUpgrader
                     cmd.CommandText = "select * from " + strTable;
 
                     var data_adapter = new SQLiteDataAdapter
-
                     {
                         SelectCommand = cmd
                     };
@@ -697,7 +696,7 @@ namespace DbUpgrader
         /// Matches names exactly and case-sensitively against tables and views, including temporary
         /// ones, and returns false on any error.
         /// </summary>
-        static bool TableExits(string strTable, string strDbPath)
+        static bool TableExists(string strTable, string strDbPath)
         {
             var bTable = false;
 
