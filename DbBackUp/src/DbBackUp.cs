@@ -9,16 +9,16 @@ namespace DbBackUp
         {
             try
             {
-                string book = "EvraNex Learning";
+                string folderName = "EvraNex Learning";
                 // CommonDocuments is the all-users Public Documents folder, so every account
                 // shares these paths.
-                string baseFile = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonDocuments) + "\\" + book + "\\resources\\";
+                string resourceFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments) + "\\" + folderName + "\\resources\\";
 
-                string dbFilename = baseFile + "db\\db.sqlite";
-                string backUpFilename = baseFile + "db\\db_BackUp.sqlite";
+                string dbFilename = resourceFolderPath + "db\\db.sqlite";
+                string backUpFilename = resourceFolderPath + "db\\db_BackUp.sqlite";
 
-                string sapphiredDirectory = baseFile + "downloadedData\\sapphire";
-                string readerFile = baseFile + "downloadedData\\reader.zip";
+                string sapphireDirectory = resourceFolderPath + "downloadedData\\sapphire";
+                string readerFile = resourceFolderPath + "downloadedData\\reader.zip";
 
                 // With no database, no backup is made and any older backup is kept.
                 if (File.Exists(dbFilename))
@@ -35,12 +35,12 @@ namespace DbBackUp
                     // failed; the outer catch then skips the cache and reader cleanup too.
                     File.Move(dbFilename, backUpFilename);
                 }
-                if (Directory.Exists(sapphiredDirectory))
+                if (Directory.Exists(sapphireDirectory))
                 {
                     try
                     {
                         // Recursive delete; without true a non-empty directory throws.
-                        Directory.Delete(sapphiredDirectory, true);
+                        Directory.Delete(sapphireDirectory, true);
                     }
                     catch { }
                 }
@@ -54,8 +54,6 @@ namespace DbBackUp
                 }
             }
             catch { }
-
-
         }
     }
 }
