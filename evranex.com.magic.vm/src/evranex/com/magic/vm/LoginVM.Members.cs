@@ -26,28 +26,28 @@ namespace evranex.com.magic.vm
         public static LoginVM Instance { get; } = new LoginVM();
 
         // The handlers of the views' events OnLogout, LoginSuccess, OnClearHistory and OnCleverLogInButtonClick below.
-        private EventHandler ke, kd, kh, kq;
+        private EventHandler _onLogout, _loginSuccess, _onClearHistory, _onCleverLogInButtonClick;
 
         /// <summary>
         /// Raised when the user logs out.
         /// </summary>
-        public event EventHandler OnLogout { add { ke += value; } remove { ke -= value; } }
+        public event EventHandler OnLogout { add { _onLogout += value; } remove { _onLogout -= value; } }
 
         /// <summary>
         /// Raised once the user is signed in and the log-in screen is hidden.
         /// </summary>
-        public event EventHandler LoginSuccess { add { kd += value; } remove { kd -= value; } }
+        public event EventHandler LoginSuccess { add { _loginSuccess += value; } remove { _loginSuccess -= value; } }
 
         /// <summary>
         /// Raised when the browser's history is to be cleared.
         /// </summary>
-        public event EventHandler OnClearHistory { add { kh += value; } remove { kh -= value; } }
+        public event EventHandler OnClearHistory { add { _onClearHistory += value; } remove { _onClearHistory -= value; } }
 
         /// <summary>
         /// Raised when the Clever sign-in button opens Clever's page, and when logging out has reset the Campion log-in
         /// fields and the log-in screen is back, so the shelf hides its Library button until the next sign-in.
         /// </summary>
-        public event EventHandler OnCleverLogInButtonClick { add { kq += value; } remove { kq -= value; } }
+        public event EventHandler OnCleverLogInButtonClick { add { _onCleverLogInButtonClick += value; } remove { _onCleverLogInButtonClick -= value; } }
 
         /// <summary>
         /// Raised once the user is signed in, so the language popup lists the languages.
@@ -338,7 +338,7 @@ namespace evranex.com.magic.vm
         public void OnCleverLogIn()
         {
             ProcessingCleverLogIn = true;
-            DispatchEvent(kq);
+            DispatchEvent(_onCleverLogInButtonClick);
             ScreenVisibility = Visibility.Hidden;
             InternalBrowserManager.Instance.NavigateToURL(Config.CleverLogInURL + "?response_type=token&redirect_uri=" + Uri.EscapeDataString(Config.CleverRedirectURI) + "&state=" + Config.Tenant + Config.DeviceType + "Clever");
             ComponentViewManager.ShowComponent(Component.BROWSER);

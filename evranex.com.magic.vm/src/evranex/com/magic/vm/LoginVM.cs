@@ -33,7 +33,7 @@ namespace evranex.com.magic.vm
         {
             if (Keyboard.Modifiers.HasFlag(ModifierKeys.Alt))
                 SyncVM.Instance.SyncFlag = false;
-            DispatchEvent(ke);
+            DispatchEvent(_onLogout);
             SyncVM.Instance.SyncFlag = false; // setting flag as false for Sync Library after sign in
             // Trigger event for hiding other views while user clicks on logout
             ComponentVisibilityManager.Instance.LibraryVisibility = false;
@@ -46,8 +46,8 @@ namespace evranex.com.magic.vm
             ComponentVisibilityManager.Instance.AssessmentButtonVisibility = false;
             Instance.CampionUserName = string.Empty;
             CampionErrorvsibility = false;
-            if (kq != null) kq(this, new EventArgs());
-            ClearGeckoHistory(); // Clear the history when user signs out - ===== IMP ===== : Should be called always after DispatchEvent(ke) to avoid Xulrunner Exception
+            if (_onCleverLogInButtonClick != null) _onCleverLogInButtonClick(this, new EventArgs());
+            ClearGeckoHistory(); // Clear the history when user signs out - ===== IMP ===== : Should be called always after DispatchEvent(_onLogout) to avoid Xulrunner Exception
             ClearFilters();
             SyncVM.Instance.OnSyncComlete(false);
             ComponentVisibilityManager.Instance.StudentResourceTabVisibility = false;
@@ -156,7 +156,7 @@ namespace evranex.com.magic.vm
             {
                 ScreenVisibility = Visibility.Hidden;
                 DisplayThumbnailFetchedMsg();
-                DispatchEvent(kd);
+                DispatchEvent(_loginSuccess);
             }
             ReLogInVisibility = false;
         }
@@ -356,7 +356,7 @@ namespace evranex.com.magic.vm
         }
         public void ClearGeckoHistory()
         {
-            if (kh != null) kh(this, new EventArgs());
+            if (_onClearHistory != null) _onClearHistory(this, new EventArgs());
         }
         /// <summary>
         /// This method is to clear Filter when user logged out from Launcher
