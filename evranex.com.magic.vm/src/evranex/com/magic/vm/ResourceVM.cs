@@ -34,7 +34,7 @@ namespace evranex.com.magic.vm
         public void SetResource(ResourceType objType, bool bRepopulateView)
         {
             Items = LocalDatabase.Query("select Title from Products where ResourceType = @ResourceType order by Title", "@ResourceType", objType.ToString())
-                .Select(objRow => new ResourceItemVM(Convert.ToString((string)objRow["Title"]))).ToList();
+                .Select(objRow => new ResourceItemVM((string)objRow["Title"])).ToList();
             if (bRepopulateView && RepopulateResourceView != null)
                 RepopulateResourceView(this, EventArgs.Empty);
         }
