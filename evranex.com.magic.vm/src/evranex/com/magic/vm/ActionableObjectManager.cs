@@ -18,7 +18,7 @@ namespace evranex.com.magic.vm
         {
             if (strCategory == "Product" || strCategory == "Collaboration")
             {
-                ProductViewModel objProduct = ProductsViewModel.Instance.Products.FirstOrDefault(objTemp => objTemp.ID == strEntityID || objTemp.Name == strEntityTitle);
+                ProductViewModel objProduct = ProductsViewModel.Instance.Products.FirstOrDefault(p => p.ID == strEntityID || p.Name == strEntityTitle);
                 if (objProduct == null)
                     return;
                 if (objProduct.IsDownloaded && objProduct.IsProductExtracted)
