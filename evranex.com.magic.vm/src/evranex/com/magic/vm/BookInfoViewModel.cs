@@ -123,15 +123,15 @@ namespace evranex.com.magic.vm
         private void ReadAnalytics()
         {
             BookInfoAnalyticsVisbility = ProductVM.IsProductExtracted;
-            JArray lstRows = LocalDatabase.Query("SELECT lower(Product_Data_Type) AS DataType, Page_Num FROM ProductInformation WHERE ProductID=@ProductID AND Login_ID=@Login_ID", "@ProductID", ProductVM.ID, "@Login_ID", LoginVM.Instance.UserInfo.LoginID);
-            Func<string, int> Count = strType => lstRows.Count(p => (string)p["DataType"] == strType);
+            JArray objRows = LocalDatabase.Query("SELECT lower(Product_Data_Type) AS DataType, Page_Num FROM ProductInformation WHERE ProductID=@ProductID AND Login_ID=@Login_ID", "@ProductID", ProductVM.ID, "@Login_ID", LoginVM.Instance.UserInfo.LoginID);
+            Func<string, int> Count = strType => objRows.Count(p => (string)p["DataType"] == strType);
             BookmarksCreated = Count("bookmark");
             HighlightsCreated = Count("highlight");
             NotesCreated = Count("note");
             int iPages;
             int.TryParse(ProductVM.TotalContent, out iPages);
-            ReadStatusPercent = iPages > 0 ? Math.Min(100, lstRows.Select(p => (string)p["Page_Num"]).Distinct().Count() * 100 / iPages) : 0;
-            NoDataAvailableVisibility = lstRows.Count == 0;
+            ReadStatusPercent = iPages > 0 ? Math.Min(100, objRows.Select(p => (string)p["Page_Num"]).Distinct().Count() * 100 / iPages) : 0;
+            NoDataAvailableVisibility = objRows.Count == 0;
             AnalyticsSectionVisibility = BookReadGroupVisibility = true;
             if (UpdateCpbPercentage != null)
                 UpdateCpbPercentage(this, new CpbPercentageEventArgs(ReadStatusPercent));
