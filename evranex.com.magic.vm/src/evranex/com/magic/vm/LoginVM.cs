@@ -49,7 +49,7 @@ namespace evranex.com.magic.vm
             if (_onCleverLogInButtonClick != null) _onCleverLogInButtonClick(this, new EventArgs());
             ClearGeckoHistory(); // Clear the history when user signs out - ===== IMP ===== : Should be called always after DispatchEvent(_onLogout) to avoid Xulrunner Exception
             ClearFilters();
-            SyncVM.Instance.OnSyncComlete(false);
+            SyncVM.Instance.OnSyncComplete(false);
             ComponentVisibilityManager.Instance.StudentResourceTabVisibility = false;
             _strErrorCode = string.Empty;
             CleverAccessCode = string.Empty;  //Clean up the Clever code in logout to prompt a new login.

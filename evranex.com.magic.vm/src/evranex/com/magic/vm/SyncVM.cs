@@ -38,7 +38,7 @@ namespace evranex.com.magic.vm
         /// <summary>
         /// Ends the sync; a successful one records its time in the file Config names.
         /// </summary>
-        public void OnSyncComlete(bool bSuccess)
+        public void OnSyncComplete(bool bSuccess)
         {
             SyncFlag = false;
             if (bSuccess)
