@@ -110,7 +110,7 @@ namespace evranex.com.magic.view
                     {
                         Config.Tenant = overview.tenatName.Value;
                         Config.AppID = overview.appId.Value;
-                        Config.DomainURL = "http://" + overview.tenantPrimaryDomain.Value + "/".ToString();
+                        Config.DomainURL = "http://" + overview.tenantPrimaryDomain.Value + "/";
                         ComponentVisibilityManager.Instance.CompanyScreenVisibility = false;
                     }
                     else
@@ -177,8 +177,8 @@ namespace evranex.com.magic.view
         private void InitializeGecko()
         {
             Xpcom.Initialize(Config.XULRunnerPath);
-            string s = "Mozilla/5.0 (Windows; U; Windows NT 6.1; pl; rv:1.9.1) Gecko/20090624 Firefox/3.5 (.NET CLR 3.5.30729); Desktop";
-            GeckoPreferences.User["general.useragent.override"] = s;
+            string userAgent = "Mozilla/5.0 (Windows; U; Windows NT 6.1; pl; rv:1.9.1) Gecko/20090624 Firefox/3.5 (.NET CLR 3.5.30729); Desktop";
+            GeckoPreferences.User["general.useragent.override"] = userAgent;
             GeckoPreferences.User["full-screen-api.enabled"] = true;
             try
             {
@@ -191,9 +191,9 @@ namespace evranex.com.magic.view
                 {
                     using (FileStream fs = File.Create(Config.WhiteListPath))
                     {
-                        string str = @"sso.school-portal.example,content.vendor-portal.example,sts.school-portal.example,staging-sso.school-portal.example,shop.school-portal.example";
-                        Byte[] title = new System.Text.UTF8Encoding(true).GetBytes(str);
-                        fs.Write(title, 0, title.Length);
+                        string defaultWhiteList = @"sso.school-portal.example,content.vendor-portal.example,sts.school-portal.example,staging-sso.school-portal.example,shop.school-portal.example";
+                        Byte[] whiteListBytes = new System.Text.UTF8Encoding(true).GetBytes(defaultWhiteList);
+                        fs.Write(whiteListBytes, 0, whiteListBytes.Length);
 
                     }
                 }
@@ -401,7 +401,7 @@ namespace evranex.com.magic.view
             if (e.DataSavingWasRequired && _iTotalTasks > 0)
             {
                 _iTasksCompletedCount++;
-                int iPercent = Convert.ToInt32((_iTasksCompletedCount * 100) / _iTotalTasks);
+                int iPercent = (_iTasksCompletedCount * 100) / _iTotalTasks;
                 _objCloseScreen.UpdateProgressbar(iPercent);
             }
 
@@ -418,7 +418,7 @@ namespace evranex.com.magic.view
             if (_iTotalTasks > 0)
             {
                 _iTasksCompletedCount++;
-                int iPercent = Convert.ToInt32((_iTasksCompletedCount * 100) / _iTotalTasks);
+                int iPercent = (_iTasksCompletedCount * 100) / _iTotalTasks;
                 ThreadStart start = delegate ()
                 {
                     this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(
