@@ -33,10 +33,10 @@ namespace evranex.com.magic.view
         {
             this.InitializeComponent();
 
-            var bindingVisibility = new BoolToVisibilityConverter();
-            bindingVisibility.Value_False = Visibility.Collapsed;
-            bindingVisibility.Value_True = Visibility.Visible;
-            this.SetBinding(FrameworkElement.VisibilityProperty, CommonUtil.GetBinding("Visibility", bindingVisibility, MultiLanguageViewModel.Instance, PropertyType.Control));
+            var visibilityConverter = new BoolToVisibilityConverter();
+            visibilityConverter.Value_False = Visibility.Collapsed;
+            visibilityConverter.Value_True = Visibility.Visible;
+            this.SetBinding(FrameworkElement.VisibilityProperty, CommonUtil.GetBinding("Visibility", visibilityConverter, MultiLanguageViewModel.Instance, PropertyType.Control));
             LoginVM.Instance.LoadLanguages += Instance_LoadLanguages;
             this.IsVisibleChanged += LoginControl_IsVisibleChanged;
         }
