@@ -55,8 +55,6 @@ namespace evranex.com.magic.view
             NotificationPopUp.NotiPopupClosed += NotificationPopUp_NotiPopupClosed;
             try
             {
-                NotificationIcon objNotificationIcon = (NotificationIcon)sender;
-
                 var converter = this.Resources["IntValueToVisibilityConverter"] as IntValueToVisibilityConverter;
                 // One converter instance serves both badge bindings, so the count text and its
                 // border show and hide on the same rule.
@@ -68,7 +66,7 @@ namespace evranex.com.magic.view
                                                                              this.DataContext, PropertyType.Text));
                 txtUnreadCount.SetBinding(TextBlock.VisibilityProperty, CommonUtil.GetBinding("UnreadNotifications", converter,
                             this.DataContext, PropertyType.Visibility));
-                BrdNotificationrUnreadCount.SetBinding(TextBlock.VisibilityProperty, CommonUtil.GetBinding("UnreadNotifications", converter,
+                BrdNotificationUnreadCount.SetBinding(TextBlock.VisibilityProperty, CommonUtil.GetBinding("UnreadNotifications", converter,
                             this.DataContext, PropertyType.Visibility));
 
                 this.DecideTeacherNotificationVisibility();
@@ -140,22 +138,22 @@ namespace evranex.com.magic.view
             NotificationPopUp.NotiPopupClosed -= NotificationPopUp_NotiPopupClosed;
             // Bindings set in OnLoaded are removed here and set again if the control loads again.
             BindingOperations.ClearAllBindings(txtUnreadCount);
-            BindingOperations.ClearAllBindings(BrdNotificationrUnreadCount);
+            BindingOperations.ClearAllBindings(BrdNotificationUnreadCount);
 
         }
 
         private void Grid_MouseEnter(object sender, MouseEventArgs e)
         {
             var converter = new System.Windows.Media.BrushConverter();
-            lblNoticificationTitle.Foreground = (Brush)converter.ConvertFromString(Application.Current.FindResource("HeaderIconsSelectedText").ToString());
+            lblNotificationTitle.Foreground = (Brush)converter.ConvertFromString(Application.Current.FindResource("HeaderIconsSelectedText").ToString());
         }
 
         private void Grid_MouseLeave(object sender, MouseEventArgs e)
         {
             var converter = new System.Windows.Media.BrushConverter();
-            lblNoticificationTitle.Foreground = (Brush)converter.ConvertFromString(Application.Current.FindResource("HeaderIconsNormalText").ToString());
+            lblNotificationTitle.Foreground = (Brush)converter.ConvertFromString(Application.Current.FindResource("HeaderIconsNormalText").ToString());
             // Leaving the icon moves keyboard focus to the title.
-            Keyboard.Focus(lblNoticificationTitle);
+            Keyboard.Focus(lblNotificationTitle);
         }
 
         private void NotificationIcon_StylusUp(object sender, StylusEventArgs e)
@@ -181,13 +179,13 @@ namespace evranex.com.magic.view
                 Keyboard.Focus(NotificationPopUp1.NotificationPopup);
 
                 var converter = new System.Windows.Media.BrushConverter();
-                lblNoticificationTitle.Foreground = (Brush)converter.ConvertFromString(Application.Current.FindResource("HeaderIconsNormalText").ToString());
+                lblNotificationTitle.Foreground = (Brush)converter.ConvertFromString(Application.Current.FindResource("HeaderIconsNormalText").ToString());
             }
             else if (e.Key == Key.Tab)
             {
                 // Tab clears focus first, then focuses the title.
                 Keyboard.ClearFocus();
-                Keyboard.Focus(lblNoticificationTitle);
+                Keyboard.Focus(lblNotificationTitle);
             }
         }
 
@@ -242,7 +240,7 @@ namespace evranex.com.magic.view
             }
         }
 
-        private void lblNoticificationTitle_KeyDown(object sender, KeyEventArgs e)
+        private void lblNotificationTitle_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Return || e.Key == Key.Space)
             {

@@ -510,7 +510,7 @@ namespace evranex.com.magic.view
                 objParent = LogicalTreeHelper.GetParent(objParent) ?? System.Windows.Media.VisualTreeHelper.GetParent(objParent);
             var objNotificationIcon = objParent as NotificationIcon;
             if (objNotificationIcon != null)
-                Keyboard.Focus(objNotificationIcon.lblNoticificationTitle);
+                Keyboard.Focus(objNotificationIcon.lblNotificationTitle);
             _objCursor = null;
         }
 
