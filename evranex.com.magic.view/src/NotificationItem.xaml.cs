@@ -531,9 +531,9 @@ namespace evranex.com.magic.view
             ClickableArea.Cursor = Cursors.Arrow;
         }
 
-        private void GrdItem_KeyDown(object sender, KeyEventArgs e)
+        private void GrdItem_KeyUp(object sender, KeyEventArgs e)
         {
-            // Despite its name, this handler is wired to KeyUp in XAML. Return and Space act as a
+            // This handler is wired to KeyUp in XAML. Return and Space act as a
             // click unless NotificationManipulation is set, the same gate the stylus path uses;
             // mouse clicks are not gated.
             if (e.Key == Key.Return || e.Key == Key.Space)
