@@ -75,7 +75,7 @@ namespace evranex.com.magic.view
             UpdateReadLabel(objItem);
             // Only items with ActionVisibility navigate anywhere. Other items are just marked
             // read.
-            if (((NotificationItemVM)DataContext).ActionVisibility)
+            if (objItem.ActionVisibility)
             {
                 // The popup is closed and the viewer counters refreshed before any category
                 // branch. An offline return below therefore still leaves the popup closed.
