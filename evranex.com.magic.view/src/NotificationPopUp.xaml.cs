@@ -27,7 +27,7 @@ namespace evranex.com.magic.view
         /// again. dVerticalOffSet is static, so all instances share the offset at which the last
         /// drag ended.
         /// </summary>
-        private bool _flag;
+        private bool _placementRectangleSet;
         private double dHeight;
         // ReSharper restore ConvertToConstant.Local
         // ReSharper restore FieldCanBeMadeReadOnly.Local
@@ -49,7 +49,7 @@ namespace evranex.com.magic.view
         public NotificationPopUp()
         {
             this.InitializeComponent();
-            this.IsVisibleChanged += MyControl_IsVisibileChanged;
+            this.IsVisibleChanged += NotificationPopUp_IsVisibleChanged;
             this.KeyUp += this.HandleEsc;
         }
 
@@ -71,7 +71,7 @@ namespace evranex.com.magic.view
             NotificationItem.DisableMarkAllAsRead -= NotificationItemVM_DisableMarkAllAsRead;
             NotificationItem.DisableMarkAllAsRead += NotificationItemVM_DisableMarkAllAsRead;
 
-            if (!this._flag)
+            if (!this._placementRectangleSet)
             {
                 const double dOffset = 0;
                 Point topRightOfPopup = default(Point);
@@ -80,10 +80,8 @@ namespace evranex.com.magic.view
 
                 // This zero-size rectangle at (0,0) anchors the popup to the top-left point of its
                 // placement target.
-                var dummy = new Rect(topRightOfPopup, topRightOfPopup);
-
-                this.NotificationPopup.PlacementRectangle = dummy;
-                this._flag = true;
+                this.NotificationPopup.PlacementRectangle = new Rect(topRightOfPopup, topRightOfPopup);
+                this._placementRectangleSet = true;
             }
         }
 
@@ -233,8 +231,7 @@ namespace evranex.com.magic.view
                     NotificationItemsVM.Instance.UnreadNotifications = 0;
                     this.LblMarkAllAsRead.Opacity = 0.5;
                     this.GrdMarkAllAsRead.Cursor = Cursors.Arrow;
-                    var toUpdatePersistentDataInOfflineMode = new NotificationItemVM();
-                    toUpdatePersistentDataInOfflineMode.UpdatePersistentDataInOfflineMode();
+                    new NotificationItemVM().UpdatePersistentDataInOfflineMode();
                 }
                 
             }
@@ -267,7 +264,7 @@ namespace evranex.com.magic.view
             
         }
 
-        private void MyControl_IsVisibileChanged(object sender, DependencyPropertyChangedEventArgs e)
+        private void NotificationPopUp_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if((bool)e.NewValue)
             {
