@@ -53,7 +53,7 @@ namespace evranex.com.magic.view
 			BookInfoOrDownloadOrLaunch();
 		}
 
-		private void OnDonwloadClick()
+		private void OnDownloadClick()
 		{
 			var objProductVM = (ProductViewModel)DataContext;
 			if (!objProductVM.ShowAnimation)
@@ -71,7 +71,7 @@ namespace evranex.com.magic.view
 		}
 		private void BtnDownload_Click(object sender, RoutedEventArgs e)
 		{
-			this.OnDonwloadClick();
+			this.OnDownloadClick();
 
 		}
 
@@ -94,7 +94,7 @@ namespace evranex.com.magic.view
 
 		private void BtnDownload_StylusUp(object sender, StylusEventArgs e)
 		{
-			this.OnDonwloadClick();
+			this.OnDownloadClick();
 		}
 
 		private void Clickable_StylusUp(object sender, StylusEventArgs e)
@@ -358,17 +358,17 @@ namespace evranex.com.magic.view
 				// is added here, so GridThumbnailPath must end with one. If the file is missing,
 				// FileStream throws and the catch below hides the tile.
 				thumbpath = Config.GridThumbnailPath + objProductVM.ID + CommonUtil.ConcatenateString(".", "png");
-				var imgsrship = new BitmapImage();
-				using (var ImgPath = new FileStream(thumbpath, FileMode.Open, FileAccess.Read, FileShare.Read))
+				var thumbnailImage = new BitmapImage();
+				using (var stream = new FileStream(thumbpath, FileMode.Open, FileAccess.Read, FileShare.Read))
 				{
-					imgsrship.BeginInit();
+					thumbnailImage.BeginInit();
 					// OnLoad reads the whole image before the stream is disposed, so the thumbnail
 					// file is not held open afterwards.
-					imgsrship.CacheOption = BitmapCacheOption.OnLoad;
-					imgsrship.StreamSource = ImgPath;
-					imgsrship.EndInit();
+					thumbnailImage.CacheOption = BitmapCacheOption.OnLoad;
+					thumbnailImage.StreamSource = stream;
+					thumbnailImage.EndInit();
 				}
-				ImgGridThumbNail.Source = imgsrship;
+				ImgGridThumbNail.Source = thumbnailImage;
 				viewAnimation.SetBinding(UIElement.VisibilityProperty, CommonUtil.GetBinding("ShowAnimation", visibilityConverter, objProductVM, PropertyType.UIValueTwoWay));
 
 				// This is an exact match after lowercasing, so "pss" and "pssx" never both apply.
