@@ -133,7 +133,7 @@ namespace evranex.com.magic.view
 				{
 					// A downloaded theme whose path is not "themed" (case-insensitive) is checked
 					// first. If the check fails, the click stops with a message.
-					if (objProductVM.IsDownloaded && ((ProductType)Enum.ToObject(typeof(ProductType), objProductVM.Type)).Equals(ProductType.THEME) && !objProductVM.ProductPath.ToLower().Equals("themed"))
+					if (objProductVM.IsDownloaded && objProductVM.Type == ProductType.THEME && !objProductVM.ProductPath.ToLower().Equals("themed"))
 					{
 						if (objProductVM.CheckTheme() == false)
 						{
@@ -151,7 +151,7 @@ namespace evranex.com.magic.view
 				}
 
 				// Extracted products and folders open. Everything else shows book info.
-				if ((objProductVM.IsProductExtracted) || (((ProductType)Enum.ToObject(typeof(ProductType), objProductVM.Type)).Equals(ProductType.FOLDER)))
+				if ((objProductVM.IsProductExtracted) || (objProductVM.Type == ProductType.FOLDER))
 				{
 					Thumbnailclicked();
 				}
