@@ -702,11 +702,11 @@ namespace evranex.com.magic.view
 
 		private void GridThumbnailBorder_MouseEnter(object sender, MouseEventArgs e)
 		{
-			var obj = (ProductViewModel)DataContext;
-			if (obj.IsDownloaded && !obj.IsPreProcessing && obj.IsProductExtracted)
+			var objProductVM = (ProductViewModel)DataContext;
+			if (objProductVM.IsDownloaded && !objProductVM.IsPreProcessing && objProductVM.IsProductExtracted)
 				return;
 
-			if (obj.IsDownloading)
+			if (objProductVM.IsDownloading)
 			{
 			}
 		}
