@@ -39,7 +39,7 @@ namespace evranex.com.magic.view
                 _objPssVM = MainViewModel.Instance.PssVM;
                 _objPssVM.DisplayPssxPopUpView += DisplayPssxPopup;
                 _objPssVM.MoveFocusToPssxPassword += _objPssVM_MoveFocusToPssxPassword;
-                _objPssVM.MoveFocusToPssxUserName += _objPssVM_MoveFocusToPssxUserName; ;
+                _objPssVM.MoveFocusToPssxUserName += _objPssVM_MoveFocusToPssxUserName;
             }
             catch (Exception ex)
             {
@@ -65,7 +65,7 @@ namespace evranex.com.magic.view
         {
             _objPssVM.DisplayPssxPopUpView -= DisplayPssxPopup;
             _objPssVM.MoveFocusToPssxPassword -= _objPssVM_MoveFocusToPssxPassword;
-            _objPssVM.MoveFocusToPssxUserName -= _objPssVM_MoveFocusToPssxUserName; ;
+            _objPssVM.MoveFocusToPssxUserName -= _objPssVM_MoveFocusToPssxUserName;
         }
 
         private void SetValues()
