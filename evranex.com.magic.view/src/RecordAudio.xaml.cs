@@ -101,7 +101,7 @@ namespace evranex.com.magic.view
             _objRecordAudioVM.OnStopRecordingAudio();
         }
 
-        private void BtnSartRecording_Click(object sender, RoutedEventArgs e)
+        private void BtnStartRecording_Click(object sender, RoutedEventArgs e)
         {
             _objRecordAudioVM.OnStartRecordingAudio();
         }
