@@ -72,17 +72,17 @@ namespace evranex.com.magic.view
             // Privacy Policy
             LearnerLogoutPopup.DisplayPrivacyPolicy += ShowPrivacyPolicy;
             TeacherAndSAUserInfo.DisplayPrivacyPolicy += ShowPrivacyPolicy;
-            UcPrivacyPolicy.HidePrivacyPolicy += DecideVisbileComponent;
-            ComponentViewManager.HidePrivacyPolicy += DecideVisbileComponent;
+            UcPrivacyPolicy.HidePrivacyPolicy += DecideVisibleComponent;
+            ComponentViewManager.HidePrivacyPolicy += DecideVisibleComponent;
 
             // Accessibility
-            Accessibility.HideAccessibility += DecideVisbileComponent;
+            Accessibility.HideAccessibility += DecideVisibleComponent;
 
             //LanConfigurationInfo
-            LanConfigurationInfo.HidePrivacyPolicy += DecideVisbileComponent;
+            LanConfigurationInfo.HidePrivacyPolicy += DecideVisibleComponent;
 
             // Language
-            Multilanguage_popup.HidePrivacyPolicy += DecideVisbileComponent;
+            Multilanguage_popup.HidePrivacyPolicy += DecideVisibleComponent;
 
             //To keep focus,handle back event
             WebBrowserControl.browsertoback += WebBrowserControl_browsertoback;
@@ -183,7 +183,7 @@ namespace evranex.com.magic.view
             Library.IsChecked = true;
 
             ComponentVisibilityManager.Instance.PrivacyPolicyViewVisibility = false;
-            DecideVisbileComponent(null, null);
+            DecideVisibleComponent(null, null);
         }
 
         public void HeaderPanel_DeselectLibraryIcon(object sender, EventArgs e)
@@ -191,7 +191,7 @@ namespace evranex.com.magic.view
             Library.IsChecked = false;
 
             ComponentVisibilityManager.Instance.PrivacyPolicyViewVisibility = false;
-            DecideVisbileComponent(null, null);
+            DecideVisibleComponent(null, null);
         }
 
         public void deselect_Lib()
@@ -199,7 +199,7 @@ namespace evranex.com.magic.view
             Library.IsChecked = false;
 
             ComponentVisibilityManager.Instance.PrivacyPolicyViewVisibility = false;
-            DecideVisbileComponent(null, null);
+            DecideVisibleComponent(null, null);
         }
 
         void OnLoginSuccess(object sender, EventArgs e)
@@ -465,17 +465,17 @@ namespace evranex.com.magic.view
         {
             LearnerLogoutPopup.DisplayPrivacyPolicy -= ShowPrivacyPolicy;
             TeacherAndSAUserInfo.DisplayPrivacyPolicy -= ShowPrivacyPolicy;
-            UcPrivacyPolicy.HidePrivacyPolicy -= DecideVisbileComponent;
-            ComponentViewManager.HidePrivacyPolicy -= DecideVisbileComponent;
+            UcPrivacyPolicy.HidePrivacyPolicy -= DecideVisibleComponent;
+            ComponentViewManager.HidePrivacyPolicy -= DecideVisibleComponent;
 
             // Accessibility
-            Accessibility.HideAccessibility -= DecideVisbileComponent;
+            Accessibility.HideAccessibility -= DecideVisibleComponent;
 
             //LanConfigurationInfo
-            LanConfigurationInfo.HidePrivacyPolicy -= DecideVisbileComponent;
+            LanConfigurationInfo.HidePrivacyPolicy -= DecideVisibleComponent;
 
             // Language
-            Multilanguage_popup.HidePrivacyPolicy -= DecideVisbileComponent;
+            Multilanguage_popup.HidePrivacyPolicy -= DecideVisibleComponent;
 
             WebBrowserControl.browsertoback -= WebBrowserControl_browsertoback;
 
@@ -509,7 +509,7 @@ namespace evranex.com.magic.view
 
         /// <summary>
         /// Hides the assignment viewer and internal browser while the policy shows;
-        /// DecideVisbileComponent turns one back on according to
+        /// DecideVisibleComponent turns one back on according to
         /// ComponentViewManager.ComponentType.
         /// </summary>
         private void ShowPrivacyPolicy(object sender, EventArgs e)
@@ -519,7 +519,7 @@ namespace evranex.com.magic.view
             Library.Visibility = Visibility.Collapsed;
         }
 
-        private void DecideVisbileComponent(object sender, EventArgs e)
+        private void DecideVisibleComponent(object sender, EventArgs e)
         {
             switch (ComponentViewManager.ComponentType)
             {
