@@ -380,9 +380,7 @@ namespace evranex.com.magic.view
                 if ((LoginVM.Instance.UserTypeInJSON == "IND_USER") || (LoginVM.Instance.UserTypeInJSON == "ECOM_USER"))
                 {
 
-                    string unreadcount;
-                    unreadcount = AssessmentManager.Instance.UnreadAssessmentCount;
-                    if (unreadcount == "0")
+                    if (AssessmentManager.Instance.UnreadAssessmentCount == "0")
                     {
                         ComponentVisibilityManager.Instance.AssessmentButtonVisibility = false;
                     }
