@@ -158,10 +158,10 @@ namespace evranex.com.magic.view
         }
 
         /// <summary>
-        /// This handler is wired to Unloaded, not Deactivated. It stops capture and releases the
+        /// This handler is wired to Unloaded. It stops capture and releases the
         /// webcam control.
         /// </summary>
-        private void Window_Deactivated(object sender, EventArgs e)
+        private void Window_Unloaded(object sender, EventArgs e)
         {
             try
             {
@@ -170,7 +170,7 @@ namespace evranex.com.magic.view
             }
             catch (Exception ex)
             {
-                HandleException.ExceptionLogging(Config.LogFile, "Window_Deactivated:" + Environment.NewLine + ":\t" + ex.Message, "", Config.WriteLog);
+                HandleException.ExceptionLogging(Config.LogFile, "Window_Unloaded:" + Environment.NewLine + ":\t" + ex.Message, "", Config.WriteLog);
             }
         }
 
