@@ -56,9 +56,9 @@ namespace evranex.com.magic.view
         }
         private void Instance_LoadLanguages(object sender, EventArgs e)
         {
-            CmbxSort.ItemsSource = MultiLanguageViewModel.Instance.MultiLanguageItems;
+            CmbxLanguage.ItemsSource = MultiLanguageViewModel.Instance.MultiLanguageItems;
             var currentlanguage = MultiLanguageViewModel.Instance.GetLanguage();
-            Keyboard.Focus(this.CmbxSort);
+            Keyboard.Focus(this.CmbxLanguage);
 
             // A stored language of "englishus", in any case, has no item of its own. It is shown
             // as the item named "English", matched through SelectedValuePath="Name". The body
@@ -66,19 +66,19 @@ namespace evranex.com.magic.view
             while (currentlanguage.ToLower().Equals("englishus"))
             {
 
-                this.CmbxSort.SelectedValue = CultureInfo.CurrentCulture.TextInfo.ToTitleCase("english");
+                this.CmbxLanguage.SelectedValue = CultureInfo.CurrentCulture.TextInfo.ToTitleCase("english");
                 // This is the same style SelectionChanged gives when the selection matches the
                 // current language.
                 this.BtnSave.Style = this.FindResource("ArchivesButtonStyle") as Style;
                 return;
             }
-            this.CmbxSort.SelectedValue = currentlanguage;
+            this.CmbxLanguage.SelectedValue = currentlanguage;
             this.BtnSave.Style = this.FindResource("ArchivesButtonStyle") as Style;
             return;          
         }
 
         /// <summary>
-        /// Cmbx sort_ selection changed.
+        /// Cmbx language_ selection changed.
         /// </summary>
         /// <param name="sender">
         /// The sender.
@@ -86,12 +86,12 @@ namespace evranex.com.magic.view
         /// <param name="e">
         /// The e.
         /// </param>
-        private void CmbxSort_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void CmbxLanguage_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // SelectedItem is null while the list is being replaced or is empty, and then the Save
             // style is left as it is. Name matching is case-sensitive; only the
             // "English"/"englishus" pair is treated as equal.
-            var selectedItem = (MultiLanguageItemViewModel)this.CmbxSort.SelectedItem;
+            var selectedItem = (MultiLanguageItemViewModel)this.CmbxLanguage.SelectedItem;
             var currentlanguage = MultiLanguageViewModel.Instance.GetLanguage();
             if (selectedItem != null)
             {
@@ -118,7 +118,7 @@ namespace evranex.com.magic.view
         /// </summary>
         private void OnLanguageChangeClick()
         {
-            var selectedItem = (MultiLanguageItemViewModel)this.CmbxSort.SelectedItem;
+            var selectedItem = (MultiLanguageItemViewModel)this.CmbxLanguage.SelectedItem;
             var currentlanguage = MultiLanguageViewModel.Instance.GetLanguage();
             if (selectedItem != null)
             {
@@ -141,7 +141,7 @@ namespace evranex.com.magic.view
             var currentlanguage = MultiLanguageViewModel.Instance.GetLanguage();
             // The selection is reset to the current language, so an abandoned choice is not shown
             // next time. The reset also restores the Save style through SelectionChanged.
-            this.CmbxSort.SelectedValue = currentlanguage.ToLower().Equals("englishus")
+            this.CmbxLanguage.SelectedValue = currentlanguage.ToLower().Equals("englishus")
                                               ? CultureInfo.CurrentCulture.TextInfo.ToTitleCase("english")
                                               : currentlanguage;
             MultiLanguageViewModel.Instance.Visibility = false;
@@ -197,14 +197,14 @@ namespace evranex.com.magic.view
             VerticalAlignment = VerticalAlignment.Center;
         }
 
-        private void CmbxSort_KeyDown(object sender, KeyEventArgs e)
+        private void CmbxLanguage_KeyDown(object sender, KeyEventArgs e)
         {
             if(e.Key == Key.Space || e.Key == Key.Return)
             {
                 // The first Space or Return opens the list, and a later one applies the selection.
-                if(!CmbxSort.IsDropDownOpen)
+                if(!CmbxLanguage.IsDropDownOpen)
                 {
-                    CmbxSort.IsDropDownOpen = true;
+                    CmbxLanguage.IsDropDownOpen = true;
                 }
                 else
                 {
@@ -221,7 +221,7 @@ namespace evranex.com.magic.view
                 // so the combo box can take focus once it is shown.
                 Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
                 {
-                    CmbxSort.Focus();
+                    CmbxLanguage.Focus();
                 }));
             }
         }
