@@ -75,7 +75,7 @@ namespace evranex.com.magic.view
             UpdateReadLabel(objItem);
             // Only items with ActionVisibility navigate anywhere. Other items are just marked
             // read.
-            if (((NotificationItemVM)DataContext).ActionVisibility)
+            if (objItem.ActionVisibility)
             {
                 // The popup is closed and the viewer counters refreshed before any category
                 // branch. An offline return below therefore still leaves the popup closed.
@@ -510,7 +510,7 @@ namespace evranex.com.magic.view
                 objParent = LogicalTreeHelper.GetParent(objParent) ?? System.Windows.Media.VisualTreeHelper.GetParent(objParent);
             var objNotificationIcon = objParent as NotificationIcon;
             if (objNotificationIcon != null)
-                Keyboard.Focus(objNotificationIcon.lblNoticificationTitle);
+                Keyboard.Focus(objNotificationIcon.lblNotificationTitle);
             _objCursor = null;
         }
 
@@ -531,9 +531,9 @@ namespace evranex.com.magic.view
             ClickableArea.Cursor = Cursors.Arrow;
         }
 
-        private void GrdItem_KeyDown(object sender, KeyEventArgs e)
+        private void GrdItem_KeyUp(object sender, KeyEventArgs e)
         {
-            // Despite its name, this handler is wired to KeyUp in XAML. Return and Space act as a
+            // This handler is wired to KeyUp in XAML. Return and Space act as a
             // click unless NotificationManipulation is set, the same gate the stylus path uses;
             // mouse clicks are not gated.
             if (e.Key == Key.Return || e.Key == Key.Space)
