@@ -34,10 +34,10 @@ namespace evranex.com.magic.view.externalComponents
         {
             InitializeComponent();
 
-            // Register us to MReadManagaer.            
-            ((BaseReaderManager)MReadManager.Instance).SaveDataEvent += SaveDataForcefully;
-            ((BaseReaderManager)MReadManager.Instance).LaunchBookEvent += OnLaunchBookEvent;
-            ((BaseReaderManager)MReadManager.Instance).CheckForProblematicProcessesEvent += OnCheckForProblematicProcessesEvent;
+            // Register us to MReadManager.            
+            MReadManager.Instance.SaveDataEvent += SaveDataForcefully;
+            MReadManager.Instance.LaunchBookEvent += OnLaunchBookEvent;
+            MReadManager.Instance.CheckForProblematicProcessesEvent += OnCheckForProblematicProcessesEvent;
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
@@ -71,12 +71,12 @@ namespace evranex.com.magic.view.externalComponents
         /// </summary>
         private void OnAllowDataSavingChanged(object sender, EventArgs e)
         {
-            ((BaseReaderManager)MReadManager.Instance).AllowDataSavingForcefully = _objBrowser.AllowDataSavingForcefully;
+            MReadManager.Instance.AllowDataSavingForcefully = _objBrowser.AllowDataSavingForcefully;
         }
 
         private void OnCheckForProblematicProcessesPropertyChanged(object sender, EventArgs e)
         {
-            ((BaseReaderManager)MReadManager.Instance).CheckForProblematicProcesses = _objBrowser.CheckForProblematicProcesses;
+            MReadManager.Instance.CheckForProblematicProcesses = _objBrowser.CheckForProblematicProcesses;
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace evranex.com.magic.view.externalComponents
 
         private void OnDataSavedForcefully(object sender, DataSavedForceFullyEventArgs e)
         {
-            ((BaseReaderManager)MReadManager.Instance).SendDataForcefullySavedEvent(e);
+            MReadManager.Instance.SendDataForcefullySavedEvent(e);
         }
 
         private void OnCheckForProblematicProcessesEvent(object sender, EventArgs ea)
@@ -123,7 +123,7 @@ namespace evranex.com.magic.view.externalComponents
             ProblematicProcessesEventArgs e = new ProblematicProcessesEventArgs();
             e.ProblematicProcessNames = _objBrowser != null ? _objBrowser.FindProblematicProcesses() : new List<string>();
 
-            ((BaseReaderManager)MReadManager.Instance).SendGetProblematicProcessesList(e);
+            MReadManager.Instance.SendGetProblematicProcessesList(e);
         }
         /// <summary>
         /// The lock screen goes into the same Grid after the browser host, so it is drawn over the
