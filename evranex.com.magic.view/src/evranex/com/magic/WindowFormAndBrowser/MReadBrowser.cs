@@ -102,7 +102,7 @@ namespace evranex.com.magic.WindowFormAndBrowser
 
         private void OnGetProductDataForUserComplete()
         {
-            string str = string.IsNullOrEmpty(ProductsViewModel.Instance.ObjectID) ? "0" : ProductsViewModel.Instance.ObjectID;
+            string strObjectID = string.IsNullOrEmpty(ProductsViewModel.Instance.ObjectID) ? "0" : ProductsViewModel.Instance.ObjectID;
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
             StringBuilder builder = new StringBuilder();
             builder.Append("file:///");
@@ -143,10 +143,10 @@ namespace evranex.com.magic.WindowFormAndBrowser
             builder.Append(executingAssembly.GetName().Version.ToString());
             builder.Append("&token=");
             builder.Append(LoginVM.Instance.Token);
-            if (str != "0")
+            if (strObjectID != "0")
             {
                 builder.Append("&objectId=");
-                builder.Append(str);
+                builder.Append(strObjectID);
             }
             if (System.IO.File.Exists(Config.ReaderThemePath + base._strReaderThemeID + @"\sapphire-0.3.9.css"))
             {
@@ -156,15 +156,15 @@ namespace evranex.com.magic.WindowFormAndBrowser
             if (ComponentVisibilityManager.Instance.MultiLanguageVisibility)
             {
                 string language = MultiLanguageViewModel.Instance.GetLanguage();
-                string str4 = "";
+                string strLanguageCode = "";
                 if (!string.IsNullOrEmpty(language))
                 {
-                    str4 = MultiLanguageViewModel.Instance.GetLanguageCode(language);
+                    strLanguageCode = MultiLanguageViewModel.Instance.GetLanguageCode(language);
                 }
-                if (!string.IsNullOrEmpty(str4))
+                if (!string.IsNullOrEmpty(strLanguageCode))
                 {
                     builder.Append("&lang=");
-                    builder.Append(str4.Split(new char[] { '-' })[0]);
+                    builder.Append(strLanguageCode.Split(new char[] { '-' })[0]);
                 }
             }
             if (!string.IsNullOrEmpty(ProductsViewModel.Instance.PageNo))
@@ -256,12 +256,12 @@ namespace evranex.com.magic.WindowFormAndBrowser
             else
             {
                 FileInfo info = new FileInfo(objURI.LocalPath.Split(new char[] { '?' })[0]);
-                string str2 = info.Extension.ToLower().Replace(".", string.Empty);
-                if (str2 != null)
+                string strExtension = info.Extension.ToLower().Replace(".", string.Empty);
+                if (strExtension != null)
                 {
-                    if (!(str2 == "pdf"))
+                    if (!(strExtension == "pdf"))
                     {
-                        if ((str2 == "htm") || (str2 == "html"))
+                        if ((strExtension == "htm") || (strExtension == "html"))
                         {
                             productName = Config.ApplicationName;
                             browserDialog = new BrowserDialog();
@@ -341,8 +341,8 @@ namespace evranex.com.magic.WindowFormAndBrowser
         private void SendAnnotationData(object sender, AnnotationResponseEventArgs e)
         {
             StringBuilder stringBuilder = new StringBuilder();
-            string str = "{\"annotations\": {\"object\":";
-            string str2 = "}}";
+            string strPrefix = "{\"annotations\": {\"object\":";
+            string strSuffix = "}}";
             stringBuilder.Append(e.ResponseFunction);
             stringBuilder.Append("(");
             switch (e.DataType)
@@ -359,7 +359,7 @@ namespace evranex.com.magic.WindowFormAndBrowser
                         {
                             s = "null";
                         }
-                        stringBuilder.Append(JsonConvert.DeserializeObject(str + s + str2));
+                        stringBuilder.Append(JsonConvert.DeserializeObject(strPrefix + s + strSuffix));
                         break;
                     }
                 case JSPropertyType.ARRAY:
