@@ -376,97 +376,97 @@ namespace evranex.com.magic.WindowFormAndBrowser
         protected override void SetGeckoEventListeners()
         {
             base.SetGeckoEventListeners();
-            Action<string> listener = delegate (string strData) {
+            Action<string> onSaveDataInProductsInfoTable = delegate (string strData) {
                 base.AllowDataSavingForcefully = true;
                 AnnotationsManager.Instance.SaveDataInProductsInfoTable(strData);
             };
-            Action<string> action2 = delegate (string strData) {
+            Action<string> onUpdateDataInProductsInfoTable = delegate (string strData) {
                 base.AllowDataSavingForcefully = true;
                 AnnotationsManager.Instance.UpdateDataInProductsInfoTable(strData);
             };
-            Action<string> action3 = delegate (string strData) {
+            Action<string> onGetDataFromProductsInfoTable = delegate (string strData) {
                 AnnotationsManager.Instance.FetchDataFromProductsInfoTable(strData);
             };
-            Action<string> action4 = delegate (string strData) {
+            Action<string> onStartRecording = delegate (string strData) {
                 ProductResourcesManager.Instance.StartRecording(strData);
             };
-            Action<string> action5 = delegate (string strData) {
+            Action<string> onStopRecording = delegate (string strData) {
                 ProductResourcesManager.Instance.StopRecording(strData);
             };
-            Action<string> action6 = delegate (string strData) {
+            Action<string> onDeleteResourceFile = delegate (string strData) {
                 ProductResourcesManager.Instance.DeleteResourceFile(strData);
             };
-            Action<string> action7 = delegate (string strData) {
+            Action<string> onGetProductResourcesData = delegate (string strData) {
                 ProductResourcesManager.Instance.GetProductResourcesData(strData);
             };
-            Action<string> action8 = delegate (string strData) {
+            Action<string> onGetResourceTypeData = delegate (string strData) {
                 ProductResourcesManager.Instance.GetResourceTypeData(strData);
             };
-            Action<string> action9 = delegate (string strData) {
+            Action<string> onUpdateResourceSubmitStatus = delegate (string strData) {
                 ProductResourcesManager.Instance.UpdateResourceSubmitStatus(strData);
             };
-            Action<string> action10 = delegate (string strData) {
+            Action<string> onPlayPauseReplayStopAudio = delegate (string strData) {
                 ProductResourcesManager.Instance.PlayPauseReplayStopAudio(strData);
             };
-            Action<string> action11 = delegate (string strData) {
+            Action<string> onFindAudioDuration = delegate (string strData) {
                 ProductResourcesManager.Instance.FindAudioDuration(strData);
             };
-            Action<string> action12 = delegate(string strData)
+            Action<string> onPlaySpeech = delegate(string strData)
             {
                 TextToSpeech.Instance.PlaySpeech(strData);
             };
-            Action<string> action13 = delegate (string strData) {
+            Action<string> onPauseSpeech = delegate (string strData) {
                 TextToSpeech.Instance.PauseSpeech();
             };
-            Action<string> action14 = delegate (string strData) {
+            Action<string> onResumeSpeech = delegate (string strData) {
                 TextToSpeech.Instance.ResumeSpeech();
             };
-            Action<string> action15 = delegate (string strData) {
+            Action<string> onStopSpeech = delegate (string strData) {
                 TextToSpeech.Instance.StopSpeech();
             };
-            Action<string> action16 = delegate (string strData) {
+            Action<string> onStoreSapphireLog = delegate (string strData) {
                 try
                 {
-                    dynamic obj2 = JsonConvert.DeserializeObject(strData);
-                    HandleException.ExceptionLogging(Config.SapphireLogFilePath, " :: Sapphire :: " + obj2.description.Value, obj2.stackTrace.Value, Config.WriteLog);
+                    dynamic objLog = JsonConvert.DeserializeObject(strData);
+                    HandleException.ExceptionLogging(Config.SapphireLogFilePath, " :: Sapphire :: " + objLog.description.Value, objLog.stackTrace.Value, Config.WriteLog);
                 }
                 catch
                 {
                 }
             };
-            Action<string> action17 = delegate (string strJSON) {
-                dynamic obj2 = JsonConvert.DeserializeObject(strJSON);
-                this._responseFunction = (string)obj2.responseFunction.Value;
+            Action<string> onValidateToken = delegate (string strJSON) {
+                dynamic objRequest = JsonConvert.DeserializeObject(strJSON);
+                this._responseFunction = (string)objRequest.responseFunction.Value;
                 LoginVM.Instance.ValidateToken("sapphire");
             };
-            Action<string> action18 = delegate (string json) {
+            Action<string> onLaunchPage = delegate (string json) {
                 try
                 {
-                    dynamic obj3 = JsonConvert.DeserializeObject(json);
-                    ProductsViewModel.Instance.LaunchPage(obj3.internalProductPageNo.Value.ToString().Split('/')[0].ToString(), obj3.internalProductPageNo.Value.ToString().Split('/')[1].ToString());
+                    dynamic objPage = JsonConvert.DeserializeObject(json);
+                    ProductsViewModel.Instance.LaunchPage(objPage.internalProductPageNo.Value.ToString().Split('/')[0].ToString(), objPage.internalProductPageNo.Value.ToString().Split('/')[1].ToString());
                 }
                 catch
                 {
                 }
             };
-            base.AddMessageEventListener("saveDataInProductsInfoTable", listener);
-            base.AddMessageEventListener("updateDataInProductsInfoTable", action2);
-            base.AddMessageEventListener("getDataFromProductsInfoTable", action3);
-            base.AddMessageEventListener("startRecording", action4);
-            base.AddMessageEventListener("stopRecording", action5);
-            base.AddMessageEventListener("deleteResourceFile", action6);
-            base.AddMessageEventListener("GetResourceTypeData", action8);
-            base.AddMessageEventListener("GetProductResourcesData", action7);
-            base.AddMessageEventListener("UpdateResourceSubmitStatus", action9);
-            base.AddMessageEventListener("PlayPauseReplayStopAudio", action10);
-            base.AddMessageEventListener("FindAudioDuration", action11);
-            base.AddMessageEventListener("PlaySpeech", action12);
-            base.AddMessageEventListener("PauseSpeech", action13);
-            base.AddMessageEventListener("ResumeSpeech", action14);
-            base.AddMessageEventListener("StopSpeech", action15);
-            base.AddMessageEventListener("storeSapphireLog", action16);
-            base.AddMessageEventListener("validateToken", action17);
-            base.AddMessageEventListener("launchPage", action18);
+            base.AddMessageEventListener("saveDataInProductsInfoTable", onSaveDataInProductsInfoTable);
+            base.AddMessageEventListener("updateDataInProductsInfoTable", onUpdateDataInProductsInfoTable);
+            base.AddMessageEventListener("getDataFromProductsInfoTable", onGetDataFromProductsInfoTable);
+            base.AddMessageEventListener("startRecording", onStartRecording);
+            base.AddMessageEventListener("stopRecording", onStopRecording);
+            base.AddMessageEventListener("deleteResourceFile", onDeleteResourceFile);
+            base.AddMessageEventListener("GetResourceTypeData", onGetResourceTypeData);
+            base.AddMessageEventListener("GetProductResourcesData", onGetProductResourcesData);
+            base.AddMessageEventListener("UpdateResourceSubmitStatus", onUpdateResourceSubmitStatus);
+            base.AddMessageEventListener("PlayPauseReplayStopAudio", onPlayPauseReplayStopAudio);
+            base.AddMessageEventListener("FindAudioDuration", onFindAudioDuration);
+            base.AddMessageEventListener("PlaySpeech", onPlaySpeech);
+            base.AddMessageEventListener("PauseSpeech", onPauseSpeech);
+            base.AddMessageEventListener("ResumeSpeech", onResumeSpeech);
+            base.AddMessageEventListener("StopSpeech", onStopSpeech);
+            base.AddMessageEventListener("storeSapphireLog", onStoreSapphireLog);
+            base.AddMessageEventListener("validateToken", onValidateToken);
+            base.AddMessageEventListener("launchPage", onLaunchPage);
             base.CreateWindow2 += new EventHandler<GeckoCreateWindow2EventArgs>(this.browser_CreateWindow2);
         }
 
