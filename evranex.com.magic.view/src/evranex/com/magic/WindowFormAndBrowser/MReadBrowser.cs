@@ -211,8 +211,7 @@ namespace evranex.com.magic.WindowFormAndBrowser
         {
             if ((LoginVM.Instance.UserInfo.Type != UserType.ANONYMOUS) && (Config.MReadOfflineEnabled && Network.IsAvailable))
             {
-                Action onGetProductDataForUserComplete = new Action(this.OnSyncAtProductLaunchComplete);
-                AnnotationsManager.Instance.UpdateProductDataOnServer(base._strID, onGetProductDataForUserComplete);
+                AnnotationsManager.Instance.UpdateProductDataOnServer(base._strID, new Action(this.OnSyncAtProductLaunchComplete));
             }
             else
             {
@@ -235,8 +234,7 @@ namespace evranex.com.magic.WindowFormAndBrowser
             Uri objURI = new Uri(strURL);
             if (objURI.Scheme != Uri.UriSchemeFile)
             {
-                char[] separator = new char[] { '.' };
-                string[] strArray = strURL.Split(separator);
+                string[] strArray = strURL.Split(new char[] { '.' });
                 if (strArray[strArray.Length - 1] == "pdf")
                 {
                     if (!PDFManager.Instance.IsAdobeReaderInstalled())
@@ -334,8 +332,7 @@ namespace evranex.com.magic.WindowFormAndBrowser
 
         protected override void SaveDataForcefully()
         {
-            Action onGetProductDataForUserComplete = () => this.SendDataSavedForceFullyEvent();
-            AnnotationsManager.Instance.UpdateProductDataOnServer(base._strID, onGetProductDataForUserComplete);
+            AnnotationsManager.Instance.UpdateProductDataOnServer(base._strID, () => this.SendDataSavedForceFullyEvent());
         }
 
         private void SendAnnotationData(object sender, AnnotationResponseEventArgs e)
