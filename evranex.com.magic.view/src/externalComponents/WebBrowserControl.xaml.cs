@@ -112,25 +112,25 @@ namespace evranex.com.magic.view.externalComponents
             _objBrowser.DocumentCompleted += new EventHandler<Gecko.Events.GeckoDocumentCompletedEventArgs>(_objBrowser_DocumentCompleted);
             
             _objBrowser.RemoveInputFocus();
-            Action<string> action = strData =>
+            Action<string> onSessionExpired = strData =>
             {
                 LoginVM.Instance.ExpireSession();
                 NavigateToProvidedURL();
             };
 
-            Action<string> action2 = strData =>
+            Action<string> onGetAudioPath = strData =>
             {
                 _objBrowser.ExecuteScript(strData + "(" + JsonConvert.SerializeObject(AudioManager.Instance.AudioPath) + ")");
             };
 
-            Action<string> action3 = strData =>
+            Action<string> onAlert = strData =>
             {
 
             };
 
-            _objBrowser.AddMessageEventListener("SessionExpired", action);
-            _objBrowser.AddMessageEventListener("getAudioPath", action2);
-            _objBrowser.AddMessageEventListener("alert", action3);
+            _objBrowser.AddMessageEventListener("SessionExpired", onSessionExpired);
+            _objBrowser.AddMessageEventListener("getAudioPath", onGetAudioPath);
+            _objBrowser.AddMessageEventListener("alert", onAlert);
         }
 
         void _objBrowser_Navigating(object sender, Gecko.Events.GeckoNavigatingEventArgs e)
