@@ -307,10 +307,9 @@ namespace evranex.com.magic.view.externalComponents
             {
                 if (!(string.IsNullOrEmpty(e.Uri.Query)))
                 {
-                    string param1 = Convert.ToString(e.Uri.Query);
-                    foreach (var item in param1.Split('&'))
+                    foreach (var item in e.Uri.Query.Split('&'))
                     {
-                        if ((item.Contains("username=") && e.Uri.LocalPath.ToString().Contains("campionsso")))
+                        if ((item.Contains("username=") && e.Uri.LocalPath.Contains("campionsso")))
                         {
                             LoginVM.Instance.processingCampionSSO = false;
                             LoginVM.Instance.RaiseMoveFocus("Password");
@@ -329,12 +328,12 @@ namespace evranex.com.magic.view.externalComponents
                             LoginVM.Instance.RaiseMoveFocus("Password");
                             return;
                         }
-                        else if ((item.Contains("code=") && e.Uri.LocalPath.ToString().Contains("googleclassroom")))
+                        else if ((item.Contains("code=") && e.Uri.LocalPath.Contains("googleclassroom")))
                         {
                             LoginVM.Instance.OnGoogleCodeReceived((item.Replace("?", "")).Replace("code=", ""));
                             return;
                         }                       
-                        else if ((item.Contains("code=") && e.Uri.LocalPath.ToString().Contains("classLink")))
+                        else if ((item.Contains("code=") && e.Uri.LocalPath.Contains("classLink")))
                         {
                             LoginVM.Instance.OnClassLinkResponseReceived((item.Replace("?", "")).Replace("code=", ""));
                             return;
@@ -342,10 +341,9 @@ namespace evranex.com.magic.view.externalComponents
                     }
                 }
             }
-            else if (e.Uri.Host.ToString().Contains(Config.TCMCleverRedirectURIHost) && e.Uri.LocalPath.ToString().Contains(Config.TCMCleverRedirectURILocalPath))
+            else if (e.Uri.Host.Contains(Config.TCMCleverRedirectURIHost) && e.Uri.LocalPath.Contains(Config.TCMCleverRedirectURILocalPath))
             {
-                string param = e.Uri.Query.ToString();
-                foreach (var item in param.Split('&'))
+                foreach (var item in e.Uri.Query.Split('&'))
                 {
                     if ((item.Contains("code=")))
                     {
