@@ -27,7 +27,7 @@ namespace evranex.com.magic.view.externalComponents
         private ExtendedGeckoWebBrowser _objBrowser;
         private NavigationInfoEventArgs _objNavInfo;       
 
-        public static event EventHandler campioncodefour2;
+        public static event EventHandler CampionUserNameReceived;
         public static event EventHandler browsertoback;
         public WebBrowserControl()
         {            
@@ -317,9 +317,9 @@ namespace evranex.com.magic.view.externalComponents
                             LoginVM.Instance.processingCampionSSO = false;
                             ComponentVisibilityManager.Instance.CampionLogInVisibility = false;
                             LoginVM.Instance.CampionErrorvsibility = true;
-                            if (campioncodefour2 != null)
+                            if (CampionUserNameReceived != null)
                             {
-                                campioncodefour2(this, new EventArgs());
+                                CampionUserNameReceived(this, new EventArgs());
                             }
                             LoginVM.Instance.ScreenVisibility = Visibility.Visible;
                             LoginVM.Instance.ReLogInVisibility = false;
