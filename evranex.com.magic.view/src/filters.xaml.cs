@@ -172,9 +172,9 @@ namespace evranex.com.magic.view
         /// </summary>
         void OnManipulationCompleted(Object sender, EventArgs e)
         {
-            DispatcherTimer objDispacher = sender as DispatcherTimer;
-            objDispacher.Stop();
-            objDispacher.Tick -= new EventHandler(OnManipulationCompleted);
+            DispatcherTimer objDispatcher = sender as DispatcherTimer;
+            objDispatcher.Stop();
+            objDispatcher.Tick -= new EventHandler(OnManipulationCompleted);
             FiltersViewModel.Instance.FilterManipulation = false;
         }
 
