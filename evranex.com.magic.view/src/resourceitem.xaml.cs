@@ -15,9 +15,9 @@ namespace evranex.com.magic.view
         {
             // DataContext must be a ResourceItemVM. Any other type makes the cast throw, and a
             // null DataContext throws on the next line.
-            var itemSelectRouteCommand = (ResourceItemVM)this.DataContext;
+            var currentItem = (ResourceItemVM)this.DataContext;
 
-            itemSelectRouteCommand.ItemSelect.Execute(null);
+            currentItem.ItemSelect.Execute(null);
         }
 
 
