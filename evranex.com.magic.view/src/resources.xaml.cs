@@ -125,7 +125,7 @@ namespace evranex.com.magic.view
             GC.Collect();
             _resourceVM.ExtendedViewVisibility = !_resourceVM.ExtendedViewVisibility;
         }
-        private void filtergrd_KeyDown(object sender, KeyEventArgs e)
+        private void txtResourceName_KeyDown(object sender, KeyEventArgs e)
         {
             // Return and Space act like a tap on the header.
             if (e.Key == Key.Return || e.Key == Key.Space)
