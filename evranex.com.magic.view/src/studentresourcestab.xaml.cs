@@ -81,7 +81,7 @@ namespace evranex.com.magic.view
             if (e.Key == Key.Return || e.Key == Key.Space)
             {
                 ResourceVM.Instance.SetResource(ResourceType.CLASS_RESOURCE, true);
-                classaa.IsChecked = true;
+                classResources.IsChecked = true;
             }
         }
 
