@@ -46,8 +46,8 @@ namespace evranex.com.magic.view
             WebCamManager.Instance.LoadProfileImage += Instance_LoadProfileImage;
             // The first name is read once at construction, so the tooltip and automation name show
             // the user who was signed in when this instance was created.
-            GrdUserProfile.ToolTip = evranex.Properties.Resources.USER_PROFILE_TOOLTIP + LoginVM.Instance.UserInfo.FirstName;
-            AutomationProperties.SetName(GrdUserProfile, evranex.Properties.Resources.USER_PROFILE_TOOLTIP + LoginVM.Instance.UserInfo.FirstName);
+            ImgUserProfile.ToolTip = evranex.Properties.Resources.USER_PROFILE_TOOLTIP + LoginVM.Instance.UserInfo.FirstName;
+            AutomationProperties.SetName(ImgUserProfile, evranex.Properties.Resources.USER_PROFILE_TOOLTIP + LoginVM.Instance.UserInfo.FirstName);
         }
 
         #endregion Constructor
