@@ -29,13 +29,13 @@ namespace evranex.com.magic.view
             this.PreviewKeyDown += HandleEsc;
             
         }
-        private void button_Click(object sender, RoutedEventArgs e)
+        private void BtnOk_Click(object sender, RoutedEventArgs e)
         {
             //Process OK Button Click
             ProcessOkClick();
         }
 
-        private void Button_StylusUp(object sender, StylusEventArgs e)
+        private void BtnOk_StylusUp(object sender, StylusEventArgs e)
         {
             //Process OK Button Click
             ProcessOkClick();
