@@ -179,17 +179,17 @@ namespace evranex.com.magic.view
             // The dialog is shown with two flags. _isAboutBoxOpened is cleared through
             // OnAboutBoxClosed. _isaboutWindowOpened is cleared one second after Closed.
             _isAboutBoxOpened = true;
-            objDialog.Closed += objDialog_Closed2;
+            objDialog.Closed += AboutBox_Closed;
             _isaboutWindowOpened = true;
             objDialog.ShowDialog();
         }
-        private void objDialog_Closed2(object sender, EventArgs e)
+        private void AboutBox_Closed(object sender, EventArgs e)
         {
             // For one second after the About dialog closes, _isaboutWindowOpened stays true, so
             // Alt+B is ignored in that window. The tick handler stops the timer and detaches
             // itself, so each close leaves no running timer behind.
             DispatcherTimer dt = new DispatcherTimer();
-            dt.Tick += dt_Tick3;
+            dt.Tick += AboutBoxTimer_Tick;
             dt.Interval = new TimeSpan(0, 0, 1);
             dt.Start();
 
@@ -198,11 +198,11 @@ namespace evranex.com.magic.view
             Keyboard.Focus(ImgLogOutMenuIndicator);
         }
 
-        private void dt_Tick3(object sender, EventArgs e)
+        private void AboutBoxTimer_Tick(object sender, EventArgs e)
         {
             DispatcherTimer timer = (DispatcherTimer)sender;
             timer.Stop();
-            timer.Tick -= dt_Tick3;
+            timer.Tick -= AboutBoxTimer_Tick;
             _isaboutWindowOpened = false;
         }
 
