@@ -249,7 +249,7 @@ namespace evranex.com.magic.view
             LogoutPopup.IsOpen = false;
             _isAboutBoxOpened = true;
 
-            objAboutBox.Closed += new EventHandler(this.objDialog_Closed2);
+            objAboutBox.Closed += new EventHandler(this.AboutBox_Closed);
             _isaboutWindowOpened = true;
             objAboutBox.ShowDialog();   
         }
@@ -257,12 +257,12 @@ namespace evranex.com.magic.view
         /// <summary>
         /// Event Fires when the about box get closed
         /// </summary>
-        private void objDialog_Closed2(object sender, EventArgs e)
+        private void AboutBox_Closed(object sender, EventArgs e)
         {
             // Same one-second hold as objDialog_Closed, but it clears _isaboutWindowOpened, the
             // flag checked only by the Alt+B path.
             DispatcherTimer dt = new DispatcherTimer();
-            dt.Tick += new EventHandler(this.dt_Tick3);
+            dt.Tick += new EventHandler(this.AboutBoxTimer_Tick);
             dt.Interval = new TimeSpan(0, 0, 1);
             dt.Start();
             Keyboard.Focus(ImgLogOutMenuIndicator);
@@ -272,11 +272,11 @@ namespace evranex.com.magic.view
         /// Event Fires when the User attempts to open the Window
         /// within a 1 second interval after Dialog is Closed.
         /// </summary>
-        private void dt_Tick3(object sender, EventArgs e)
+        private void AboutBoxTimer_Tick(object sender, EventArgs e)
         {
             DispatcherTimer d = (DispatcherTimer)sender;
             d.Stop();
-            d.Tick -= new EventHandler(this.dt_Tick3);
+            d.Tick -= new EventHandler(this.AboutBoxTimer_Tick);
             _isaboutWindowOpened = false;
         }
 
@@ -1269,7 +1269,7 @@ namespace evranex.com.magic.view
         /// </summary>
         /// <param name="sender">Represents source object - optional</param>
         /// <param name="e">Represents Event args - optional</param>
-        private void UserInfo2_AccessKeyPressed(object sender, AccessKeyPressedEventArgs e)
+        private void UserInfo_AccessKeyPressed(object sender, AccessKeyPressedEventArgs e)
         {
 
             if (e.Key == "U")
