@@ -1675,59 +1675,59 @@ namespace evranex.com.magic.view
             LoginVM lVM = LoginVM.Instance;
             HtmlDocument document = new HtmlDocument();
 
-            string name1;
+            string strAssessment;
 
             // The flags are written inverted: a visible assessment button gives "False" in the
-            // page, a hidden one gives "True". name2 to name4 follow the same rule for assignment,
+            // page, a hidden one gives "True". strAssignment to strAdmin follow the same rule for assignment,
             // notification and admin.
             if (lVM.AssessmentVisibility == true)
             {
-                name1 = "False";
+                strAssessment = "False";
             }
             else
             {
-                name1 = "True";
+                strAssessment = "True";
             }
 
-            string name2;
+            string strAssignment;
 
             if (lVM.AssignmentVisibility == true)
             {
-                name2 = "False";
+                strAssignment = "False";
             }
             else
             {
-                name2 = "True";
+                strAssignment = "True";
             }
 
-            string name3;
+            string strNotification;
             if (lVM.NotificationVisibility == true)
             {
-                name3 = "False";
+                strNotification = "False";
             }
             else
             {
-                name3 = "True";
+                strNotification = "True";
             }
 
-            string name4;
+            string strAdmin;
             if (lVM.AdminVisibility == true)
             {
-                name4 = "False";
+                strAdmin = "False";
             }
             else
             {
-                name4 = "True";
+                strAdmin = "True";
             }
 
             // The help page is loaded from and saved back to the same path, so it is edited in
             // place and keeps the values of the last call. HtmlAgilityPack's GetElementbyId
             // returns null for an id it cannot find, so every id below must exist in the page.
             document.Load(Config.DynamicHelpPath);
-            document.GetElementbyId("assessmentID").SetAttributeValue("Value", name1);
-            document.GetElementbyId("homeworkDTop").SetAttributeValue("Value", name2);
-            document.GetElementbyId("NotiDTop").SetAttributeValue("Value", name3);
-            document.GetElementbyId("AdminDTop").SetAttributeValue("Value", name4);
+            document.GetElementbyId("assessmentID").SetAttributeValue("Value", strAssessment);
+            document.GetElementbyId("homeworkDTop").SetAttributeValue("Value", strAssignment);
+            document.GetElementbyId("NotiDTop").SetAttributeValue("Value", strNotification);
+            document.GetElementbyId("AdminDTop").SetAttributeValue("Value", strAdmin);
             document.GetElementbyId("AboutDTop").SetAttributeValue("Value", "False");
             document.GetElementbyId("SupportDTop").SetAttributeValue("Value", "False");
             document.GetElementbyId("FilterDTop").SetAttributeValue("Value", "False");
