@@ -491,8 +491,8 @@ namespace evranex.com.magic.view
                 return;
             // With no network, a message is shown and the support page is neither rebuilt nor
             // opened.
-            bool isnet = MainViewModel.Instance.PingNetwork();
-            if (!isnet)
+            bool isNetworkPresent = MainViewModel.Instance.PingNetwork();
+            if (!isNetworkPresent)
             {
                 CommonUtil.ShowMessage(Properties.Resources.INTERNET_UNAVAILABLE);
                 return;
@@ -504,8 +504,8 @@ namespace evranex.com.magic.view
 
         private void Support_StylusUp(object sender, StylusEventArgs e)
         {
-            bool isnet = MainViewModel.Instance.PingNetwork();
-            if (!isnet)
+            bool isNetworkPresent = MainViewModel.Instance.PingNetwork();
+            if (!isNetworkPresent)
             {
                 CommonUtil.ShowMessage(Properties.Resources.INTERNET_UNAVAILABLE);
                 return;
@@ -737,8 +737,8 @@ namespace evranex.com.magic.view
                 // The keyboard path closes the menu before the network check, so it closes even
                 // when offline.
                 LogoutPopup.IsOpen = false;
-                bool isnet = MainViewModel.Instance.PingNetwork();
-                if (!isnet)
+                bool isNetworkPresent = MainViewModel.Instance.PingNetwork();
+                if (!isNetworkPresent)
                 {
                     CommonUtil.ShowMessage(Properties.Resources.INTERNET_UNAVAILABLE);
                     return;
