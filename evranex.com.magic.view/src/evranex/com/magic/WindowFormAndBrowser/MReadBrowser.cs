@@ -257,7 +257,7 @@ namespace evranex.com.magic.WindowFormAndBrowser
                 string strExtension = info.Extension.ToLower().Replace(".", string.Empty);
                 if (strExtension != null)
                 {
-                    if (!(strExtension == "pdf"))
+                    if (strExtension != "pdf")
                     {
                         if ((strExtension == "htm") || (strExtension == "html"))
                         {
