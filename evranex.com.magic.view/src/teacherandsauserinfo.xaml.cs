@@ -249,7 +249,7 @@ namespace evranex.com.magic.view
             LogoutPopup.IsOpen = false;
             _isAboutBoxOpened = true;
 
-            objAboutBox.Closed += new EventHandler(this.objDialog_Closed2);
+            objAboutBox.Closed += new EventHandler(this.AboutBox_Closed);
             _isaboutWindowOpened = true;
             objAboutBox.ShowDialog();   
         }
@@ -257,12 +257,12 @@ namespace evranex.com.magic.view
         /// <summary>
         /// Event Fires when the about box get closed
         /// </summary>
-        private void objDialog_Closed2(object sender, EventArgs e)
+        private void AboutBox_Closed(object sender, EventArgs e)
         {
             // Same one-second hold as objDialog_Closed, but it clears _isaboutWindowOpened, the
             // flag checked only by the Alt+B path.
             DispatcherTimer dt = new DispatcherTimer();
-            dt.Tick += new EventHandler(this.dt_Tick3);
+            dt.Tick += new EventHandler(this.AboutBoxTimer_Tick);
             dt.Interval = new TimeSpan(0, 0, 1);
             dt.Start();
             Keyboard.Focus(ImgLogOutMenuIndicator);
@@ -272,11 +272,11 @@ namespace evranex.com.magic.view
         /// Event Fires when the User attempts to open the Window
         /// within a 1 second interval after Dialog is Closed.
         /// </summary>
-        private void dt_Tick3(object sender, EventArgs e)
+        private void AboutBoxTimer_Tick(object sender, EventArgs e)
         {
             DispatcherTimer d = (DispatcherTimer)sender;
             d.Stop();
-            d.Tick -= new EventHandler(this.dt_Tick3);
+            d.Tick -= new EventHandler(this.AboutBoxTimer_Tick);
             _isaboutWindowOpened = false;
         }
 
@@ -1269,7 +1269,7 @@ namespace evranex.com.magic.view
         /// </summary>
         /// <param name="sender">Represents source object - optional</param>
         /// <param name="e">Represents Event args - optional</param>
-        private void UserInfo2_AccessKeyPressed(object sender, AccessKeyPressedEventArgs e)
+        private void UserInfo_AccessKeyPressed(object sender, AccessKeyPressedEventArgs e)
         {
 
             if (e.Key == "U")
@@ -1675,59 +1675,59 @@ namespace evranex.com.magic.view
             LoginVM lVM = LoginVM.Instance;
             HtmlDocument document = new HtmlDocument();
 
-            string name1;
+            string strAssessment;
 
             // The flags are written inverted: a visible assessment button gives "False" in the
-            // page, a hidden one gives "True". name2 to name4 follow the same rule for assignment,
+            // page, a hidden one gives "True". strAssignment to strAdmin follow the same rule for assignment,
             // notification and admin.
             if (lVM.AssessmentVisibility == true)
             {
-                name1 = "False";
+                strAssessment = "False";
             }
             else
             {
-                name1 = "True";
+                strAssessment = "True";
             }
 
-            string name2;
+            string strAssignment;
 
             if (lVM.AssignmentVisibility == true)
             {
-                name2 = "False";
+                strAssignment = "False";
             }
             else
             {
-                name2 = "True";
+                strAssignment = "True";
             }
 
-            string name3;
+            string strNotification;
             if (lVM.NotificationVisibility == true)
             {
-                name3 = "False";
+                strNotification = "False";
             }
             else
             {
-                name3 = "True";
+                strNotification = "True";
             }
 
-            string name4;
+            string strAdmin;
             if (lVM.AdminVisibility == true)
             {
-                name4 = "False";
+                strAdmin = "False";
             }
             else
             {
-                name4 = "True";
+                strAdmin = "True";
             }
 
             // The help page is loaded from and saved back to the same path, so it is edited in
             // place and keeps the values of the last call. HtmlAgilityPack's GetElementbyId
             // returns null for an id it cannot find, so every id below must exist in the page.
             document.Load(Config.DynamicHelpPath);
-            document.GetElementbyId("assessmentID").SetAttributeValue("Value", name1);
-            document.GetElementbyId("homeworkDTop").SetAttributeValue("Value", name2);
-            document.GetElementbyId("NotiDTop").SetAttributeValue("Value", name3);
-            document.GetElementbyId("AdminDTop").SetAttributeValue("Value", name4);
+            document.GetElementbyId("assessmentID").SetAttributeValue("Value", strAssessment);
+            document.GetElementbyId("homeworkDTop").SetAttributeValue("Value", strAssignment);
+            document.GetElementbyId("NotiDTop").SetAttributeValue("Value", strNotification);
+            document.GetElementbyId("AdminDTop").SetAttributeValue("Value", strAdmin);
             document.GetElementbyId("AboutDTop").SetAttributeValue("Value", "False");
             document.GetElementbyId("SupportDTop").SetAttributeValue("Value", "False");
             document.GetElementbyId("FilterDTop").SetAttributeValue("Value", "False");

@@ -27,7 +27,7 @@ namespace evranex.com.magic.view.externalComponents
         private ExtendedGeckoWebBrowser _objBrowser;
         private NavigationInfoEventArgs _objNavInfo;       
 
-        public static event EventHandler campioncodefour2;
+        public static event EventHandler CampionUserNameReceived;
         public static event EventHandler browsertoback;
         public WebBrowserControl()
         {            
@@ -112,25 +112,25 @@ namespace evranex.com.magic.view.externalComponents
             _objBrowser.DocumentCompleted += new EventHandler<Gecko.Events.GeckoDocumentCompletedEventArgs>(_objBrowser_DocumentCompleted);
             
             _objBrowser.RemoveInputFocus();
-            Action<string> action = strData =>
+            Action<string> onSessionExpired = strData =>
             {
                 LoginVM.Instance.ExpireSession();
                 NavigateToProvidedURL();
             };
 
-            Action<string> action2 = strData =>
+            Action<string> onGetAudioPath = strData =>
             {
                 _objBrowser.ExecuteScript(strData + "(" + JsonConvert.SerializeObject(AudioManager.Instance.AudioPath) + ")");
             };
 
-            Action<string> action3 = strData =>
+            Action<string> onAlert = strData =>
             {
 
             };
 
-            _objBrowser.AddMessageEventListener("SessionExpired", action);
-            _objBrowser.AddMessageEventListener("getAudioPath", action2);
-            _objBrowser.AddMessageEventListener("alert", action3);
+            _objBrowser.AddMessageEventListener("SessionExpired", onSessionExpired);
+            _objBrowser.AddMessageEventListener("getAudioPath", onGetAudioPath);
+            _objBrowser.AddMessageEventListener("alert", onAlert);
         }
 
         void _objBrowser_Navigating(object sender, Gecko.Events.GeckoNavigatingEventArgs e)
@@ -307,10 +307,9 @@ namespace evranex.com.magic.view.externalComponents
             {
                 if (!(string.IsNullOrEmpty(e.Uri.Query)))
                 {
-                    string param1 = Convert.ToString(e.Uri.Query);
-                    foreach (var item in param1.Split('&'))
+                    foreach (var item in e.Uri.Query.Split('&'))
                     {
-                        if ((item.Contains("username=") && e.Uri.LocalPath.ToString().Contains("campionsso")))
+                        if ((item.Contains("username=") && e.Uri.LocalPath.Contains("campionsso")))
                         {
                             LoginVM.Instance.processingCampionSSO = false;
                             LoginVM.Instance.RaiseMoveFocus("Password");
@@ -318,9 +317,9 @@ namespace evranex.com.magic.view.externalComponents
                             LoginVM.Instance.processingCampionSSO = false;
                             ComponentVisibilityManager.Instance.CampionLogInVisibility = false;
                             LoginVM.Instance.CampionErrorvsibility = true;
-                            if (campioncodefour2 != null)
+                            if (CampionUserNameReceived != null)
                             {
-                                campioncodefour2(this, new EventArgs());
+                                CampionUserNameReceived(this, new EventArgs());
                             }
                             LoginVM.Instance.ScreenVisibility = Visibility.Visible;
                             LoginVM.Instance.ReLogInVisibility = false;
@@ -329,12 +328,12 @@ namespace evranex.com.magic.view.externalComponents
                             LoginVM.Instance.RaiseMoveFocus("Password");
                             return;
                         }
-                        else if ((item.Contains("code=") && e.Uri.LocalPath.ToString().Contains("googleclassroom")))
+                        else if ((item.Contains("code=") && e.Uri.LocalPath.Contains("googleclassroom")))
                         {
                             LoginVM.Instance.OnGoogleCodeReceived((item.Replace("?", "")).Replace("code=", ""));
                             return;
                         }                       
-                        else if ((item.Contains("code=") && e.Uri.LocalPath.ToString().Contains("classLink")))
+                        else if ((item.Contains("code=") && e.Uri.LocalPath.Contains("classLink")))
                         {
                             LoginVM.Instance.OnClassLinkResponseReceived((item.Replace("?", "")).Replace("code=", ""));
                             return;
@@ -342,10 +341,9 @@ namespace evranex.com.magic.view.externalComponents
                     }
                 }
             }
-            else if (e.Uri.Host.ToString().Contains(Config.TCMCleverRedirectURIHost) && e.Uri.LocalPath.ToString().Contains(Config.TCMCleverRedirectURILocalPath))
+            else if (e.Uri.Host.Contains(Config.TCMCleverRedirectURIHost) && e.Uri.LocalPath.Contains(Config.TCMCleverRedirectURILocalPath))
             {
-                string param = e.Uri.Query.ToString();
-                foreach (var item in param.Split('&'))
+                foreach (var item in e.Uri.Query.Split('&'))
                 {
                     if ((item.Contains("code=")))
                     {

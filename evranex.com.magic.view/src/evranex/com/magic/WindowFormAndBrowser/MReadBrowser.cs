@@ -102,7 +102,7 @@ namespace evranex.com.magic.WindowFormAndBrowser
 
         private void OnGetProductDataForUserComplete()
         {
-            string str = string.IsNullOrEmpty(ProductsViewModel.Instance.ObjectID) ? "0" : ProductsViewModel.Instance.ObjectID;
+            string strObjectID = string.IsNullOrEmpty(ProductsViewModel.Instance.ObjectID) ? "0" : ProductsViewModel.Instance.ObjectID;
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
             StringBuilder builder = new StringBuilder();
             builder.Append("file:///");
@@ -143,10 +143,10 @@ namespace evranex.com.magic.WindowFormAndBrowser
             builder.Append(executingAssembly.GetName().Version.ToString());
             builder.Append("&token=");
             builder.Append(LoginVM.Instance.Token);
-            if (str != "0")
+            if (strObjectID != "0")
             {
                 builder.Append("&objectId=");
-                builder.Append(str);
+                builder.Append(strObjectID);
             }
             if (System.IO.File.Exists(Config.ReaderThemePath + base._strReaderThemeID + @"\sapphire-0.3.9.css"))
             {
@@ -156,15 +156,15 @@ namespace evranex.com.magic.WindowFormAndBrowser
             if (ComponentVisibilityManager.Instance.MultiLanguageVisibility)
             {
                 string language = MultiLanguageViewModel.Instance.GetLanguage();
-                string str4 = "";
+                string strLanguageCode = "";
                 if (!string.IsNullOrEmpty(language))
                 {
-                    str4 = MultiLanguageViewModel.Instance.GetLanguageCode(language);
+                    strLanguageCode = MultiLanguageViewModel.Instance.GetLanguageCode(language);
                 }
-                if (!string.IsNullOrEmpty(str4))
+                if (!string.IsNullOrEmpty(strLanguageCode))
                 {
                     builder.Append("&lang=");
-                    builder.Append(str4.Split(new char[] { '-' })[0]);
+                    builder.Append(strLanguageCode.Split(new char[] { '-' })[0]);
                 }
             }
             if (!string.IsNullOrEmpty(ProductsViewModel.Instance.PageNo))
@@ -211,8 +211,7 @@ namespace evranex.com.magic.WindowFormAndBrowser
         {
             if ((LoginVM.Instance.UserInfo.Type != UserType.ANONYMOUS) && (Config.MReadOfflineEnabled && Network.IsAvailable))
             {
-                Action onGetProductDataForUserComplete = new Action(this.OnSyncAtProductLaunchComplete);
-                AnnotationsManager.Instance.UpdateProductDataOnServer(base._strID, onGetProductDataForUserComplete);
+                AnnotationsManager.Instance.UpdateProductDataOnServer(base._strID, new Action(this.OnSyncAtProductLaunchComplete));
             }
             else
             {
@@ -235,8 +234,7 @@ namespace evranex.com.magic.WindowFormAndBrowser
             Uri objURI = new Uri(strURL);
             if (objURI.Scheme != Uri.UriSchemeFile)
             {
-                char[] separator = new char[] { '.' };
-                string[] strArray = strURL.Split(separator);
+                string[] strArray = strURL.Split(new char[] { '.' });
                 if (strArray[strArray.Length - 1] == "pdf")
                 {
                     if (!PDFManager.Instance.IsAdobeReaderInstalled())
@@ -256,12 +254,12 @@ namespace evranex.com.magic.WindowFormAndBrowser
             else
             {
                 FileInfo info = new FileInfo(objURI.LocalPath.Split(new char[] { '?' })[0]);
-                string str2 = info.Extension.ToLower().Replace(".", string.Empty);
-                if (str2 != null)
+                string strExtension = info.Extension.ToLower().Replace(".", string.Empty);
+                if (strExtension != null)
                 {
-                    if (!(str2 == "pdf"))
+                    if (strExtension != "pdf")
                     {
-                        if ((str2 == "htm") || (str2 == "html"))
+                        if ((strExtension == "htm") || (strExtension == "html"))
                         {
                             productName = Config.ApplicationName;
                             browserDialog = new BrowserDialog();
@@ -334,15 +332,14 @@ namespace evranex.com.magic.WindowFormAndBrowser
 
         protected override void SaveDataForcefully()
         {
-            Action onGetProductDataForUserComplete = () => this.SendDataSavedForceFullyEvent();
-            AnnotationsManager.Instance.UpdateProductDataOnServer(base._strID, onGetProductDataForUserComplete);
+            AnnotationsManager.Instance.UpdateProductDataOnServer(base._strID, () => this.SendDataSavedForceFullyEvent());
         }
 
         private void SendAnnotationData(object sender, AnnotationResponseEventArgs e)
         {
             StringBuilder stringBuilder = new StringBuilder();
-            string str = "{\"annotations\": {\"object\":";
-            string str2 = "}}";
+            string strPrefix = "{\"annotations\": {\"object\":";
+            string strSuffix = "}}";
             stringBuilder.Append(e.ResponseFunction);
             stringBuilder.Append("(");
             switch (e.DataType)
@@ -359,7 +356,7 @@ namespace evranex.com.magic.WindowFormAndBrowser
                         {
                             s = "null";
                         }
-                        stringBuilder.Append(JsonConvert.DeserializeObject(str + s + str2));
+                        stringBuilder.Append(JsonConvert.DeserializeObject(strPrefix + s + strSuffix));
                         break;
                     }
                 case JSPropertyType.ARRAY:
@@ -376,97 +373,97 @@ namespace evranex.com.magic.WindowFormAndBrowser
         protected override void SetGeckoEventListeners()
         {
             base.SetGeckoEventListeners();
-            Action<string> listener = delegate (string strData) {
+            Action<string> onSaveDataInProductsInfoTable = delegate (string strData) {
                 base.AllowDataSavingForcefully = true;
                 AnnotationsManager.Instance.SaveDataInProductsInfoTable(strData);
             };
-            Action<string> action2 = delegate (string strData) {
+            Action<string> onUpdateDataInProductsInfoTable = delegate (string strData) {
                 base.AllowDataSavingForcefully = true;
                 AnnotationsManager.Instance.UpdateDataInProductsInfoTable(strData);
             };
-            Action<string> action3 = delegate (string strData) {
+            Action<string> onGetDataFromProductsInfoTable = delegate (string strData) {
                 AnnotationsManager.Instance.FetchDataFromProductsInfoTable(strData);
             };
-            Action<string> action4 = delegate (string strData) {
+            Action<string> onStartRecording = delegate (string strData) {
                 ProductResourcesManager.Instance.StartRecording(strData);
             };
-            Action<string> action5 = delegate (string strData) {
+            Action<string> onStopRecording = delegate (string strData) {
                 ProductResourcesManager.Instance.StopRecording(strData);
             };
-            Action<string> action6 = delegate (string strData) {
+            Action<string> onDeleteResourceFile = delegate (string strData) {
                 ProductResourcesManager.Instance.DeleteResourceFile(strData);
             };
-            Action<string> action7 = delegate (string strData) {
+            Action<string> onGetProductResourcesData = delegate (string strData) {
                 ProductResourcesManager.Instance.GetProductResourcesData(strData);
             };
-            Action<string> action8 = delegate (string strData) {
+            Action<string> onGetResourceTypeData = delegate (string strData) {
                 ProductResourcesManager.Instance.GetResourceTypeData(strData);
             };
-            Action<string> action9 = delegate (string strData) {
+            Action<string> onUpdateResourceSubmitStatus = delegate (string strData) {
                 ProductResourcesManager.Instance.UpdateResourceSubmitStatus(strData);
             };
-            Action<string> action10 = delegate (string strData) {
+            Action<string> onPlayPauseReplayStopAudio = delegate (string strData) {
                 ProductResourcesManager.Instance.PlayPauseReplayStopAudio(strData);
             };
-            Action<string> action11 = delegate (string strData) {
+            Action<string> onFindAudioDuration = delegate (string strData) {
                 ProductResourcesManager.Instance.FindAudioDuration(strData);
             };
-            Action<string> action12 = delegate(string strData)
+            Action<string> onPlaySpeech = delegate(string strData)
             {
                 TextToSpeech.Instance.PlaySpeech(strData);
             };
-            Action<string> action13 = delegate (string strData) {
+            Action<string> onPauseSpeech = delegate (string strData) {
                 TextToSpeech.Instance.PauseSpeech();
             };
-            Action<string> action14 = delegate (string strData) {
+            Action<string> onResumeSpeech = delegate (string strData) {
                 TextToSpeech.Instance.ResumeSpeech();
             };
-            Action<string> action15 = delegate (string strData) {
+            Action<string> onStopSpeech = delegate (string strData) {
                 TextToSpeech.Instance.StopSpeech();
             };
-            Action<string> action16 = delegate (string strData) {
+            Action<string> onStoreSapphireLog = delegate (string strData) {
                 try
                 {
-                    dynamic obj2 = JsonConvert.DeserializeObject(strData);
-                    HandleException.ExceptionLogging(Config.SapphireLogFilePath, " :: Sapphire :: " + obj2.description.Value, obj2.stackTrace.Value, Config.WriteLog);
+                    dynamic objLog = JsonConvert.DeserializeObject(strData);
+                    HandleException.ExceptionLogging(Config.SapphireLogFilePath, " :: Sapphire :: " + objLog.description.Value, objLog.stackTrace.Value, Config.WriteLog);
                 }
                 catch
                 {
                 }
             };
-            Action<string> action17 = delegate (string strJSON) {
-                dynamic obj2 = JsonConvert.DeserializeObject(strJSON);
-                this._responseFunction = (string)obj2.responseFunction.Value;
+            Action<string> onValidateToken = delegate (string strJSON) {
+                dynamic objRequest = JsonConvert.DeserializeObject(strJSON);
+                this._responseFunction = (string)objRequest.responseFunction.Value;
                 LoginVM.Instance.ValidateToken("sapphire");
             };
-            Action<string> action18 = delegate (string json) {
+            Action<string> onLaunchPage = delegate (string json) {
                 try
                 {
-                    dynamic obj3 = JsonConvert.DeserializeObject(json);
-                    ProductsViewModel.Instance.LaunchPage(obj3.internalProductPageNo.Value.ToString().Split('/')[0].ToString(), obj3.internalProductPageNo.Value.ToString().Split('/')[1].ToString());
+                    dynamic objPage = JsonConvert.DeserializeObject(json);
+                    ProductsViewModel.Instance.LaunchPage(objPage.internalProductPageNo.Value.ToString().Split('/')[0].ToString(), objPage.internalProductPageNo.Value.ToString().Split('/')[1].ToString());
                 }
                 catch
                 {
                 }
             };
-            base.AddMessageEventListener("saveDataInProductsInfoTable", listener);
-            base.AddMessageEventListener("updateDataInProductsInfoTable", action2);
-            base.AddMessageEventListener("getDataFromProductsInfoTable", action3);
-            base.AddMessageEventListener("startRecording", action4);
-            base.AddMessageEventListener("stopRecording", action5);
-            base.AddMessageEventListener("deleteResourceFile", action6);
-            base.AddMessageEventListener("GetResourceTypeData", action8);
-            base.AddMessageEventListener("GetProductResourcesData", action7);
-            base.AddMessageEventListener("UpdateResourceSubmitStatus", action9);
-            base.AddMessageEventListener("PlayPauseReplayStopAudio", action10);
-            base.AddMessageEventListener("FindAudioDuration", action11);
-            base.AddMessageEventListener("PlaySpeech", action12);
-            base.AddMessageEventListener("PauseSpeech", action13);
-            base.AddMessageEventListener("ResumeSpeech", action14);
-            base.AddMessageEventListener("StopSpeech", action15);
-            base.AddMessageEventListener("storeSapphireLog", action16);
-            base.AddMessageEventListener("validateToken", action17);
-            base.AddMessageEventListener("launchPage", action18);
+            base.AddMessageEventListener("saveDataInProductsInfoTable", onSaveDataInProductsInfoTable);
+            base.AddMessageEventListener("updateDataInProductsInfoTable", onUpdateDataInProductsInfoTable);
+            base.AddMessageEventListener("getDataFromProductsInfoTable", onGetDataFromProductsInfoTable);
+            base.AddMessageEventListener("startRecording", onStartRecording);
+            base.AddMessageEventListener("stopRecording", onStopRecording);
+            base.AddMessageEventListener("deleteResourceFile", onDeleteResourceFile);
+            base.AddMessageEventListener("GetResourceTypeData", onGetResourceTypeData);
+            base.AddMessageEventListener("GetProductResourcesData", onGetProductResourcesData);
+            base.AddMessageEventListener("UpdateResourceSubmitStatus", onUpdateResourceSubmitStatus);
+            base.AddMessageEventListener("PlayPauseReplayStopAudio", onPlayPauseReplayStopAudio);
+            base.AddMessageEventListener("FindAudioDuration", onFindAudioDuration);
+            base.AddMessageEventListener("PlaySpeech", onPlaySpeech);
+            base.AddMessageEventListener("PauseSpeech", onPauseSpeech);
+            base.AddMessageEventListener("ResumeSpeech", onResumeSpeech);
+            base.AddMessageEventListener("StopSpeech", onStopSpeech);
+            base.AddMessageEventListener("storeSapphireLog", onStoreSapphireLog);
+            base.AddMessageEventListener("validateToken", onValidateToken);
+            base.AddMessageEventListener("launchPage", onLaunchPage);
             base.CreateWindow2 += new EventHandler<GeckoCreateWindow2EventArgs>(this.browser_CreateWindow2);
         }
 
