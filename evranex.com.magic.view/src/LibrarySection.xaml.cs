@@ -126,8 +126,8 @@ namespace evranex.com.magic.view {
 
                 _objProductsVM = (ProductsViewModel) ((MainViewModel) DataContext).ProductsVM;
 
-                BoolToVisibilityConverter eontainerConverter = new BoolToVisibilityConverter();
-                eontainerConverter.Value_False = Visibility.Collapsed;
+                BoolToVisibilityConverter containerConverter = new BoolToVisibilityConverter();
+                containerConverter.Value_False = Visibility.Collapsed;
 
                 DispatcherTimer objTimer1 = null;
              
@@ -465,10 +465,10 @@ namespace evranex.com.magic.view {
         /// <summary>
         /// Here IsChecked follows pointer hover, not whether the filter panel is open.
         /// </summary>
-        private void FilterToggleButton_MouseEnter(object senter, MouseEventArgs e) {
+        private void FilterToggleButton_MouseEnter(object sender, MouseEventArgs e) {
             FilterToggleButton.IsChecked = true;
         }
-        private void FilterToggleButton_MouseLeave(object senter, MouseEventArgs e) {
+        private void FilterToggleButton_MouseLeave(object sender, MouseEventArgs e) {
             FilterToggleButton.IsChecked = false;
         }
 
@@ -544,14 +544,14 @@ namespace evranex.com.magic.view {
             // and 6 rows, the cap is 1590.
             _objPanel.MaxHeight = (iRows * (iProductHeight + 15));
 
-            AnimateThumbnailShufling();
+            AnimateThumbnailShuffling();
         }
 
         /// <summary>
         /// Animates every collected thumbnail to the new width over 200 ms. It does nothing once
         /// unload has set the list to null.
         /// </summary>
-        private void AnimateThumbnailShufling() {
+        private void AnimateThumbnailShuffling() {
             if (_objList != null) {
                 foreach (ProductViewGrid objCurrentChild in _objList) {
                     DoubleAnimation objAnimation = new DoubleAnimation(ProductViewGrid.MIN_WIDTH, TimeSpan.FromMilliseconds(200));
