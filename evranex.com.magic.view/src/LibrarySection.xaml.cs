@@ -163,7 +163,7 @@ namespace evranex.com.magic.view {
 
                 // set show search and cancel button visibility
 
-                BtnSeartchCancel.SetBinding(UIElement.VisibilityProperty, CommonUtil.GetBinding("SearchCancelVisibility", objBoolToVisibilityConverter, ProductsViewModel.Instance));
+                BtnSearchCancel.SetBinding(UIElement.VisibilityProperty, CommonUtil.GetBinding("SearchCancelVisibility", objBoolToVisibilityConverter, ProductsViewModel.Instance));
 
                 ShelfView.ShowSearch += new EventHandler(ShowSearch);
                 ShelfView.HideSearch += new EventHandler(HideSearch);
@@ -861,7 +861,7 @@ namespace evranex.com.magic.view {
             ImgSearchBtn.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/GarlaVik;component/resources/images/search_icon_normal.png", System.UriKind.Relative));
         }
 
-        private void BtnSeartchCancel_Click(object sender, RoutedEventArgs e) {
+        private void BtnSearchCancel_Click(object sender, RoutedEventArgs e) {
             txtSearch.Focus();
             ProductsViewModel.Instance.SearchCancel.Execute(null);
         }
@@ -898,7 +898,7 @@ namespace evranex.com.magic.view {
             }          
         }
 
-        private void BtnSeartchCancel_KeyDown(object sender, KeyEventArgs e) {
+        private void BtnSearchCancel_KeyDown(object sender, KeyEventArgs e) {
             if (e.Key == Key.Return || e.Key == Key.Space) {
                 txtSearch.Focus();
                 ProductsViewModel.Instance.SearchCancel.Execute(null);
