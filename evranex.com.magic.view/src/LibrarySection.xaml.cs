@@ -124,7 +124,7 @@ namespace evranex.com.magic.view {
                 iFilterVM = 0;
                 Loaded -= UserControl_Loaded;
 
-                _objProductsVM = (ProductsViewModel) ((MainViewModel) DataContext).ProductsVM;
+                _objProductsVM = ((MainViewModel) DataContext).ProductsVM;
 
                 BoolToVisibilityConverter containerConverter = new BoolToVisibilityConverter();
                 containerConverter.Value_False = Visibility.Collapsed;
