@@ -246,7 +246,7 @@ namespace evranex.com.magic.view {
         /// </summary>
         void ForceUpdate(ProductViewModel product)
         {
-            Action Action = () =>
+            Action okAction = () =>
                 {
                     bool pingStatus = MainViewModel.Instance.PingNetwork();
 
@@ -265,7 +265,7 @@ namespace evranex.com.magic.view {
             WinForms.MessageBoxManager.OK = evranex.Properties.Resources.UPDATE_CONTENT_TEXT;
             WinForms.MessageBoxManager.Register();
 
-            CommonUtil.ShowMessage(evranex.Properties.Resources.OPTIONAL_UPDATE_CONTENT_MSG, MessageBoxButton.OKCancel, Action, null);
+            CommonUtil.ShowMessage(evranex.Properties.Resources.OPTIONAL_UPDATE_CONTENT_MSG, MessageBoxButton.OKCancel, okAction, null);
 
             WinForms.MessageBoxManager.Unregister();
         }
