@@ -129,14 +129,14 @@ namespace evranex.com.magic.view {
                 BoolToVisibilityConverter containerConverter = new BoolToVisibilityConverter();
                 containerConverter.Value_False = Visibility.Collapsed;
 
-                DispatcherTimer objTimer1 = null;
+                DispatcherTimer objTimer = null;
              
                 // The 100 ms timer runs the product binding, PrepareView and LibraryLoaded after
                 // this Loaded pass; its tick handler stops it after one tick.
-                objTimer1 = new DispatcherTimer();
-                objTimer1.Interval = new TimeSpan(0, 0, 0, 0, 100);
-                objTimer1.Tick += new EventHandler(TimerPrepareGridView_Tick);
-                objTimer1.Start();
+                objTimer = new DispatcherTimer();
+                objTimer.Interval = new TimeSpan(0, 0, 0, 0, 100);
+                objTimer.Tick += new EventHandler(TimerPrepareGridView_Tick);
+                objTimer.Start();
 
                 FilterToggleButton.Click += new RoutedEventHandler(FilterToggleButton_Click);
                 FilterToggleButton.MouseEnter += new MouseEventHandler(FilterToggleButton_MouseEnter);
@@ -409,14 +409,14 @@ namespace evranex.com.magic.view {
                 return;
             }
             _isFilterClosing = true;
-            DoubleAnimation objAnimation1 = new DoubleAnimation(0, TimeSpan.FromMilliseconds(200));
-            this.Filters.BeginAnimation(WidthProperty, objAnimation1);
+            DoubleAnimation objAnimation = new DoubleAnimation(0, TimeSpan.FromMilliseconds(200));
+            this.Filters.BeginAnimation(WidthProperty, objAnimation);
 
             FiltersViewModel.Instance.FilterCloseBtnVisibility = false;
 
-            objAnimation1 = new DoubleAnimation(110, TimeSpan.FromMilliseconds(200));
-            objAnimation1.Completed += new EventHandler(FilterViewClosed);
-            GrdFilterButton.BeginAnimation(WidthProperty, objAnimation1);
+            objAnimation = new DoubleAnimation(110, TimeSpan.FromMilliseconds(200));
+            objAnimation.Completed += new EventHandler(FilterViewClosed);
+            GrdFilterButton.BeginAnimation(WidthProperty, objAnimation);
             // Focus moves to the toggle first, so it is not left on a button that is about to
             // become non-focusable.
             Keyboard.Focus(FilterToggleButton);
