@@ -294,7 +294,7 @@ namespace evranex.com.magic.view {
         /// with i equal to Items.Count.
         /// </summary>
         private void SortingVM_SetSelectedSortText(object sender, EventArgs e) {
-            SortItemVM objSortingVM = SortingVM.Instance.Items.Find(p => p.Selected == true);
+            SortItemVM objSortItemVM = SortingVM.Instance.Items.Find(p => p.Selected == true);
             int i = 0;
             for (; i < SortingVM.Instance.Items.Count;i++ ) {
                 if (SortingVM.Instance.Items[i].Selected) {
