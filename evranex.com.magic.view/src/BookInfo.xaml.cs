@@ -238,7 +238,7 @@ namespace evranex.com.magic.view
             converters.Add(new KeyValuePair<string, IValueConverter>("Downloading", null));
             converters.Add(new KeyValuePair<string, IValueConverter>("Downloaded", null));
 
-            LblPercentage.SetBinding(ContentProperty, (MultiBinding)CommonUtil.GetMultiBinding(converters, this.Resources["DownloadInfoConverter"] as DownloadInfoConverter, MainViewModel.Instance.BookInfoVM, PropertyType.Direct));
+            LblPercentage.SetBinding(ContentProperty, CommonUtil.GetMultiBinding(converters, this.Resources["DownloadInfoConverter"] as DownloadInfoConverter, MainViewModel.Instance.BookInfoVM, PropertyType.Direct));
             viewAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("ShowAnimation", bConverter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
             ProductCircularProgressbar.SetBinding(VisibilityProperty, CommonUtil.GetBinding("Downloading", bConverter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
             GrdOptionalUpdate.SetBinding(VisibilityProperty, CommonUtil.GetBinding("OptionalUpdate ", bConverter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
