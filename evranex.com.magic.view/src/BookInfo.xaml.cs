@@ -222,7 +222,6 @@ namespace evranex.com.magic.view
             // The handlers that cast DataContext to BookInfoViewModel rely on this assignment.
             // Before it runs, a null DataContext makes them throw.
             this.DataContext = MainViewModel.Instance.BookInfoVM;
-            ProductViewModel objProductViewModel = MainViewModel.Instance.BookInfoVM.ProductVM;
 
 
             /* Binding Logic Written Easy to Understand */
