@@ -339,7 +339,7 @@ namespace evranex.com.magic.view
                 }
                 // Network availability is checked when Yes is pressed, not when the dialog opens.
                 // Offline at that point, a message is shown and nothing is upgraded.
-                Action action_Oky = new Action(() =>
+                Action action_Yes = new Action(() =>
                 {
                     if (!Network.IsAvailable)
                     {
@@ -367,7 +367,7 @@ namespace evranex.com.magic.view
                     // the captions are set and before ShowMessage, and Unregister must follow it,
                     // so the custom captions apply to this dialog and to no later one.
                     MessageBoxManager.Register();
-                    CommonUtil.ShowMessage(evranex.Properties.Resources.OPTIONAL_UPDATE_CONTENT_MSG, MessageBoxButton.YesNo, action_Oky, action_No);
+                    CommonUtil.ShowMessage(evranex.Properties.Resources.OPTIONAL_UPDATE_CONTENT_MSG, MessageBoxButton.YesNo, action_Yes, action_No);
                     MessageBoxManager.Unregister();
                 }
                 else if (ProductsViewModel.Instance.Mode == ProductMode.Offline)
@@ -433,7 +433,7 @@ namespace evranex.com.magic.view
                     Btnupdate.Style = this.FindResource("ReadButtonStyle") as Style;
                 }
                 // OK runs SelectProduct, not UpgradeProduct as the optional-update path does.
-                Action action_Oky = new Action(() =>
+                Action action_Ok = new Action(() =>
                 {
                     if (!Network.IsAvailable)
                     {
@@ -450,7 +450,7 @@ namespace evranex.com.magic.view
                     // Only the OK caption is relabelled; Cancel keeps its default text and has no
                     // action.
                     MessageBoxManager.Register();
-                    CommonUtil.ShowMessage(evranex.Properties.Resources.OPTIONAL_UPDATE_CONTENT_MSG, MessageBoxButton.OKCancel, action_Oky, null);
+                    CommonUtil.ShowMessage(evranex.Properties.Resources.OPTIONAL_UPDATE_CONTENT_MSG, MessageBoxButton.OKCancel, action_Ok, null);
                     MessageBoxManager.Unregister();
                 }
                 else if (ProductsViewModel.Instance.Mode == ProductMode.Offline)
