@@ -206,13 +206,13 @@ namespace evranex.com.magic.view
 
         private void LibrarySection_SetBookInfoBindings(object sender, EventArgs e)
         {
-            BoolToVisibilityConverter converterInverse = new BoolToVisibilityConverter();
-            converterInverse.Value_False = Visibility.Collapsed;
-            converterInverse.Value_True = Visibility.Visible;
+            BoolToVisibilityConverter converter = new BoolToVisibilityConverter();
+            converter.Value_False = Visibility.Collapsed;
+            converter.Value_True = Visibility.Visible;
 
-            InverseBoolToVisibilityConverter converter = new InverseBoolToVisibilityConverter();
-            converterInverse.Value_False = Visibility.Collapsed;
-            converterInverse.Value_True = Visibility.Visible;
+            InverseBoolToVisibilityConverter converterInverse = new InverseBoolToVisibilityConverter();
+            converter.Value_False = Visibility.Collapsed;
+            converter.Value_True = Visibility.Visible;
             // Falls back to the first product when none is selected. With an empty Products list,
             // ProductVM can stay null here.
             if(ProductsViewModel.Instance.Products.Count > 0 && MainViewModel.Instance.BookInfoVM.ProductVM == null)
@@ -251,21 +251,21 @@ namespace evranex.com.magic.view
             IntValueToVisibilityConverter intVisibility1 = new IntValueToVisibilityConverter();
             intVisibility1.SetValues("-1,100", false);
             ResumeDownload.SetBinding(VisibilityProperty, CommonUtil.GetBinding("DownloadedPercentage", intVisibility1, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            LblNoDataAvailable.SetBinding(VisibilityProperty, CommonUtil.GetBinding("NoDataAvailableVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            GrdTimeSpentPercent.SetBinding(VisibilityProperty, CommonUtil.GetBinding("NoDataAvailableVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            GrdTimeSpentGroup.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookReadGroupVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            TimeSpentAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookReadGroupVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            LblNoDataAvailable.SetBinding(VisibilityProperty, CommonUtil.GetBinding("NoDataAvailableVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            GrdTimeSpentPercent.SetBinding(VisibilityProperty, CommonUtil.GetBinding("NoDataAvailableVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            GrdTimeSpentGroup.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookReadGroupVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            TimeSpentAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookReadGroupVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
             // Uses PropertyType.ChangeEvent, unlike the OneWay visibility bindings.
             LblAnalyticsPercentage.SetBinding(ContentProperty, CommonUtil.GetBinding("ReadStatusPercent", null, MainViewModel.Instance.BookInfoVM, PropertyType.ChangeEvent));
-            BookmarksAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            HighlightsAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            NotesAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            txtBookmarksValue.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            txtHighlightsValue.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            txtNotesValue.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            BookmarksAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            HighlightsAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            NotesAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            txtBookmarksValue.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            txtHighlightsValue.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            txtNotesValue.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
 
             /*Analysis GroupBox Visiblity*/
-            GrdAnalytics.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookInfoAnalyticsVisbility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            GrdAnalytics.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookInfoAnalyticsVisbility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
             TxtTitle.SetBinding(TextBlock.TextProperty, CommonUtil.GetBinding("Title", null, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
             TxtAuthor.SetBinding(TextBlock.TextProperty, CommonUtil.GetBinding("ProductVM.Author", null, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
 
