@@ -248,9 +248,9 @@ namespace evranex.com.magic.view
             intVisibility.SetValues("-1", true);
             Download.SetBinding(VisibilityProperty, CommonUtil.GetBinding("DownloadedPercentage", intVisibility, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
 
-            IntValueToVisibilityConverter intVisibility1 = new IntValueToVisibilityConverter();
-            intVisibility1.SetValues("-1,100", false);
-            ResumeDownload.SetBinding(VisibilityProperty, CommonUtil.GetBinding("DownloadedPercentage", intVisibility1, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            IntValueToVisibilityConverter intResumeVisibility = new IntValueToVisibilityConverter();
+            intResumeVisibility.SetValues("-1,100", false);
+            ResumeDownload.SetBinding(VisibilityProperty, CommonUtil.GetBinding("DownloadedPercentage", intResumeVisibility, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
             LblNoDataAvailable.SetBinding(VisibilityProperty, CommonUtil.GetBinding("NoDataAvailableVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
             GrdTimeSpentPercent.SetBinding(VisibilityProperty, CommonUtil.GetBinding("NoDataAvailableVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
             GrdTimeSpentGroup.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookReadGroupVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
