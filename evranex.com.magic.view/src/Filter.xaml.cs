@@ -150,9 +150,9 @@ namespace evranex.com.magic.view
             {
                 // ExtendedViewVisibility stays true until this closing animation completes, when
                 // the completion handler flips it.
-                DoubleAnimation animation2 = new DoubleAnimation(50, TimeSpan.FromMilliseconds(150));
-                animation2.Completed += new EventHandler(FilterViewAnimation_Completed);
-                GrdFilterItems.BeginAnimation(HeightProperty, animation2);
+                DoubleAnimation closeAnimation = new DoubleAnimation(50, TimeSpan.FromMilliseconds(150));
+                closeAnimation.Completed += new EventHandler(FilterViewAnimation_Completed);
+                GrdFilterItems.BeginAnimation(HeightProperty, closeAnimation);
             }
         }
 
