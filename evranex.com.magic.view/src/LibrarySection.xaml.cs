@@ -16,7 +16,6 @@ namespace evranex.com.magic.view {
     using System.Windows.Media.Animation;
     using WinForms = System.Windows.Forms;
     using System.Windows.Threading;
-    using evranex.com.magic.config;
     using System.Linq;
     using evranex.Properties;
 
