@@ -534,14 +534,14 @@ namespace evranex.com.magic.view {
             // Rows round up: 23 products at 4 per row need 6 rows.
             int iRows = Convert.ToInt32(Math.Ceiling(MainViewModel.Instance.ProductsVM.Products.Count / (double) iTotalCount));
 
-            double iProductHeight = ProductViewGrid.HEIGHT;
+            double dProductHeight = ProductViewGrid.HEIGHT;
             if (ProductsViewModel.Instance.TitleAuthorVisibility) {
-                iProductHeight = ProductViewGrid.HEIGHT + ProductViewGrid.TITLE_AUTHOR_HEIGHT;
+                dProductHeight = ProductViewGrid.HEIGHT + ProductViewGrid.TITLE_AUTHOR_HEIGHT;
             }
 
             // Each row gets its thumbnail height plus 15 units of spacing. With a height of 250
             // and 6 rows, the cap is 1590.
-            _objPanel.MaxHeight = (iRows * (iProductHeight + 15));
+            _objPanel.MaxHeight = (iRows * (dProductHeight + 15));
 
             AnimateThumbnailShuffling();
         }
@@ -594,17 +594,17 @@ namespace evranex.com.magic.view {
         /// </summary>
         private void GridScrollViewer_ScrollChanged(object sender, ScrollChangedEventArgs e) {
             if (e.VerticalChange != 0 && _iNoOfThumbnailsInEachRow != 0) {
-                double iProductHeight = ProductViewGrid.HEIGHT;
+                double dProductHeight = ProductViewGrid.HEIGHT;
                 if (ProductsViewModel.Instance.TitleAuthorVisibility) {
-                    iProductHeight = ProductViewGrid.HEIGHT + ProductViewGrid.TITLE_AUTHOR_HEIGHT;
+                    dProductHeight = ProductViewGrid.HEIGHT + ProductViewGrid.TITLE_AUTHOR_HEIGHT;
                 }
                 int iThumbnailHeight = 0;
                 if (_objProductsVM.TitleAuthorVisibility)
                 {
-                    iThumbnailHeight = Convert.ToInt32(iProductHeight);
+                    iThumbnailHeight = Convert.ToInt32(dProductHeight);
                 }
                 else {
-                    iThumbnailHeight = Convert.ToInt32(iProductHeight);
+                    iThumbnailHeight = Convert.ToInt32(dProductHeight);
                 }
                 int startIndex = (((int) Math.Floor(((Convert.ToInt32(e.VerticalOffset)) / (decimal) iThumbnailHeight) - 6)) * _iNoOfThumbnailsInEachRow) - _iNoOfThumbnailsInEachRow;
                 // Near the top the formula goes negative, so start is clamped to 0.
@@ -744,9 +744,9 @@ namespace evranex.com.magic.view {
             GridScrollViewer.ScrollToVerticalOffset(dHeight);
             // These are the absolute values of the cumulative travel. Moves under 10 units on both
             // axes leave ProductsManipulation false.
-            double iXDeltaManipulation = e.CumulativeManipulation.Translation.X < 0 ? (e.CumulativeManipulation.Translation.X * (-1)) : e.CumulativeManipulation.Translation.X;
-            double iYDeltaManipulation = e.CumulativeManipulation.Translation.Y < 0 ? (e.CumulativeManipulation.Translation.Y * (-1)) : e.CumulativeManipulation.Translation.Y;
-            if (iXDeltaManipulation < 10 && iYDeltaManipulation < 10) {
+            double dXDeltaManipulation = e.CumulativeManipulation.Translation.X < 0 ? (e.CumulativeManipulation.Translation.X * (-1)) : e.CumulativeManipulation.Translation.X;
+            double dYDeltaManipulation = e.CumulativeManipulation.Translation.Y < 0 ? (e.CumulativeManipulation.Translation.Y * (-1)) : e.CumulativeManipulation.Translation.Y;
+            if (dXDeltaManipulation < 10 && dYDeltaManipulation < 10) {
                 ProductsViewModel.Instance.ProductsManipulation = false;
                 return;
             }
