@@ -206,13 +206,13 @@ namespace evranex.com.magic.view
 
         private void LibrarySection_SetBookInfoBindings(object sender, EventArgs e)
         {
-            BoolToVisibilityConverter converterInverse = new BoolToVisibilityConverter();
-            converterInverse.Value_False = Visibility.Collapsed;
-            converterInverse.Value_True = Visibility.Visible;
+            BoolToVisibilityConverter converter = new BoolToVisibilityConverter();
+            converter.Value_False = Visibility.Collapsed;
+            converter.Value_True = Visibility.Visible;
 
-            InverseBoolToVisibilityConverter converter = new InverseBoolToVisibilityConverter();
-            converterInverse.Value_False = Visibility.Collapsed;
-            converterInverse.Value_True = Visibility.Visible;
+            InverseBoolToVisibilityConverter converterInverse = new InverseBoolToVisibilityConverter();
+            converter.Value_False = Visibility.Collapsed;
+            converter.Value_True = Visibility.Visible;
             // Falls back to the first product when none is selected. With an empty Products list,
             // ProductVM can stay null here.
             if(ProductsViewModel.Instance.Products.Count > 0 && MainViewModel.Instance.BookInfoVM.ProductVM == null)
@@ -222,7 +222,6 @@ namespace evranex.com.magic.view
             // The handlers that cast DataContext to BookInfoViewModel rely on this assignment.
             // Before it runs, a null DataContext makes them throw.
             this.DataContext = MainViewModel.Instance.BookInfoVM;
-            ProductViewModel objProductViewModel = MainViewModel.Instance.BookInfoVM.ProductVM;
 
 
             /* Binding Logic Written Easy to Understand */
@@ -238,7 +237,7 @@ namespace evranex.com.magic.view
             converters.Add(new KeyValuePair<string, IValueConverter>("Downloading", null));
             converters.Add(new KeyValuePair<string, IValueConverter>("Downloaded", null));
 
-            LblPercentage.SetBinding(ContentProperty, (MultiBinding)CommonUtil.GetMultiBinding(converters, this.Resources["DownloadInfoConverter"] as DownloadInfoConverter, MainViewModel.Instance.BookInfoVM, PropertyType.Direct));
+            LblPercentage.SetBinding(ContentProperty, CommonUtil.GetMultiBinding(converters, this.Resources["DownloadInfoConverter"] as DownloadInfoConverter, MainViewModel.Instance.BookInfoVM, PropertyType.Direct));
             viewAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("ShowAnimation", bConverter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
             ProductCircularProgressbar.SetBinding(VisibilityProperty, CommonUtil.GetBinding("Downloading", bConverter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
             GrdOptionalUpdate.SetBinding(VisibilityProperty, CommonUtil.GetBinding("OptionalUpdate ", bConverter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
@@ -249,24 +248,24 @@ namespace evranex.com.magic.view
             intVisibility.SetValues("-1", true);
             Download.SetBinding(VisibilityProperty, CommonUtil.GetBinding("DownloadedPercentage", intVisibility, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
 
-            IntValueToVisibilityConverter intVisibility1 = new IntValueToVisibilityConverter();
-            intVisibility1.SetValues("-1,100", false);
-            ResumeDownload.SetBinding(VisibilityProperty, CommonUtil.GetBinding("DownloadedPercentage", intVisibility1, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            LblNoDataAvailable.SetBinding(VisibilityProperty, CommonUtil.GetBinding("NoDataAvailableVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            GrdTimeSpentPercent.SetBinding(VisibilityProperty, CommonUtil.GetBinding("NoDataAvailableVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            GrdTimeSpentGroup.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookReadGroupVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            TimeSpentAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookReadGroupVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            IntValueToVisibilityConverter intResumeVisibility = new IntValueToVisibilityConverter();
+            intResumeVisibility.SetValues("-1,100", false);
+            ResumeDownload.SetBinding(VisibilityProperty, CommonUtil.GetBinding("DownloadedPercentage", intResumeVisibility, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            LblNoDataAvailable.SetBinding(VisibilityProperty, CommonUtil.GetBinding("NoDataAvailableVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            GrdTimeSpentPercent.SetBinding(VisibilityProperty, CommonUtil.GetBinding("NoDataAvailableVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            GrdTimeSpentGroup.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookReadGroupVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            TimeSpentAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookReadGroupVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
             // Uses PropertyType.ChangeEvent, unlike the OneWay visibility bindings.
             LblAnalyticsPercentage.SetBinding(ContentProperty, CommonUtil.GetBinding("ReadStatusPercent", null, MainViewModel.Instance.BookInfoVM, PropertyType.ChangeEvent));
-            BookmarksAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            HighlightsAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            NotesAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            txtBookmarksValue.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            txtHighlightsValue.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
-            txtNotesValue.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            BookmarksAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            HighlightsAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            NotesAnimation.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            txtBookmarksValue.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            txtHighlightsValue.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            txtNotesValue.SetBinding(VisibilityProperty, CommonUtil.GetBinding("AnalyticsSectionVisibility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
 
             /*Analysis GroupBox Visiblity*/
-            GrdAnalytics.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookInfoAnalyticsVisbility", converterInverse, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
+            GrdAnalytics.SetBinding(VisibilityProperty, CommonUtil.GetBinding("BookInfoAnalyticsVisbility", converter, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
             TxtTitle.SetBinding(TextBlock.TextProperty, CommonUtil.GetBinding("Title", null, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
             TxtAuthor.SetBinding(TextBlock.TextProperty, CommonUtil.GetBinding("ProductVM.Author", null, MainViewModel.Instance.BookInfoVM, PropertyType.OneWay));
 
@@ -340,7 +339,7 @@ namespace evranex.com.magic.view
                 }
                 // Network availability is checked when Yes is pressed, not when the dialog opens.
                 // Offline at that point, a message is shown and nothing is upgraded.
-                Action action_Oky = new Action(() =>
+                Action action_Yes = new Action(() =>
                 {
                     if (!Network.IsAvailable)
                     {
@@ -368,7 +367,7 @@ namespace evranex.com.magic.view
                     // the captions are set and before ShowMessage, and Unregister must follow it,
                     // so the custom captions apply to this dialog and to no later one.
                     MessageBoxManager.Register();
-                    CommonUtil.ShowMessage(evranex.Properties.Resources.OPTIONAL_UPDATE_CONTENT_MSG, MessageBoxButton.YesNo, action_Oky, action_No);
+                    CommonUtil.ShowMessage(evranex.Properties.Resources.OPTIONAL_UPDATE_CONTENT_MSG, MessageBoxButton.YesNo, action_Yes, action_No);
                     MessageBoxManager.Unregister();
                 }
                 else if (ProductsViewModel.Instance.Mode == ProductMode.Offline)
@@ -434,7 +433,7 @@ namespace evranex.com.magic.view
                     Btnupdate.Style = this.FindResource("ReadButtonStyle") as Style;
                 }
                 // OK runs SelectProduct, not UpgradeProduct as the optional-update path does.
-                Action action_Oky = new Action(() =>
+                Action action_Ok = new Action(() =>
                 {
                     if (!Network.IsAvailable)
                     {
@@ -451,7 +450,7 @@ namespace evranex.com.magic.view
                     // Only the OK caption is relabelled; Cancel keeps its default text and has no
                     // action.
                     MessageBoxManager.Register();
-                    CommonUtil.ShowMessage(evranex.Properties.Resources.OPTIONAL_UPDATE_CONTENT_MSG, MessageBoxButton.OKCancel, action_Oky, null);
+                    CommonUtil.ShowMessage(evranex.Properties.Resources.OPTIONAL_UPDATE_CONTENT_MSG, MessageBoxButton.OKCancel, action_Ok, null);
                     MessageBoxManager.Unregister();
                 }
                 else if (ProductsViewModel.Instance.Mode == ProductMode.Offline)

@@ -16,7 +16,6 @@ namespace evranex.com.magic.view {
     using System.Windows.Media.Animation;
     using WinForms = System.Windows.Forms;
     using System.Windows.Threading;
-    using evranex.com.magic.config;
     using System.Linq;
     using evranex.Properties;
 
@@ -124,19 +123,19 @@ namespace evranex.com.magic.view {
                 iFilterVM = 0;
                 Loaded -= UserControl_Loaded;
 
-                _objProductsVM = (ProductsViewModel) ((MainViewModel) DataContext).ProductsVM;
+                _objProductsVM = ((MainViewModel) DataContext).ProductsVM;
 
-                BoolToVisibilityConverter eontainerConverter = new BoolToVisibilityConverter();
-                eontainerConverter.Value_False = Visibility.Collapsed;
+                BoolToVisibilityConverter containerConverter = new BoolToVisibilityConverter();
+                containerConverter.Value_False = Visibility.Collapsed;
 
-                DispatcherTimer objTimer1 = null;
+                DispatcherTimer objTimer = null;
              
                 // The 100 ms timer runs the product binding, PrepareView and LibraryLoaded after
                 // this Loaded pass; its tick handler stops it after one tick.
-                objTimer1 = new DispatcherTimer();
-                objTimer1.Interval = new TimeSpan(0, 0, 0, 0, 100);
-                objTimer1.Tick += new EventHandler(TimerPrepareGridView_Tick);
-                objTimer1.Start();
+                objTimer = new DispatcherTimer();
+                objTimer.Interval = new TimeSpan(0, 0, 0, 0, 100);
+                objTimer.Tick += new EventHandler(TimerPrepareGridView_Tick);
+                objTimer.Start();
 
                 FilterToggleButton.Click += new RoutedEventHandler(FilterToggleButton_Click);
                 FilterToggleButton.MouseEnter += new MouseEventHandler(FilterToggleButton_MouseEnter);
@@ -163,7 +162,7 @@ namespace evranex.com.magic.view {
 
                 // set show search and cancel button visibility
 
-                BtnSeartchCancel.SetBinding(UIElement.VisibilityProperty, CommonUtil.GetBinding("SearchCancelVisibility", objBoolToVisibilityConverter, ProductsViewModel.Instance));
+                BtnSearchCancel.SetBinding(UIElement.VisibilityProperty, CommonUtil.GetBinding("SearchCancelVisibility", objBoolToVisibilityConverter, ProductsViewModel.Instance));
 
                 ShelfView.ShowSearch += new EventHandler(ShowSearch);
                 ShelfView.HideSearch += new EventHandler(HideSearch);
@@ -246,7 +245,7 @@ namespace evranex.com.magic.view {
         /// </summary>
         void ForceUpdate(ProductViewModel product)
         {
-            Action Action = () =>
+            Action okAction = () =>
                 {
                     bool pingStatus = MainViewModel.Instance.PingNetwork();
 
@@ -265,7 +264,7 @@ namespace evranex.com.magic.view {
             WinForms.MessageBoxManager.OK = evranex.Properties.Resources.UPDATE_CONTENT_TEXT;
             WinForms.MessageBoxManager.Register();
 
-            CommonUtil.ShowMessage(evranex.Properties.Resources.OPTIONAL_UPDATE_CONTENT_MSG, MessageBoxButton.OKCancel, Action, null);
+            CommonUtil.ShowMessage(evranex.Properties.Resources.OPTIONAL_UPDATE_CONTENT_MSG, MessageBoxButton.OKCancel, okAction, null);
 
             WinForms.MessageBoxManager.Unregister();
         }
@@ -294,7 +293,7 @@ namespace evranex.com.magic.view {
         /// with i equal to Items.Count.
         /// </summary>
         private void SortingVM_SetSelectedSortText(object sender, EventArgs e) {
-            SortItemVM objSortingVM = SortingVM.Instance.Items.Find(p => p.Selected == true);
+            SortItemVM objSortItemVM = SortingVM.Instance.Items.Find(p => p.Selected == true);
             int i = 0;
             for (; i < SortingVM.Instance.Items.Count;i++ ) {
                 if (SortingVM.Instance.Items[i].Selected) {
@@ -409,14 +408,14 @@ namespace evranex.com.magic.view {
                 return;
             }
             _isFilterClosing = true;
-            DoubleAnimation objAnimation1 = new DoubleAnimation(0, TimeSpan.FromMilliseconds(200));
-            this.Filters.BeginAnimation(WidthProperty, objAnimation1);
+            DoubleAnimation objAnimation = new DoubleAnimation(0, TimeSpan.FromMilliseconds(200));
+            this.Filters.BeginAnimation(WidthProperty, objAnimation);
 
             FiltersViewModel.Instance.FilterCloseBtnVisibility = false;
 
-            objAnimation1 = new DoubleAnimation(110, TimeSpan.FromMilliseconds(200));
-            objAnimation1.Completed += new EventHandler(FilterViewClosed);
-            GrdFilterButton.BeginAnimation(WidthProperty, objAnimation1);
+            objAnimation = new DoubleAnimation(110, TimeSpan.FromMilliseconds(200));
+            objAnimation.Completed += new EventHandler(FilterViewClosed);
+            GrdFilterButton.BeginAnimation(WidthProperty, objAnimation);
             // Focus moves to the toggle first, so it is not left on a button that is about to
             // become non-focusable.
             Keyboard.Focus(FilterToggleButton);
@@ -465,10 +464,10 @@ namespace evranex.com.magic.view {
         /// <summary>
         /// Here IsChecked follows pointer hover, not whether the filter panel is open.
         /// </summary>
-        private void FilterToggleButton_MouseEnter(object senter, MouseEventArgs e) {
+        private void FilterToggleButton_MouseEnter(object sender, MouseEventArgs e) {
             FilterToggleButton.IsChecked = true;
         }
-        private void FilterToggleButton_MouseLeave(object senter, MouseEventArgs e) {
+        private void FilterToggleButton_MouseLeave(object sender, MouseEventArgs e) {
             FilterToggleButton.IsChecked = false;
         }
 
@@ -535,23 +534,23 @@ namespace evranex.com.magic.view {
             // Rows round up: 23 products at 4 per row need 6 rows.
             int iRows = Convert.ToInt32(Math.Ceiling(MainViewModel.Instance.ProductsVM.Products.Count / (double) iTotalCount));
 
-            double iProductHeight = ProductViewGrid.HEIGHT;
+            double dProductHeight = ProductViewGrid.HEIGHT;
             if (ProductsViewModel.Instance.TitleAuthorVisibility) {
-                iProductHeight = ProductViewGrid.HEIGHT + ProductViewGrid.TITLE_AUTHOR_HEIGHT;
+                dProductHeight = ProductViewGrid.HEIGHT + ProductViewGrid.TITLE_AUTHOR_HEIGHT;
             }
 
             // Each row gets its thumbnail height plus 15 units of spacing. With a height of 250
             // and 6 rows, the cap is 1590.
-            _objPanel.MaxHeight = (iRows * (iProductHeight + 15));
+            _objPanel.MaxHeight = (iRows * (dProductHeight + 15));
 
-            AnimateThumbnailShufling();
+            AnimateThumbnailShuffling();
         }
 
         /// <summary>
         /// Animates every collected thumbnail to the new width over 200 ms. It does nothing once
         /// unload has set the list to null.
         /// </summary>
-        private void AnimateThumbnailShufling() {
+        private void AnimateThumbnailShuffling() {
             if (_objList != null) {
                 foreach (ProductViewGrid objCurrentChild in _objList) {
                     DoubleAnimation objAnimation = new DoubleAnimation(ProductViewGrid.MIN_WIDTH, TimeSpan.FromMilliseconds(200));
@@ -595,17 +594,17 @@ namespace evranex.com.magic.view {
         /// </summary>
         private void GridScrollViewer_ScrollChanged(object sender, ScrollChangedEventArgs e) {
             if (e.VerticalChange != 0 && _iNoOfThumbnailsInEachRow != 0) {
-                double iProductHeight = ProductViewGrid.HEIGHT;
+                double dProductHeight = ProductViewGrid.HEIGHT;
                 if (ProductsViewModel.Instance.TitleAuthorVisibility) {
-                    iProductHeight = ProductViewGrid.HEIGHT + ProductViewGrid.TITLE_AUTHOR_HEIGHT;
+                    dProductHeight = ProductViewGrid.HEIGHT + ProductViewGrid.TITLE_AUTHOR_HEIGHT;
                 }
                 int iThumbnailHeight = 0;
                 if (_objProductsVM.TitleAuthorVisibility)
                 {
-                    iThumbnailHeight = Convert.ToInt32(iProductHeight);
+                    iThumbnailHeight = Convert.ToInt32(dProductHeight);
                 }
                 else {
-                    iThumbnailHeight = Convert.ToInt32(iProductHeight);
+                    iThumbnailHeight = Convert.ToInt32(dProductHeight);
                 }
                 int startIndex = (((int) Math.Floor(((Convert.ToInt32(e.VerticalOffset)) / (decimal) iThumbnailHeight) - 6)) * _iNoOfThumbnailsInEachRow) - _iNoOfThumbnailsInEachRow;
                 // Near the top the formula goes negative, so start is clamped to 0.
@@ -745,9 +744,9 @@ namespace evranex.com.magic.view {
             GridScrollViewer.ScrollToVerticalOffset(dHeight);
             // These are the absolute values of the cumulative travel. Moves under 10 units on both
             // axes leave ProductsManipulation false.
-            double iXDeltaManipulation = e.CumulativeManipulation.Translation.X < 0 ? (e.CumulativeManipulation.Translation.X * (-1)) : e.CumulativeManipulation.Translation.X;
-            double iYDeltaManipulation = e.CumulativeManipulation.Translation.Y < 0 ? (e.CumulativeManipulation.Translation.Y * (-1)) : e.CumulativeManipulation.Translation.Y;
-            if (iXDeltaManipulation < 10 && iYDeltaManipulation < 10) {
+            double dXDeltaManipulation = e.CumulativeManipulation.Translation.X < 0 ? (e.CumulativeManipulation.Translation.X * (-1)) : e.CumulativeManipulation.Translation.X;
+            double dYDeltaManipulation = e.CumulativeManipulation.Translation.Y < 0 ? (e.CumulativeManipulation.Translation.Y * (-1)) : e.CumulativeManipulation.Translation.Y;
+            if (dXDeltaManipulation < 10 && dYDeltaManipulation < 10) {
                 ProductsViewModel.Instance.ProductsManipulation = false;
                 return;
             }
@@ -861,7 +860,7 @@ namespace evranex.com.magic.view {
             ImgSearchBtn.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("/GarlaVik;component/resources/images/search_icon_normal.png", System.UriKind.Relative));
         }
 
-        private void BtnSeartchCancel_Click(object sender, RoutedEventArgs e) {
+        private void BtnSearchCancel_Click(object sender, RoutedEventArgs e) {
             txtSearch.Focus();
             ProductsViewModel.Instance.SearchCancel.Execute(null);
         }
@@ -898,7 +897,7 @@ namespace evranex.com.magic.view {
             }          
         }
 
-        private void BtnSeartchCancel_KeyDown(object sender, KeyEventArgs e) {
+        private void BtnSearchCancel_KeyDown(object sender, KeyEventArgs e) {
             if (e.Key == Key.Return || e.Key == Key.Space) {
                 txtSearch.Focus();
                 ProductsViewModel.Instance.SearchCancel.Execute(null);
