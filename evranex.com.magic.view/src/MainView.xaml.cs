@@ -278,7 +278,7 @@ namespace evranex.com.magic.view
             this.GrdPssView.SetBinding(Grid.VisibilityProperty, CommonUtil.GetBinding("PssPopupVisibility", new BoolToVisibilityConverter(), PssViewModel.Instance, PropertyType.property));
             this.GrdPssxView.SetBinding(Grid.VisibilityProperty, CommonUtil.GetBinding("PssxPopupVisibility", new BoolToVisibilityConverter(), PssViewModel.Instance, PropertyType.property));
 
-            pbReaderDownloadSatus.SetBinding(ProgressBar.ValueProperty,
+            pbReaderDownloadStatus.SetBinding(ProgressBar.ValueProperty,
                         CommonUtil.GetBinding("ProgressBarValue",
                         MainViewModel.Instance.PopupManager,
                         PropertyType.field));

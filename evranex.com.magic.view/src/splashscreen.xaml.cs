@@ -83,7 +83,7 @@ namespace evranex.com.magic.view
             // All three bindings read from the shared PopupManager, so the message, its visibility
             // and the progress value are driven from the view model, not from this window.
             this.MessagePopUp.SetBinding(Grid.VisibilityProperty, CommonUtil.GetBinding("DisplaySplashScreenMessagePopup", new BoolToVisibilityConverter(), MainViewModel.Instance.PopupManager, PropertyType.ClassProperty));
-            this.pbReaderDownloadSatus.SetBinding(System.Windows.Controls.ProgressBar.ValueProperty, CommonUtil.GetBinding("SplashScreenProgressBarValue", MainViewModel.Instance.PopupManager, PropertyType.ValueProperty));
+            this.pbReaderDownloadStatus.SetBinding(System.Windows.Controls.ProgressBar.ValueProperty, CommonUtil.GetBinding("SplashScreenProgressBarValue", MainViewModel.Instance.PopupManager, PropertyType.ValueProperty));
             this.TxtMessage.SetBinding(TextBlock.TextProperty, CommonUtil.GetBinding("SplashScreenPopupMessage", MainViewModel.Instance.PopupManager, PropertyType.AutomationProperty));
         }
 
