@@ -39,7 +39,7 @@ namespace evranex.com.magic.view
         {
             InitializeComponent();
             // Moves focus to the back button each time this view becomes visible.
-            this.IsVisibleChanged += new DependencyPropertyChangedEventHandler(LoginControl_IsVisibleChanged);
+            this.IsVisibleChanged += new DependencyPropertyChangedEventHandler(UserControl_IsVisibleChanged);
 
             // The singleton view model keeps a reference to this control through these handlers.
             BookInfoViewModel.Instance.ApplyEnabledtStyle += new EventHandler(EnableStyle);
@@ -747,7 +747,7 @@ namespace evranex.com.magic.view
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="DependencyPropertyChangedEventArgs"/> instance containing the event data.</param>
-        public void LoginControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        public void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if ((bool)e.NewValue == true)
             {

@@ -38,7 +38,7 @@ namespace evranex.com.magic.view
             visibilityConverter.Value_True = Visibility.Visible;
             this.SetBinding(FrameworkElement.VisibilityProperty, CommonUtil.GetBinding("Visibility", visibilityConverter, MultiLanguageViewModel.Instance, PropertyType.Control));
             LoginVM.Instance.LoadLanguages += Instance_LoadLanguages;
-            this.IsVisibleChanged += LoginControl_IsVisibleChanged;
+            this.IsVisibleChanged += UserControl_IsVisibleChanged;
         }
 
         /// <summary>
@@ -213,7 +213,7 @@ namespace evranex.com.magic.view
             }
         }
 
-        private void LoginControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if((bool)e.NewValue)
             {

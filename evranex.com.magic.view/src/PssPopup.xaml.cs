@@ -22,7 +22,7 @@ namespace evranex.com.magic.view
         {
             InitializeComponent();
 
-            IsVisibleChanged += LoginControl_IsVisibleChanged;
+            IsVisibleChanged += UserControl_IsVisibleChanged;
         }
         void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
@@ -116,7 +116,7 @@ namespace evranex.com.magic.view
         /// <summary>
         /// To focus on login control instance
         /// </summary>
-        private void LoginControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if ((bool)e.NewValue)
             {

@@ -27,7 +27,7 @@ namespace evranex.com.magic.view
             this.InitializeComponent();
             // This handler is attached once here and never removed, unlike the view-model handlers
             // that follow each Loaded/Unloaded pair.
-            this.IsVisibleChanged += LoginControl_IsVisibleChanged;
+            this.IsVisibleChanged += UserControl_IsVisibleChanged;
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
@@ -142,7 +142,7 @@ namespace evranex.com.magic.view
             PssViewModel.Instance.OnSave();
         }
 
-        void LoginControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if ((bool)e.NewValue)
             {

@@ -28,7 +28,7 @@ namespace evranex.com.magic.view
         public UcPrivacyPolicy()
         {
             this.InitializeComponent();
-            this.IsVisibleChanged += new DependencyPropertyChangedEventHandler(this.LoginControl_IsVisibleChanged);
+            this.IsVisibleChanged += new DependencyPropertyChangedEventHandler(this.UserControl_IsVisibleChanged);
             LanConfigurationInfo.HidePrivacyPolicy += new EventHandler(this.LanConfigurationInfo_HidePrivacyPolicy);
         }
 
@@ -179,7 +179,7 @@ namespace evranex.com.magic.view
             }
         }
 
-        private void LoginControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if ((bool)e.NewValue)
             {

@@ -22,7 +22,7 @@ namespace evranex.com.magic.view
         {
             InitializeComponent();
 
-            IsVisibleChanged += LoginControl_IsVisibleChanged;
+            IsVisibleChanged += UserControl_IsVisibleChanged;
 
             // PreviewKeyDown tunnels, so Escape reaches this control before the focused field can
             // handle it.
@@ -156,7 +156,7 @@ namespace evranex.com.magic.view
         }
 
 
-        private void LoginControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e) 
+        private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e) 
         {
             // Only runs when the control becomes visible; hiding it leaves focus alone.
             if ((bool)e.NewValue == true)

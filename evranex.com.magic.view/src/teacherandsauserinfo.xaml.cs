@@ -1312,7 +1312,7 @@ namespace evranex.com.magic.view
             }
         }
 
-        private void LoginControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
+        private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             // ContextIdle delays the focus call until pending layout and input work is done, so
             // the newly visible item can take focus.
