@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -16,36 +15,7 @@ namespace evranex.com.magic.view
         /// <summary>
         /// Static, so every instance raises to the same subscribers.
         /// </summary>
-        static EventHandler animationFocus2Handler;
-        public static event EventHandler Animationfocus2
-        {
-            add
-            {
-                EventHandler eventHandler = animationFocus2Handler;
-                EventHandler eventHandler2;
-                do
-                {
-                    eventHandler2 = eventHandler;
-                    EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-                    // Retry until no other thread swapped the handler between the read and the
-                    // exchange, so concurrent subscriptions are never lost.
-                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref animationFocus2Handler, value2, eventHandler2);
-                }
-                while (eventHandler != eventHandler2);
-            }
-            remove
-            {
-                EventHandler eventHandler = animationFocus2Handler;
-                EventHandler eventHandler2;
-                do
-                {
-                    eventHandler2 = eventHandler;
-                    EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref animationFocus2Handler, value2, eventHandler2);
-                }
-                while (eventHandler != eventHandler2);
-            }
-        }
+        public static event EventHandler Animationfocus2;
         // Registered with the type, so styles and setters parsed before the first instance
         // resolve the property.
         public static readonly DependencyProperty ParticleColorProperty = DependencyProperty.Register("ParticleColor", typeof(SolidColorBrush), typeof(Animation), null);
@@ -73,7 +43,7 @@ namespace evranex.com.magic.view
                     {
                         // The local copy keeps a concurrent unsubscribe from nulling the handler
                         // between the check and the call.
-                        EventHandler handler = animationFocus2Handler;
+                        EventHandler handler = Animationfocus2;
                         if (handler != null)
                         {
                             handler(this, new EventArgs());
